@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class LoadMaterialTexture : LoadTexture
+{
+	void Awake()
+	{
+		
+	}
+	
+	void OnBecameVisible()
+	{
+		Load(material.name);
+	}
+	
+	void OnBecameInvisible()
+	{
+		Unload();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it carries no behaviour.
+/// </summary>
+public class PlayerControl6 : MonoBehaviour {
+}
