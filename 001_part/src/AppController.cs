@@ -1,5 +1,6 @@
 using UnityEngine;
 
+#if REPEATED_IN_POPUP_UITYPE // the fuller DeviceGen/RealDeviceGen stand in Popup_UIType.cs
 public enum DeviceGen
 {
     None,
@@ -15,6 +16,7 @@ public enum RealDeviceGen
 	Middle,
 	Low
 }
+#endif
 
 public class AppController : MonoBehaviour 
 {

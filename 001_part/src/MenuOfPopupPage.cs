@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+#if REPEATED_IN_POPUP_UITYPE // the fuller Popups stands in Popup_UIType.cs
 public enum Popups
 {
     None = -1,
@@ -14,6 +15,7 @@ public enum Popups
     CancelPlayAgain,
     ConnectFailed,
 }
+#endif
 
 
 

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 /// <summary>
 /// Listener signatures for zero to three arguments.
 /// </summary>
+#if REPEATED_IN_POPUP_UITYPE // these Callback delegates stand in Popup_UIType.cs
 public delegate void Callback();
 public delegate void Callback<T>(T arg1);
 public delegate void Callback<T, U>(T arg1, U arg2);
 public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
+#endif
 
 /// <summary>
 /// All Messenger classes share MessengerInternal.eventTable, which holds one combined delegate per

@@ -247,6 +247,8 @@ public delegate void Callback<T>(T arg1);
 public delegate void Callback<T, U>(T arg1, U arg2);
 public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
 public delegate void Callback<T, U, V, K>(T arg1, U arg2, V arg3, K arg4);
+public delegate void Callback<T, U, V, K, Z>(T arg1, U arg2, V arg3, K arg4, Z arg5);
+public delegate void Callback<T, U, V, K, Z, X, Y>(T arg1, U arg2, V arg3, K arg4, Z arg5, X arg6, Y arg7);
 /// <summary>
 /// TapjoyDisplayAd allows implementation of: http://dev.tapjoy.com/developer-docs/ios/tapjoydisplayad-ios/
 /// Call TJDisplayAdManager.showTJAdWithSize() via Unity unless you need further control.
