@@ -449,7 +449,7 @@ public class Fighter : FighterBaseClass
 		public
 				void MissileAction ()
 		{
-				if (MonoSingleton<GameManager>.inst.gameState == GameState.GameOver) {
+				if (GameManager.inst.gameState == GameState.GameOver) {
 						return;
 				}
 				if (!hasMissile) {
@@ -625,7 +625,7 @@ public class Fighter : FighterBaseClass
 		public
 				void CannonFire ()
 		{
-				if (MonoSingleton<GameManager>.inst.gameState == GameState.GameOver) {
+				if (GameManager.inst.gameState == GameState.GameOver) {
 						return;
 				}
 				// Each cannon has its own heat budget. It drains by deltaTime while firing, and
@@ -816,7 +816,7 @@ public class Fighter : FighterBaseClass
 						TextManager.inst.AddNetInfo ("You are killed by " + Utils.ProcLength (causeAlias, false) + "!");
 				}
 
-				MonoSingleton<GameManager>.inst.Statistics (name, causeAlias, camp, PersonType.realyPerson, 0, fighterCommon.userInfo.camp, gameObject.name);
+				GameManager.inst.Statistics (name, causeAlias, camp, PersonType.realyPerson, 0, fighterCommon.userInfo.camp, gameObject.name);
 		}
 
 		public void Dead (string whoCauseDamage, string causeAlias, Camps causeCamp)

@@ -17,7 +17,7 @@ public class FighterCommon : MonoBehaviour {
         Init(userInfo, grade, intelligence);
     }
     
-    public void Init(UserInfo userInfo, int grade, int intelligence)
+    public void Init(UserInfo userInfo, int grade = 0, int intelligence = 0)
     {
         this.userInfo = userInfo;
         this.grade = grade;

@@ -43,7 +43,7 @@ public class FighterRemote : FighterBaseClass {
         playerAlias.Text = fighterCommon.userInfo.userAlias;
         rankIcon.PlayAnim(DataManager.rankNames[(int)UserProfile.VsRatingToRank(fighterCommon.userInfo.vsRating)]);
         blood.Value = ((float)HP / (float)HPTemp);
-        while(fighterCommon.playerType == PlayerType.None)
+        while(fighterCommon.playerType == PlayerType.NULL)
         {
             yield return null;
         }

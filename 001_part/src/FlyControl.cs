@@ -21,7 +21,7 @@ public abstract class FlyControl {
     public abstract void addListener();
     public abstract void removeListener();
     public abstract void OnUpdate();
-    public abstract void setGravityMove(Vector3 currentAcceleration,bool isAutoAdjust);
+    public abstract void setGravityMove(Vector3 currentAcceleration,bool isAutoAdjust = true);
     public abstract void setFighterLocal(Transform modelTF,Vector3 currentAcceleration);
     public abstract void setFighterPosition(Transform modelTF,float needTime);
     public abstract void setCameraFowwardPosition(float needTime);

@@ -27,7 +27,7 @@ public class LeaderboardItem:MonoBehaviour
     public void SetUp(int index, Dictionary<string,object> itemContent, bool isFriend, LeaderboardManager.SortField sortField)
     {
         string value = string.Empty;
-        if (sortField == LeaderboardManager.SortField.playTime)
+        if (sortField == LeaderboardManager.SortField.totleFlyTimes)
         {
             // playTime arrives as a float in seconds and is cut to whole seconds before
             // formatting, so 3725.9 is shown as 3725 seconds.

@@ -170,7 +170,7 @@ public class MenuOfCreateRoomPage : MonoBehaviour {
 		// If neither branch matches, gameInfo keeps its previous value and is still written into
 		// the room properties.
 		if(endlessModeRadio.Value){
-			UserProfile.inst.gameInfo = new GameInfo(GameModes.SUR_COOP, NetModes.PHOTON, MapSelector.MapIndex.ToString(), "3");
+			UserProfile.inst.gameInfo = new GameInfo(GameModes.SUR_COOP, NetModes.PHOTON, MapSelector.MapIndex.ToString(), "3", 0);
 			PhotonNetworkRoomManager.inst.playerMaxNum = 2;
 		}else if(battleModeRadio.Value){
 			if(oneVSoneModeRadio.Value){

@@ -70,7 +70,7 @@ public class MenuOfLoadLevel : MonoBehaviour
 		// Sync waits apply only to the Level4 scene of this device generation. Each wait ends if
 		// the link drops or the game is over, so the screen cannot hang.
 		if (LevelData.level == "Level4" + AppController.inst.deviceGen)
-		if (netMode == NetModes.GAMECENTER || netMode == NetModes.BLUETOOTH || netMode == NetModes.SINGLE)
+		if (netMode == NetModes.GAMECENTER || netMode == NetModes.BLUETOOTH || netMode == NetModes.LOCAL)
 		{
 			GKSessionController.inst.SendLoadLevelNotification();
 			// Wait until the peer reports its level loaded.

@@ -87,7 +87,7 @@ public class MenuOfLoadLevel2x : MonoBehaviour
 		Application.backgroundLoadingPriority = ThreadPriority.Normal;
 
 		if (LevelData.level == "Level4" + AppController.inst.deviceGen)
-		if (netMode == NetModes.GAMECENTER || netMode == NetModes.BLUETOOTH || netMode == NetModes.SINGLE)
+		if (netMode == NetModes.GAMECENTER || netMode == NetModes.BLUETOOTH || netMode == NetModes.LOCAL)
 		{
 			GKSessionController.inst.SendLoadLevelNotification();
 			while(GKSessionController.inst.isConnected && !GKSessionController.inst.levelLoaded_Remote && GameManager.inst.gameState != GameState.GameOver)

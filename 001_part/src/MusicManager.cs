@@ -63,7 +63,7 @@ public class MusicManager : MonoSingleton<MusicManager> {
 	{
 		musicType = type;
 		//當前狀態為 spce 播放 Music05
-		if(type == MusicType.Spec)
+		if(type == MusicType.Menu)
 			PlayMusic ("Music05", true);
 		else if(type == MusicType.Survice)
 			PlayMusic ("Music04", true);

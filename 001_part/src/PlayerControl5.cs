@@ -86,7 +86,7 @@ public class PlayerControl5 : MonoBehaviour
         // Each mode change builds a new flyControl, but specialRotate is created once and only
         // re-initialised.
         flyControl = null;
-        if (control == ControlType.Gyroscope)
+        if (control == ControlType.ACCELERATION)
         {
             flyControl = new FlyControlMain(thisTransform);
             if (specialRotate == null)

@@ -17,7 +17,9 @@ public enum GameModes
     /// <summary>
     /// NULL is last, so a default GameModes value is SUR_SINGLE, not NULL.
     /// </summary>
-    NULL
+    NULL,
+    NORMAL,
+    CLASSIC
 }
 public enum GameModeGroups : uint
 {
@@ -59,7 +61,8 @@ public enum GameState
 {
     GameStart,
     InGame,
-    GameOver
+    GameOver,
+    WaitingForPlayers
 }
 /// <summary>
 /// 公放位置
@@ -117,7 +120,9 @@ public enum UnLockRequirements
     Null,
     VSRating,
     Achievement,
-    Level
+    Level,
+    // One value under three names: an item bought outright, with no requirement (avatars, planes).
+    Default = Null, Free = Null, Money = Null
 }
 public enum MessengerMode
 {
@@ -285,6 +290,8 @@ public enum DeviceGen
 {
     _2x,
     _hd,
+    X1,
+    ipad,
 }
 /// <summary>
 /// 设备类型
@@ -383,7 +390,8 @@ public enum RoomStatus
     /// <summary>
     /// 匹配成功，等待开始游戏
     /// </summary>
-    Wait
+    Wait,
+    Closed
 }
 /// <summary>
 /// 武器系统 连续攻击的武器枚举
@@ -402,6 +410,7 @@ public enum PlaneType
     Attack,//攻击
     Defense,//防御
     Agile,//灵巧
+    Normal,
 }
 public enum ItemState
 {

@@ -73,7 +73,7 @@ public class SpeedControl : MonoBehaviour
         this.maxSpeed = this.fighter.maxSpeed;
         this.minSpeed = this.fighter.minSpeed;
         this.originSpeed = this.fighter.fighterSpeed;
-        int currentPlane = MonoSingleton<UserProfile>.inst.CurrentFighter;
+        string currentPlane = MonoSingleton<UserProfile>.inst.CurrentFighter;
         if (DataManager.Planes[currentPlane].isJet == true)
         {
             SoundManager.inst.PlayFlySound("FlySound01");

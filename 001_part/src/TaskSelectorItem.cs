@@ -48,7 +48,7 @@ public class TaskSelectorItem : MonoBehaviour {
         vsText.Text = string.Empty;
     }
 
-    public void SetUpVSPoint(string title, string content, string award, bool completed, bool showTime)
+    public void SetUpVSPoint(string title, string content, string award, bool completed, bool showTime = false)
     {
         this.completed = completed;
         titleText.Text = title;

@@ -1,0 +1,140 @@
+// The start: does Unity's part for the game (DESIGN.md, "The start"). It sets the engine stand-in up, starts the
+// game's web server stand-in when none is listening, builds the boot scene, runs the player loop at 30 frames a
+// second of game time and reads the device's stand-in commands on standard input.
+using System;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public const float FrameTime = 1f / 30f;
+
+    public static int Main(string[] args)
+    {
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        GameServer.Server server = StartServer();
+        Boot();
+        Run(Console.In);
+        if (server != null)
+            server.Stop();
+        return 0;
+    }
+
+    // The game's web server stand-in, in this process, unless one already listens on the AppConfig port.
+    public static GameServer.Server StartServer()
+    {
+        try
+        {
+            GameServer.Server server = new GameServer.Server();
+            server.Start(GameServer.Server.DefaultPort);
+            return server;
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("host: game server not started here (" + e.Message + "); using the one listening");
+            return null;
+        }
+    }
+
+    public static void Boot()
+    {
+        EngineHost.SceneBuilder = Scenes.Build;
+        EngineHost.PrefabBuilder = Prefabs.Build;
+        Application.LoadLevel(Scenes.Boot);
+        // Start-up: the boot step, the login scene and the server's answers, until the menu or an alert.
+        RunUntil(() => Application.loadedLevelName == Scenes.Menu || EtceteraPlatformBinding.OpenAlert != null, 120f);
+        RunFor(1f);
+    }
+
+    public static void Run(System.IO.TextReader input)
+    {
+        string line;
+        while ((line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+                continue;
+            Console.WriteLine("> " + line);
+            if (!Command(line))
+                return;
+        }
+        Command("quit");
+    }
+
+    // One typed command of the device's stand-in; false once the game is quit.
+    public static bool Command(string line)
+    {
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string verb = parts[0].ToLowerInvariant();
+        string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+        switch (verb)
+        {
+            case "tap":
+                if (!EZGUIHost.Tap(arg))
+                    Console.WriteLine("host: no control '" + arg + "' on screen");
+                RunFor(1f);
+                break;
+            case "alert":
+                if (!EtceteraPlatformBinding.AnswerAlert(arg))
+                    Console.WriteLine("host: no open alert with '" + arg + "'");
+                RunFor(1f);
+                break;
+            case "swipe":
+                FingerGestures.HostSwipe((FingerGestures.SwipeDirection)Enum.Parse(typeof(FingerGestures.SwipeDirection), arg, true));
+                RunFor(1f);
+                break;
+            case "tilt":
+                string[] v = arg.Split(' ');
+                EngineHost.Acceleration = new Vector3(float.Parse(v[0]), float.Parse(v[1]), float.Parse(v[2]));
+                RunFor(FrameTime);
+                break;
+            case "gui":
+                EngineHost.PressGui(arg);
+                RunFor(FrameTime * 2);
+                break;
+            case "wait":
+                RunFor(float.Parse(arg));
+                break;
+            case "screen":
+                foreach (string l in EZGUIHost.Screen())
+                    Console.WriteLine(l);
+                if (EtceteraPlatformBinding.OpenAlert != null)
+                    Console.WriteLine("alert: " + EtceteraPlatformBinding.OpenAlert);
+                break;
+            case "quit":
+                EngineHost.Quit();
+                RunFor(2f);
+                return false;
+            default:
+                Console.WriteLine("host: commands are tap NAME, alert BUTTON, swipe left|right|up|down, tilt X Y Z, gui LABEL, wait SECONDS, screen, quit");
+                break;
+        }
+        return true;
+    }
+
+    public static void RunFor(float seconds)
+    {
+        int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+        for (int i = 0; i < frames; i++)
+            Frame();
+    }
+
+    public static bool RunUntil(Func<bool> done, float maxSeconds)
+    {
+        for (float t = 0; t < maxSeconds; t += FrameTime)
+        {
+            if (done())
+                return true;
+            Frame();
+        }
+        return done();
+    }
+
+    // One frame; a short real pause lets the web requests on this machine answer between frames.
+    static void Frame()
+    {
+        EngineHost.Step(FrameTime);
+        Thread.Sleep(1);
+    }
+}
