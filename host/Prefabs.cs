@@ -13,20 +13,54 @@ public static class Prefabs
     {
         if (type != null && type != typeof(GameObject) && type != typeof(Object))
             return null;
+        GameObject prefab = null;
+        EngineHost.Build(() =>
+        {
+            SceneBuilder b = new SceneBuilder(true);
+            if (Describe(b, path))
+                prefab = b.Finish();
+        });
+        return prefab;
+    }
+
+    static bool Describe(SceneBuilder b, string path)
+    {
         string name = path.Substring(path.LastIndexOf('/') + 1);
-        SceneBuilder b = new SceneBuilder(true);
         if (path.StartsWith(Menu))
         {
             string page = name.Contains("_") ? name.Substring(0, name.IndexOf('_')) : name;
             switch (page)
             {
-                case "TopPage": b.Add(name, typeof(UIPanel), typeof(MenuOfTopPage)); break;
-                case "BottomPage": b.Add(name, typeof(UIPanel), typeof(MenuOfBottomPage)); break;
-                default: return null;
+                case "TopPage": b.Add(name, typeof(UIPanel), typeof(MenuOfTopPage)); return true;
+                case "BottomPage": b.Add(name, typeof(UIPanel), typeof(MenuOfBottomPage)); return true;
+                case "RankSelectorItem": b.Add(name, typeof(RankSelectorItemManager)); return true;
+                case "TaskSelectorItem": b.Add(name, typeof(TaskSelectorItem)); return true;
+                case "IAPItem": b.Add(name, typeof(IAPItem)); return true;
+                case "PlaneIcon": b.Add(name, typeof(PlaneIcon)); return true;
+                case "CannonIcon":
+                case "MissileIcon": b.Add(name, typeof(WeaponIcon)); return true;
+                case "TechIcon": b.Add(name, typeof(TechIcon)); return true;
+                case "RoomIcon": b.Add(name, typeof(RoomIcon)); return true;
+                case "MissileArrowRadar": b.Add(name, typeof(ArrowBehaviour)); return true;
+                case "AvatarSelectorItem":
+                    foreach (string field in new[] { "gameObjects", "buttons", "avatars", "lockIcons", "moneyIcons", "avatarFrames" })
+                        b.sizes["AvatarSelectorItemManager." + field] = 4;
+                    b.Add(name, typeof(AvatarSelectorItemManager));
+                    return true;
             }
         }
-        else
-            return null;
-        return b.Finish();
+        if (path.StartsWith("Prefabs/PlanePrefabs/") || path.StartsWith("Prefabs/WeaponPrefabs/"))
+        {
+            // A model: its renderer carries the material the hangar textures.
+            b.Add(name + "/Model", typeof(MeshFilter), typeof(MeshRenderer));
+            if (path.StartsWith("Prefabs/PlanePrefabs/"))
+            {
+                // The missile mounts under the wings.
+                b.Add(name + "/ML");
+                b.Add(name + "/MR");
+            }
+            return true;
+        }
+        return false;
     }
 }

@@ -9,6 +9,7 @@ using UnityEngine;
 public static class Program
 {
     public const float FrameTime = 1f / 30f;
+    public const int ServerPort = 18080;
 
     public static int Main(string[] args)
     {
@@ -27,7 +28,7 @@ public static class Program
         try
         {
             GameServer.Server server = new GameServer.Server();
-            server.Start(GameServer.Server.DefaultPort);
+            server.Start(ServerPort);
             return server;
         }
         catch (Exception e)
@@ -97,7 +98,7 @@ public static class Program
                 RunFor(float.Parse(arg));
                 break;
             case "screen":
-                foreach (string l in EZGUIHost.Screen())
+                foreach (string l in EZGUIHost.ScreenLines())
                     Console.WriteLine(l);
                 if (EtceteraPlatformBinding.OpenAlert != null)
                     Console.WriteLine("alert: " + EtceteraPlatformBinding.OpenAlert);

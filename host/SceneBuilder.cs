@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -23,7 +24,7 @@ public class SceneBuilder
         this.asset = asset;
     }
 
-    // The object at a path ("A/B/C"), made inactive with its parents where missing, with these components.
+    // The object at a path ("A/B/C"), made with its parents where missing, with these components.
     public GameObject Add(string path, params Type[] components)
     {
         GameObject go = Find(path, true);
@@ -70,24 +71,18 @@ public class SceneBuilder
 
     static GameObject NewObject(string name)
     {
-        GameObject go = new GameObject(name);
-        go.active = false;
-        return go;
+        return new GameObject(name);
     }
 
-    // Fills the serialized fields of every game component made, then wakes the roots (Awake, OnEnable) as a
-    // scene load does; an asset (prefab) stays asleep for Instantiate to copy.
+    // Fills the serialized fields of every game component made; the engine runs Awake after the build (see
+    // EngineHost.Build), and an asset (prefab) stays asleep for Instantiate to copy.
     public GameObject Finish()
     {
         for (int i = 0; i < made.Count; i++)
             Fill(made[i]);
-        foreach (GameObject r in roots)
-        {
-            if (asset)
+        if (asset)
+            foreach (GameObject r in roots)
                 EngineHost.MakeAsset(r);
-            else
-                r.SetActiveRecursively(true);
-        }
         return roots.Count > 0 ? roots[0] : null;
     }
 
@@ -110,10 +105,22 @@ public class SceneBuilder
                 {
                     f.SetValue(c, Linked(c, path, ft));
                 }
+                else if (typeof(UIPanelBase).IsAssignableFrom(ft) && (f.Name == "panel" || f.Name == "myPanel") && c.GetComponent(ft) != null)
+                {
+                    if ((Object)value == null)
+                        f.SetValue(c, c.GetComponent(ft));
+                }
                 else if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if ((Object)value == null)
                         f.SetValue(c, Placeholder(c, f.Name, ft));
+                }
+                else if (ft.IsArray && value != null && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                {
+                    Array a = (Array)value;
+                    for (int i = 0; i < a.Length; i++)
+                        if ((Object)a.GetValue(i) == null)
+                            a.SetValue(Placeholder(c, f.Name + i, ft.GetElementType()), i);
                 }
                 else if (ft.IsArray && value == null)
                 {
@@ -132,9 +139,10 @@ public class SceneBuilder
                 {
                     f.SetValue(c, Activator.CreateInstance(ft));
                 }
-                else if (value == null && ft.IsClass && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                else if (value == null && ft.IsClass && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
-                    f.SetValue(c, Activator.CreateInstance(ft));
+                    // Unity makes a serializable class's instance without running a constructor when it has none.
+                    f.SetValue(c, ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : RuntimeHelpers.GetUninitializedObject(ft));
                 }
             }
         }
@@ -185,6 +193,8 @@ public class SceneBuilder
             Component added = child.AddComponent(ft);
             if (IsGameType(ft))
                 made.Add(added);
+            if (added is UIPanelBase)
+                ((UIPanelBase)added).IsDismissed = true; // out of view until the code brings it in
             return added;
         }
         if (typeof(ScriptableObject).IsAssignableFrom(ft))

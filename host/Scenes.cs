@@ -38,6 +38,8 @@ public static class Scenes
         AppController ac = app.GetComponent<AppController>();
         ac.deviceGen = Gen;
         ac.realDeviceGen = RealDeviceGen.iph5;
+        // The login scene gives LoadGames its loading text.
+        b.links["LoadGames.loadingText"] = "/none";
         b.Add("AppController", typeof(DataManager), typeof(UserProfile), typeof(SyncDate), typeof(LoadGames),
             typeof(LanguageManager), typeof(IAPManager), typeof(TapjoyManager), typeof(AnalyticsManager),
             typeof(MusicManager), typeof(SoundManager), typeof(QualityManager), typeof(ADManager),
@@ -104,7 +106,8 @@ public static class Scenes
         Page(b, "MenuOfThirdPanelControl.achievementUnlockPage", typeof(MenuOfAchievementUnlockPage));
         Page(b, "MenuOfFourthPanelControl.wizardPanel", typeof(MenuOfWizardPanel));
         b.Get<MenuOfPlayerInfoPage>("UI/photonPlayerInfoShowPanel").isPhoton = true;
-        // The top and bottom bars are loaded by MenuOfRootPanelControl from their prefabs.
+        // The panel shown first is set by the code; the top and bottom bars are loaded from their prefabs.
+        b.links["MenuOfPanelControl.currentPanel"] = "/none";
         b.links["MenuOfRootPanelControl.topPanel"] = "/none";
         b.links["MenuOfRootPanelControl.bottomPanel"] = "/none";
 
@@ -120,9 +123,17 @@ public static class Scenes
         b.Add("UI/PlanePusher", typeof(IAPFighterPusher));
         b.Add("UI/WeaponPusher", typeof(IAPWeaponPusher));
         b.Add("UI/Wizard", typeof(WizardManager));
+        foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/WeaponGift", "UI/Welcome" })
+            b.Get<UIPanel>(panel).IsDismissed = true;
         b.Add("Managers", typeof(ScrollListManager), typeof(PlaneMessageManager), typeof(WeaponMessageManager),
-            typeof(ItemInformationManager), typeof(TechTreeManager), typeof(TechUpgradeState),
-            typeof(PlayerInfoPageManager), typeof(LeaderboardManager));
+            typeof(ItemInformationManager), typeof(TechTreeManager), typeof(TechUpgradeState), typeof(LeaderboardManager));
+        b.Add("UI/PlayerInfoPage", typeof(UIPanel), typeof(PlayerInfoPageManager));
+        b.Get<UIPanel>("UI/PlayerInfoPage").IsDismissed = true;
+        foreach (string child in new[] { "levelText", "vsRatingText", "planeText" })
+            b.Add("UI/PlayerInfoPage/" + child, typeof(SpriteText));
+        b.Add("UI/PlayerInfoPage/nameText", typeof(SysFontText));
+        b.Add("UI/PlayerInfoPage/RankIcon", typeof(PackedSprite));
+        b.Add("UI/PlayerInfoPage/avatarPs", typeof(PackedSprite));
         b.Add("Hangar", typeof(HangarCamera), typeof(PlaneManager), typeof(CannonManager), typeof(MissileManager));
     }
 
@@ -131,6 +142,7 @@ public static class Scenes
     {
         string name = controllerField.Substring(controllerField.IndexOf('.') + 1);
         b.Add("UI/" + name, typeof(UIPanel), page);
+        b.Get<UIPanel>("UI/" + name).IsDismissed = name != "mainPanel";
         b.links[controllerField] = "/UI/" + name;
     }
 

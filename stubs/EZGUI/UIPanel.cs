@@ -10,8 +10,9 @@ public abstract class UIPanelBase : MonoBehaviour
     TransitionCompleteDelegate tempTransCompleteDelegate;
     EZTransition runningTransition;
 
-    // Brought in (or never dismissed), as the host's screen listing reads it.
-    internal bool IsDismissed { get { return m_dismissed; } }
+    // Brought in (or never dismissed), as the host's screen listing reads it; a scene sets it for the panels that
+    // start out of view.
+    public bool IsDismissed { get { return m_dismissed; } set { m_dismissed = value; } }
 
     public void BringIn() { StartTransition("Bring In Forward", false); }
 

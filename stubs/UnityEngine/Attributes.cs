@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes (UnityEngine): SerializeField, HideInInspector, RequireComponent, RPC, ... (markers).
+// Stand-in for Unity's script attributes (UnityEngine): SerializeField, HideInInspector, RequireComponent, ... (markers only).
 using System;
 
 namespace UnityEngine

@@ -67,7 +67,6 @@ namespace UnityEngine
 
         public static Camera current { get { return null; } }
 
-        internal static void Reset() { }
 
         // ---- projection ----
         void HalfExtents(float z, out float halfW, out float halfH)

@@ -129,6 +129,7 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object)
             {
+                if (!typeof(Object).IsAssignableFrom(declared)) { ok = false; return null; }
                 Object o = (Object)v;
                 Object mapped;
                 if (map.TryGetValue(o, out mapped)) return mapped;

@@ -31,7 +31,7 @@ namespace UnityEngine
                 System.IO.Directory.CreateDirectory(dataPath);
                 return dataPath;
             }
-            set { dataPath = value == null ? null : System.IO.Path.GetFullPath(value); PlayerPrefs.Unload(); }
+            set { dataPath = value == null ? null : System.IO.Path.GetFullPath(value); PlayerPrefs.Unload(); SystemInfo.Reset(); }
         }
 
         static Func<string, Type, Object> prefabBuilder;
@@ -53,7 +53,7 @@ namespace UnityEngine
                 // everything the builder made that is not reachable from a live scene object becomes part of the asset
                 GameObject go = result as GameObject;
                 if (go == null && result is Component) go = ((Component)result).gameObject;
-                if (go != null) MakeAsset(go);
+                if (go != null) MakeAsset(go.transform.root.gameObject);
                 deferDepth--;
                 if (deferDepth == 0) FlushAwake();
             }
@@ -131,11 +131,14 @@ namespace UnityEngine
         }
 
         /// Marks a GameObject and its children as an asset (prefab): not in the scene, no Awake/Update,
-        /// not found by Find/FindObjectOfType; Object.Instantiate of it makes a live copy.
+        /// not found by Find/FindObjectOfType; Object.Instantiate of it makes a live copy. It also marks them active
+        /// (an asset runs nothing; the flag is what its copies start with): set active=false afterwards for a part
+        /// whose copies must start inactive.
         public static void MakeAsset(GameObject go)
         {
             if (go == null) return;
             go.isAsset = true;
+            go.activeFlag = true;
             foreach (Component c in go.components) c.isAsset = true;
             foreach (Transform child in go.transform.children) MakeAsset(child.gameObject);
         }
@@ -495,8 +498,8 @@ namespace UnityEngine
             Input.Reset();
             GUI.Reset();
             Application.Reset();
-            Camera.Reset();
             PlayerPrefs.Unload();
+            SystemInfo.Reset();
             Acceleration = new Vector3(0f, 0f, -1f);
         }
     }
