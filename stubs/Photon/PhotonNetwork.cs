@@ -18,7 +18,7 @@ public static class PhotonNetwork
     public static int lastAssingedViewId_Scene = MAX_VIEW_IDS;
     static int lastAssignedViewId_Player;
 
-    static readonly PhotonPlayer localPlayer = new PhotonPlayer(-1, true);
+    static readonly PhotonPlayer localPlayer = new PhotonPlayer(-1);
     static readonly List<Room> rooms = new List<Room>();
     static Room currentRoom;
     static bool isOfflineMode;

@@ -3,16 +3,14 @@ using System.Collections;
 
 public class PhotonPlayer
 {
-    public readonly bool isLocal;
     public string name = "";
 
     int actorId;
     readonly Hashtable properties = new Hashtable();
 
-    internal PhotonPlayer(int id, bool isLocal)
+    internal PhotonPlayer(int id)
     {
         actorId = id;
-        this.isLocal = isLocal;
     }
 
     public int ID

@@ -9,7 +9,7 @@ public class RoomInfo
     protected bool isVisible;
     protected int maxPlayerCount;
     protected readonly Hashtable properties = new Hashtable();
-    int playerCount_;
+    int players;
     internal int nextActorId = 1;
 
     public string name
@@ -34,18 +34,13 @@ public class RoomInfo
 
     public int playerCount
     {
-        get { return playerCount_; }
-        internal set { playerCount_ = value; }
+        get { return players; }
+        internal set { players = value; }
     }
 
     public Hashtable customProperties
     {
         get { return properties; }
-    }
-
-    public override string ToString()
-    {
-        return string.Format("Room: '{0}' visible: {1} open: {2} max: {3} count: {4}", roomName, isVisible, isOpen, maxPlayerCount, playerCount_);
     }
 
     internal static void Merge(Hashtable target, Hashtable changes)
@@ -76,12 +71,6 @@ public class Room : RoomInfo
     {
         get { return isOpen; }
         set { isOpen = value; }
-    }
-
-    public new bool visible
-    {
-        get { return isVisible; }
-        set { isVisible = value; }
     }
 
     /// <summary>Merges the given properties into the room's (a null value removes the key).</summary>

@@ -1,5 +1,4 @@
-// Stand-in for Unity's legacy Animation (UnityEngine): plain, clips and states by name; a played state runs for its clip's length.
-using System.Collections;
+// Stand-in for Unity's legacy Animation (UnityEngine): plain, states by name; a played state runs for its clip's length.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +6,6 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
     }
 
@@ -17,11 +15,9 @@ namespace UnityEngine
         public string name { get; set; }
         public AnimationClip clip { get; internal set; }
         public bool enabled { get; set; }
-        public float weight { get; set; }
+        public float weight { get; set; } = 1f;
         public float speed { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
-        public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
 
         public float time
@@ -43,15 +39,15 @@ namespace UnityEngine
             if (m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever) return true;
             return time < length;
         }
+
+        internal void Halt() { enabled = false; startedAt = -1f; }
     }
 
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
 
         AnimationState State(string name)
         {
@@ -60,22 +56,13 @@ namespace UnityEngine
             if (!states.TryGetValue(name, out s))
             {
                 AnimationClip c = clip != null && clip.name == name ? clip : new AnimationClip { name = name };
-                s = new AnimationState { name = name, clip = c, weight = 1f };
+                s = new AnimationState { name = name, clip = c };
                 states[name] = s;
             }
             return s;
         }
 
         public AnimationState this[string name] { get { return State(name); } }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState s = State(newName);
-            s.clip = clip;
-        }
-
-        public void RemoveClip(string clipName) { states.Remove(clipName); }
-        public int GetClipCount() { return states.Count; }
 
         public bool isPlaying
         {
@@ -93,41 +80,27 @@ namespace UnityEngine
         }
 
         public bool Play() { return clip != null && Play(clip.name); }
-        public bool Play(PlayMode mode) { return Play(); }
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
-        public bool Play(string animation, PlayMode mode)
+        public bool Play(string animation)
         {
             AnimationState s = State(animation);
             if (s == null) return false;
-            foreach (AnimationState o in states.Values)
-                if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.enabled = false; o.startedAt = -1f; }
+            foreach (AnimationState o in states.Values) if (o != s) o.Halt();
             s.enabled = true;
             s.startedAt = Time.time;
             return true;
         }
 
+        public bool Play(string animation, PlayMode mode) { return Play(animation); }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-        public void Blend(string animation) { Play(animation); }
-        public void Blend(string animation, float targetWeight) { Play(animation); }
-        public void Blend(string animation, float targetWeight, float fadeLength) { Play(animation); }
-        public AnimationState PlayQueued(string animation) { Play(animation); return State(animation); }
-        public AnimationState PlayQueued(string animation, QueueMode queue) { Play(animation); return State(animation); }
 
-        public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.startedAt = -1f; } }
+        public void Stop() { foreach (AnimationState s in states.Values) s.Halt(); }
 
         public void Stop(string name)
         {
             AnimationState s;
-            if (name != null && states.TryGetValue(name, out s)) { s.enabled = false; s.startedAt = -1f; }
+            if (name != null && states.TryGetValue(name, out s)) s.Halt();
         }
-
-        public void Rewind() { foreach (AnimationState s in states.Values) if (s.startedAt >= 0f) s.startedAt = Time.time; }
-        public void Rewind(string name) { AnimationState s; if (name != null && states.TryGetValue(name, out s) && s.startedAt >= 0f) s.startedAt = Time.time; }
-        public void Sample() { }
-
-        public IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
         // ---- levels ----
         public static string loadedLevelName { get { return loadedLevelNameValue; } }
         public static int loadedLevel { get { return loadedLevelValue; } }
-        public static int levelCount { get { return EngineHost.SceneNames.Count; } }
         public static bool isLoadingLevel { get { return EngineHost.IsLoadingLevel; } }
 
         static string NameOf(int index)
@@ -38,25 +37,16 @@ namespace UnityEngine
         public static void LoadLevel(string name) { EngineHost.RequestLoad(name, false); }
         public static void LoadLevel(int index) { string n = NameOf(index); if (n != null) LoadLevel(n); }
         public static AsyncOperation LoadLevelAsync(string levelName) { return EngineHost.RequestLoad(levelName, false); }
-        public static AsyncOperation LoadLevelAsync(int index) { string n = NameOf(index); return n == null ? null : LoadLevelAsync(n); }
         public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(name, true); }
-        public static void LoadLevelAdditive(int index) { string n = NameOf(index); if (n != null) LoadLevelAdditive(n); }
         public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return EngineHost.RequestLoad(levelName, true); }
-        public static AsyncOperation LoadLevelAdditiveAsync(int index) { string n = NameOf(index); return n == null ? null : LoadLevelAdditiveAsync(n); }
 
         // ---- paths and device ----
         public static string persistentDataPath { get { return EngineHost.DataPath; } }
-        public static string temporaryCachePath { get { return EngineHost.DataPath; } }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isWebPlayer { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static string unityVersion { get { return "3.5.7f6"; } }
         public static string version { get { return "1.0"; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
@@ -77,7 +67,6 @@ namespace UnityEngine
 
         // ---- logs ----
         public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
-        public static void RegisterLogCallbackThreaded(LogCallback handler) { logCallback = handler; }
 
         static bool inCallback;
 
@@ -101,6 +90,4 @@ namespace UnityEngine
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-
-    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Russian = 30, Spanish = 34, Unknown = 42 }
 }

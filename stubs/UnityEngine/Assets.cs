@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public sealed class AssetBundle : Object
     {
-        public Object mainAsset { get; set; }
-
         // A blank object of that type, named name (the bundle's art is not part of this build).
         public Object Load(string name) { return Load(name, typeof(Object)); }
 
@@ -22,9 +20,7 @@ namespace UnityEngine
             return r;
         }
 
-        public bool Contains(string name) { return true; }
         public void Unload(bool unloadAllLoadedObjects) { }
-        public static AssetBundle CreateFromMemory(byte[] binary) { return new AssetBundle(); }
         public static AssetBundle CreateFromFile(string path) { return new AssetBundle(); }
     }
 
@@ -43,11 +39,7 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public sealed class Font : Object
-    {
-        public Material material { get; set; }
-        public bool HasCharacter(char c) { return true; }
-    }
+    public sealed class Font : Object { }
 
     // Blank stand-ins of assets that only the Unity project held.
     internal static class Placeholder
@@ -72,7 +64,7 @@ namespace UnityEngine
                 return ct == null ? null : go.AddComponent(ct);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
-            else if (type == typeof(Texture)) o = new Texture2D(1, 1);
+            else if (type == typeof(Texture) || type == typeof(Texture2D)) o = new Texture2D(1, 1);
             else if (type == typeof(Material)) o = new Material(Shader.Find("Diffuse"));
             else if (type.IsAbstract) return null;
             else

@@ -1,13 +1,9 @@
-// Stand-in for Unity's AudioSource and AudioClip (UnityEngine): plain, holds what is set; plays nothing (a clip "plays" for its length).
+// Stand-in for Unity's AudioSource, AudioClip and AudioListener (UnityEngine): plain, holds what is set; plays nothing (a clip "plays" for its length).
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
         public float length { get; set; } = 1f;
-        public int samples { get { return (int)(length * frequency); } }
-        public int frequency { get { return 44100; } }
-        public int channels { get { return 2; } }
-        public bool isReadyToPlay { get { return true; } }
     }
 
     public sealed class AudioSource : Behaviour
@@ -21,13 +17,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float panLevel { get; set; } = 1f;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public int priority { get; set; } = 128;
-        public bool ignoreListenerVolume { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public float dopplerLevel { get; set; } = 1f;
 
         public float time
         {
@@ -45,13 +34,15 @@ namespace UnityEngine
         }
 
         public void Play() { if (clip != null) { startedAt = Time.time; paused = false; } }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
         public void Stop() { startedAt = -1f; paused = false; }
         public void Pause() { if (startedAt >= 0f) paused = true; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Camera (UnityEngine): settings held; world/screen/viewport conversions by a plain perspective or orthographic projection.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,7 +16,6 @@ namespace UnityEngine
         public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0.02f);
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
-        public bool hdr { get; set; }
         public Vector3 velocity { get { return Vector3.zero; } }
 
         float aspectValue = -1f;
@@ -26,7 +24,6 @@ namespace UnityEngine
             get { return aspectValue > 0f ? aspectValue : pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; }
             set { aspectValue = value; }
         }
-        public void ResetAspect() { aspectValue = -1f; }
 
         float TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         float TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -54,18 +51,6 @@ namespace UnityEngine
         }
 
         public static Camera mainCamera { get { return main; } }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> r = new List<Camera>();
-                foreach (Object o in EngineHost.SceneObjects(typeof(Camera))) if (((Camera)o).enabled) r.Add((Camera)o);
-                return r.ToArray();
-            }
-        }
-
-        public static Camera current { get { return null; } }
 
 
         // ---- projection ----
@@ -116,21 +101,5 @@ namespace UnityEngine
         }
 
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-        public void Render() { }
     }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
-
-    public sealed class Skybox : Behaviour
-    {
-        public Material material { get; set; }
-    }
-
-    public sealed class FlareLayer : Behaviour { }
-    public sealed class GUILayer : Behaviour { }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
         public Animation animation { get { return go.animation; } }
         public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
         public ParticleSystem particleSystem { get { return go.particleSystem; } }
-        public GUIText guiText { get { return go.guiText; } }
-        public GUITexture guiTexture { get { return go.guiTexture; } }
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public Component GetComponent(string type) { return go.GetComponent(type); }

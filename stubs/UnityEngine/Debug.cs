@@ -6,7 +6,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild { get { return true; } }
-        public static bool developerConsoleVisible { get; set; }
 
         static void Write(string prefix, object message, LogType type)
         {

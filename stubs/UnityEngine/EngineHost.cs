@@ -468,10 +468,8 @@ namespace UnityEngine
                 if (!mb.startCalled || !Runs(mb)) continue;
                 MethodInfo m = Messages.Find(mb.GetType(), "OnGUI", false);
                 if (m == null || m.GetParameters().Length != 0) continue;
-                GUI.BeginOnGUI();
                 Messages.Invoke(mb, m, null);
             }
-            GUI.EndFrame();
         }
 
         internal static void LogException(Exception e)

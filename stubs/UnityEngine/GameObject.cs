@@ -40,8 +40,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         // Unity 3.x: 'active' is the object's own flag.
         public bool active
         {
@@ -79,8 +77,6 @@ namespace UnityEngine
         public Animation animation { get { return GetComponent<Animation>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public GUIText guiText { get { return GetComponent<GUIText>(); } }
-        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
         // ---- components ----
         public Component AddComponent(Type componentType)

@@ -33,10 +33,8 @@ namespace UnityEngine
         }
 
         public static Vector3 acceleration { get { return EngineHost.Acceleration; } }
-        public static int accelerationEventCount { get { return 1; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool compensateSensors { get; set; } = true;
-        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.LandscapeLeft; } }
 
         public static Touch[] touches { get { return noTouches; } }
         public static int touchCount { get { return 0; } }
@@ -45,18 +43,12 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool anyKey { get { return down.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
     }
 
     public struct Touch

@@ -36,7 +36,6 @@ namespace UnityEngine
             return Coroutines.Start(this, e, methodName);
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }

@@ -28,8 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID() { return instanceId; }
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -100,9 +98,6 @@ namespace UnityEngine
             EngineHost.DestroyNow(obj);
         }
 
-        public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             if (IsNull(target)) return;
@@ -136,6 +131,4 @@ namespace UnityEngine
             return r;
         }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 }

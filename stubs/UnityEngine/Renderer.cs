@@ -11,10 +11,6 @@ namespace UnityEngine
 
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
         public bool isVisible { get { return enabledFlag && gameObject != null && gameObject.activeFlag; } }
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
-        public int lightmapIndex { get; set; } = -1;
-        public int sortingOrder { get; set; }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         Material[] Shared()
@@ -68,8 +64,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; }
-        public bool updateWhenOffscreen { get; set; }
     }
 
     public class LineRenderer : Renderer
@@ -78,8 +72,6 @@ namespace UnityEngine
         public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
 
         public void SetVertexCount(int count)
         {
@@ -89,9 +81,6 @@ namespace UnityEngine
 
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public int positionCount { get { return points.Count; } }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public class TrailRenderer : Renderer
@@ -99,6 +88,5 @@ namespace UnityEngine
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; }
-        public bool autodestruct { get; set; }
     }
 }

@@ -15,9 +15,6 @@ namespace UnityEngine
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
-        public static bool showCursor { get; set; }
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
@@ -53,16 +50,5 @@ namespace UnityEngine
 
         public static string deviceModel { get { return "Stand-in Android Phone"; } }
         public static string deviceName { get { return "standin"; } }
-        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-        public static string operatingSystem { get { return "Android OS 4.0"; } }
-        public static int systemMemorySize { get { return 1024; } }
-        public static int graphicsMemorySize { get { return 256; } }
-        public static string graphicsDeviceName { get { return "Stand-in GPU"; } }
-        public static int processorCount { get { return 2; } }
-        public static bool supportsAccelerometer { get { return true; } }
-        public static bool supportsGyroscope { get { return false; } }
-        public static bool supportsVibration { get { return true; } }
     }
-
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
 }

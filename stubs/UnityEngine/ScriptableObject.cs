@@ -33,7 +33,5 @@ namespace UnityEngine
             Cloner.CopyFields(this, copy, new System.Collections.Generic.Dictionary<Object, Object>(System.Collections.Generic.ReferenceEqualityComparer.Instance));
             return copy;
         }
-
-        public void SetDirty() { }
     }
 }

@@ -4,14 +4,8 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level = 0;
-        public static string[] names { get { return new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-        public static int vSyncCount { get; set; }
-        public static int antiAliasing { get; set; }
-        public static int pixelLightCount { get; set; }
-        public static int masterTextureLimit { get; set; }
     }
 
     public static class RenderSettings
@@ -22,7 +16,6 @@ namespace UnityEngine
         public static float fogDensity { get; set; } = 0.01f;
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300f;
-        public static Color ambientLight { get; set; } = Color.gray;
         public static Material skybox { get; set; }
     }
 }

@@ -3,28 +3,23 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float timeValue, deltaValue, realtime, smoothDelta, unscaledDelta;
+        static float timeValue, deltaValue, realtime, smoothDelta;
         static int frames;
         internal static float levelLoadTime;
 
         public static float time { get { return timeValue; } }
         public static float deltaTime { get { return deltaValue; } }
-        public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float smoothDeltaTime { get { return smoothDelta; } }
         public static float realtimeSinceStartup { get { return realtime; } }
         public static float timeSinceLevelLoad { get { return timeValue - levelLoadTime; } }
-        public static float fixedTime { get { return timeValue; } }
         public static int frameCount { get { return frames; } }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static int captureFramerate { get; set; }
 
         internal static void BeginFrame(float dt)
         {
             if (dt < 0f) dt = 0f;
             frames++;
-            unscaledDelta = dt;
             deltaValue = dt * timeScale;
             timeValue += deltaValue;
             realtime += dt;
@@ -33,7 +28,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            timeValue = deltaValue = realtime = smoothDelta = unscaledDelta = levelLoadTime = 0f;
+            timeValue = deltaValue = realtime = smoothDelta = levelLoadTime = 0f;
             frames = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;

@@ -82,15 +82,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public Transform FindChild(string name) { return Find(name); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-                if (ReferenceEquals(t, parent)) return true;
-            return false;
-        }
-
         public void DetachChildren()
         {
             foreach (Transform c in ChildrenSnapshot()) c.parent = null;

@@ -1,0 +1,81 @@
+// Runs the game from its start, the host program, in a process of its own with a fresh data folder and its own
+// web server stand-in, typing the device's commands, as a player would; the tests read what it printed.
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class HostRun : IDisposable
+{
+    public static readonly string Repo = FindRepo();
+    public readonly string DataDir;
+    public readonly string ServerDir;
+
+    public HostRun()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        DataDir = Path.Combine(root, "device");
+        ServerDir = Path.Combine(root, "server");
+    }
+
+    // Starts the game, types the commands, quits, and returns all it printed.
+    public string Play(params string[] commands)
+    {
+        ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+            WorkingDirectory = Repo,
+        };
+        psi.Environment["GAME_DATA_DIR"] = DataDir;
+        psi.Environment["GAMESERVER_DATA"] = ServerDir;
+        psi.Environment["GAME_RESOURCES"] = Path.Combine(Repo, "Resources");
+        using (Process p = Process.Start(psi))
+        {
+            System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
+            System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
+            foreach (string c in commands)
+                p.StandardInput.WriteLine(c);
+            p.StandardInput.WriteLine("quit");
+            p.StandardInput.Close();
+            if (!p.WaitForExit(300000))
+            {
+                p.Kill(true);
+                throw new TimeoutException("the game did not quit");
+            }
+            return output.Result + err.Result;
+        }
+    }
+
+    // The text shown at a path by the last `screen` command before the given mark ("> screen" lines).
+    public static string Shown(string output, string pathEnd, int screen = -1)
+    {
+        string[] screens = output.Split("> screen");
+        string s = screens[screen < 0 ? screens.Length - 1 : screen];
+        foreach (string line in s.Split('\n'))
+        {
+            string l = line.TrimEnd('\r');
+            int colon = l.IndexOf(": ");
+            if (l.StartsWith("text ") && colon > 0 && l.Substring(5, colon - 5).EndsWith(pathEnd))
+                return l.Substring(colon + 2);
+        }
+        return null;
+    }
+
+    static string FindRepo()
+    {
+        for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (File.Exists(Path.Combine(d.FullName, "Game.csproj")))
+                return d.FullName;
+        throw new DirectoryNotFoundException("Game.csproj");
+    }
+
+    public void Dispose()
+    {
+        try { Directory.Delete(Path.GetDirectoryName(DataDir), true); } catch (IOException) { }
+    }
+}
