@@ -22,9 +22,12 @@ public static class Program
         return 0;
     }
 
-    // The game's web server stand-in, in this process, unless one already listens on the AppConfig port.
+    // The game's web server stand-in, in this process, unless one already listens on the AppConfig port or the
+    // setting GAMESERVER_EXTERNAL=1 says it is started apart (or not at all).
     public static GameServer.Server StartServer()
     {
+        if (Environment.GetEnvironmentVariable("GAMESERVER_EXTERNAL") == "1")
+            return null;
         try
         {
             GameServer.Server server = new GameServer.Server();

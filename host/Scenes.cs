@@ -54,6 +54,7 @@ public static class Scenes
         b.Add("Loading/TextBKG/LoadingText", typeof(SpriteText));
         b.Add("Loading/AccountSelectorPage", typeof(UIPanel), typeof(MenuOfAccountSelectorPage));
         b.links["MenuOfLoadingPage.accountSelectorPage"] = "AccountSelectorPage";
+        b.Get<UIPanel>("Loading/AccountSelectorPage").IsDismissed = true;
     }
 
     // Level2: the menus. Each page is an object under "UI" with its panel and its page component; the panel
@@ -106,6 +107,15 @@ public static class Scenes
         Page(b, "MenuOfThirdPanelControl.achievementUnlockPage", typeof(MenuOfAchievementUnlockPage));
         Page(b, "MenuOfFourthPanelControl.wizardPanel", typeof(MenuOfWizardPanel));
         b.Get<MenuOfPlayerInfoPage>("UI/photonPlayerInfoShowPanel").isPhoton = true;
+        // The main page's buttons, wired in the inspector; the welcome page's buttons by the names it switches on.
+        Button(b, "UI/mainPanel/HangarButton", "UI/mainPanel", typeof(MenuOfMainPage), "HangarButtonAction");
+        Button(b, "UI/mainPanel/SingleButton", "UI/mainPanel", typeof(MenuOfMainPage), "SingleButtonAction");
+        Button(b, "UI/mainPanel/VSPointRewardButton", "UI/mainPanel", typeof(MenuOfMainPage), "VSPointRewardButton");
+        Button(b, "UI/mainPanel/FreeButton", "UI/mainPanel", typeof(MenuOfMainPage), "FreeButtonAction");
+        b.links["MenuOfMainPage.freebutton"] = "FreeButton";
+        b.links["MenuOfWelcomePage.startButton"] = "StartButton";
+        b.links["MenuOfWelcomePage.skipButton"] = "SkipButton";
+        BuildHangar(b);
         // The panel shown first is set by the code; the top and bottom bars are loaded from their prefabs.
         b.links["MenuOfPanelControl.currentPanel"] = "/none";
         b.links["MenuOfRootPanelControl.topPanel"] = "/none";
@@ -123,10 +133,13 @@ public static class Scenes
         b.Add("UI/PlanePusher", typeof(IAPFighterPusher));
         b.Add("UI/WeaponPusher", typeof(IAPWeaponPusher));
         b.Add("UI/Wizard", typeof(WizardManager));
+        // The tutorial's arrows, found by name under UI.
+        b.links["WizardManager.UI"] = "/UI";
+        for (int i = 1; i <= 10; i++)
+            b.Add("UI/Wizard/Arrow" + i, typeof(WizardArrow));
         foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/WeaponGift", "UI/Welcome" })
             b.Get<UIPanel>(panel).IsDismissed = true;
-        b.Add("Managers", typeof(ScrollListManager), typeof(PlaneMessageManager), typeof(WeaponMessageManager),
-            typeof(ItemInformationManager), typeof(TechTreeManager), typeof(TechUpgradeState), typeof(LeaderboardManager));
+        b.Add("Managers", typeof(LeaderboardManager));
         b.Add("UI/PlayerInfoPage", typeof(UIPanel), typeof(PlayerInfoPageManager));
         b.Get<UIPanel>("UI/PlayerInfoPage").IsDismissed = true;
         foreach (string child in new[] { "levelText", "vsRatingText", "planeText" })
@@ -135,6 +148,52 @@ public static class Scenes
         b.Add("UI/PlayerInfoPage/RankIcon", typeof(PackedSprite));
         b.Add("UI/PlayerInfoPage/avatarPs", typeof(PackedSprite));
         b.Add("Hangar", typeof(HangarCamera), typeof(PlaneManager), typeof(CannonManager), typeof(MissileManager));
+    }
+
+    // The hangar page: its radios and tech buttons by the names its handlers switch on, the selector panel with the
+    // plane/missile/cannon lists and the plane/weapon cards, the item information bars and the tech tree.
+    static void BuildHangar(SceneBuilder b)
+    {
+        const string h = "UI/hangarPanel/";
+        b.links["MenuOfHangarPage.planeButton"] = "PlaneButton";
+        b.links["MenuOfHangarPage.missileButton"] = "MissileButton";
+        b.links["MenuOfHangarPage.cannonButton"] = "CannonButton";
+        Button(b, h + "TechButton", "UI/hangarPanel", typeof(MenuOfHangarPage), "TechButtonAction");
+        Button(b, h + "TechBackButton", "UI/hangarPanel", typeof(MenuOfHangarPage), "TechBackButtonAction");
+        b.links["MenuOfHangarPage.techButton"] = "TechButton";
+        b.links["MenuOfHangarPage.techBackButton"] = "TechBackButton";
+        b.links["MenuOfHangarPage.selectorPanel"] = "SelectorPanel";
+        b.links["MenuOfHangarPage.selectorManager"] = "SelectorPanel/ScrollList";
+        b.links["MenuOfHangarPage.planeMessage"] = "SelectorPanel/MessageBox/PlaneMessage";
+        b.links["MenuOfHangarPage.weaponMessage"] = "SelectorPanel/MessageBox/WeaponMessage";
+        b.links["MenuOfHangarPage.techTreePanel"] = "TechTreePanel";
+        b.links["MenuOfHangarPage.techTreeManager"] = "TechTreePanel/TechTree";
+        b.Add(h + "SelectorPanel", typeof(UIPanel));
+        b.Get<UIPanel>(h + "SelectorPanel").IsDismissed = true;
+        b.Add(h + "SelectorPanel/ScrollList", typeof(ScrollListManager));
+        foreach (string list in new[] { "plane", "missile", "cannon" })
+        {
+            b.links["ScrollListManager." + list + "ListPanel"] = list + "ListPanel";
+            b.links["ScrollListManager." + list + "ScrollList"] = list + "ListPanel/List";
+            b.Add(h + "SelectorPanel/ScrollList/" + list + "ListPanel", typeof(UIPanel));
+            b.Get<UIPanel>(h + "SelectorPanel/ScrollList/" + list + "ListPanel").IsDismissed = true;
+        }
+        b.links["ScrollListManager.arrowLeftButton"] = "ArrowLeftButton";
+        b.links["ScrollListManager.arrowRightButton"] = "ArrowRightButton";
+        b.Add(h + "SelectorPanel/MessageBox/PlaneMessage", typeof(PlaneMessageManager));
+        b.Add(h + "SelectorPanel/MessageBox/WeaponMessage", typeof(WeaponMessageManager));
+        b.Add(h + "ItemInformation", typeof(ItemInformationManager));
+        b.Add(h + "TechTreePanel", typeof(UIPanel));
+        b.Get<UIPanel>(h + "TechTreePanel").IsDismissed = true;
+        b.Add(h + "TechTreePanel/TechTree", typeof(TechTreeManager), typeof(TechUpgradeState));
+    }
+
+    // A button the scene wired to a method of a page (EZ GUI's scriptWithMethodToInvoke/methodToInvoke).
+    static void Button(SceneBuilder b, string path, string scriptPath, Type script, string method)
+    {
+        UIButton button = b.Add(path, typeof(UIButton)).GetComponent<UIButton>();
+        button.scriptWithMethodToInvoke = (MonoBehaviour)b.Add(scriptPath, script).GetComponent(script);
+        button.methodToInvoke = method;
     }
 
     // A page of the menus: an object under UI named after the controller's field, with a panel and the page.

@@ -12,6 +12,8 @@ public sealed class HostRun : IDisposable
     public static readonly string Repo = FindRepo();
     public readonly string DataDir;
     public readonly string ServerDir;
+    // Extra settings of the run (the server stand-in's, the host's).
+    public readonly System.Collections.Generic.Dictionary<string, string> Settings = new System.Collections.Generic.Dictionary<string, string>();
 
     public HostRun()
     {
@@ -34,6 +36,8 @@ public sealed class HostRun : IDisposable
         psi.Environment["GAME_DATA_DIR"] = DataDir;
         psi.Environment["GAMESERVER_DATA"] = ServerDir;
         psi.Environment["GAME_RESOURCES"] = Path.Combine(Repo, "Resources");
+        foreach (var setting in Settings)
+            psi.Environment[setting.Key] = setting.Value;
         using (Process p = Process.Start(psi))
         {
             System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();

@@ -22,4 +22,31 @@ public class StartTests
             Assert.Contains("panel UI/mainPanel", second);
         }
     }
+
+    [Fact]
+    public void AVersionTheServerRefusesAsksForTheUpgradeAndAMissingServerForARetry()
+    {
+        using (HostRun run = new HostRun())
+        {
+            run.Settings["GAMESERVER_VERSIONS"] = "0.9";
+            string refused = run.Play("screen", "alert GetItNow");
+            Assert.Contains("ALERT: New Version Available", refused);
+            Assert.Contains("[Application.OpenURL] http://127.0.0.1:18080/upgradeGooglePlay", refused);
+            Assert.DoesNotContain("PlayerAuthenticated", refused);
+            Assert.Equal(2, Count(refused, "CheckUpgradeAvailable"));
+        }
+        using (HostRun run = new HostRun())
+        {
+            run.Settings["GAMESERVER_EXTERNAL"] = "1";
+            string offline = run.Play("screen", "alert Retry");
+            Assert.Contains("ALERT: Connection Error", offline);
+            Assert.Equal(2, Count(offline, "CheckUpgradeAvailable"));
+            Assert.DoesNotContain("panel UI/mainPanel", offline);
+        }
+    }
+
+    static int Count(string s, string part)
+    {
+        return s.Split(part).Length - 1;
+    }
 }
