@@ -136,7 +136,10 @@ public static class Scenes
         // The tutorial's arrows, found by name under UI.
         b.links["WizardManager.UI"] = "/UI";
         for (int i = 1; i <= 10; i++)
-            b.Add("UI/Wizard/Arrow" + i, typeof(WizardArrow));
+            b.Add("UI/Wizard/Arrow" + i, typeof(MeshRenderer), typeof(WizardArrow));
+        // The mask shown over a panel change, cleared by name when its transition ends.
+        b.links["MenuOfRootPanelControl.maskPanel"] = "MaskPanel";
+        b.Add("UI/Root/MaskPanel/Mask", typeof(SimpleSprite));
         foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/WeaponGift", "UI/Welcome" })
             b.Get<UIPanel>(panel).IsDismissed = true;
         b.Add("Managers", typeof(LeaderboardManager));
