@@ -1,4 +1,5 @@
-// Level4, the battle scene, as the host builds it (see Scenes).
+// Level4, the battle scene, as the host builds it (see Scenes): the managers, cameras and HUD that the battle code
+// finds by inst/FindObjectOfType, GameObject.Find paths and the names its handlers switch on.
 using System;
 using UnityEngine;
 
@@ -6,5 +7,74 @@ public static class Battle4
 {
     public static void Build(SceneBuilder b)
     {
+        b.Add("GameManager", typeof(PhotonView), typeof(GameManager));
+        b.links["GameManager.menuOfGame"] = "/UI";
+        b.Add("Managers", typeof(TextManager), typeof(CameraManager), typeof(ExplosionManager), typeof(DFMController),
+            typeof(SceneManager));
+        b.Add("TrainingManager", typeof(TrainingManager));
+        b.Add("Pools", typeof(PoolManager)).GetComponent<PoolManager>().pools = new[]
+        {
+            BattlePrefabs.Pool("MissilePool"), BattlePrefabs.Pool("CannonPool"), BattlePrefabs.Pool("TargetRectPool"),
+            BattlePrefabs.Pool("DamageSmokePool"), BattlePrefabs.Pool("BigExplosionPool"),
+            BattlePrefabs.Pool("SmallExplosionPool"), BattlePrefabs.Pool("MissileExplosionPool"),
+            BattlePrefabs.Pool("CannonExplosionPool"), BattlePrefabs.Pool("CannonToTerrainExplosionPool")
+        };
+
+        // Cameras: the HUD's, the look-on and auto cameras the Bridge hands to the planes.
+        b.Add("HUDCamera", typeof(Camera));
+        b.Add("LookOnCamera", typeof(Camera), typeof(LookOnCameraController));
+        b.Add("AutoCamera", typeof(Camera), typeof(AutoCamera));
+        b.Add("Bridge", typeof(Bridge));
+        b.links["Bridge.HUDCamera"] = "/HUDCamera";
+        b.links["Bridge.HUDCamera_camera"] = "/HUDCamera";
+        b.links["Bridge.lookOnCamera"] = "/LookOnCamera";
+        b.links["Bridge.autoCamera"] = "/AutoCamera";
+        b.links["CameraManager.HUDCamera"] = "/HUDCamera";
+        b.links["CameraManager.lookOnCamera"] = "/LookOnCamera";
+        b.links["CameraManager.autoCamera"] = "/AutoCamera";
+        b.Add("TargetRectLock", typeof(ItweenMove));
+
+        // The UI root: MenuOfGame and its pages; the pause and game-over pages come from their prefabs.
+        b.Add("UI", typeof(MenuOfGame));
+        b.Add("UI/Radar");
+        foreach (string panel in new[] { "HUDKeep", "OverText", "BackLine" })
+            b.Add("UI/" + panel, typeof(UIPanel));
+        b.links["MenuOfGame.HUDPage"] = "/UI/HUDPage";
+        b.links["MenuOfGame.HUDKeep"] = "/UI/HUDKeep";
+        b.links["MenuOfGame.overTextPanel"] = "/UI/OverText";
+        b.links["MenuOfGame.backLine"] = "/UI/BackLine";
+        foreach (string loaded in new[] { "pausePage", "GameOverPage", "GameOverPageBack", "coopGameOverPage", "versusGameOverPage", "currentPage" })
+            b.links["MenuOfGame." + loaded] = "/none";
+        b.Add("UI/TransparentBKG", typeof(UIPanel), typeof(MenuOfTransparentBKGPage));
+        b.Add("UI/Popup", typeof(UIPanel), typeof(MenuOfPopupPage));
+        b.links["MenuOfPopupPage.myPanel"] = "/UI/Popup";
+        foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/OverText", "UI/BackLine" })
+            b.Get<UIPanel>(panel).IsDismissed = true;
+        MenuOfGame game = b.Get<MenuOfGame>("UI");
+        game.backPage_iph5 = (GameObject)Prefabs.Build("Prefabs/MenuPrefabs/" + Scenes.Gen + "/GameOverBack", typeof(GameObject));
+        game.backPage_iph4 = game.backPage_iph5;
+
+        // The HUD: buttons named as MenuOfHUDPage's handlers switch on them.
+        b.Add("UI/HUDPage", typeof(UIPanel), typeof(MenuOfHUDPage));
+        string[][] buttons =
+        {
+            new[] { "pauseButton", "PauseButton" }, new[] { "speedUpButton", "SpeedUpbutton" },
+            new[] { "speedDownButton", "SpeedDownButton" }, new[] { "DFMButton", "DFMButton" },
+            new[] { "cameraButton", "CameraButton" }, new[] { "cannonButton", "CannonButton" },
+            new[] { "missileButton", "MissileButton" }, new[] { "cannonChangeButton", "CannonChangeButton" },
+            new[] { "missileChangeButton", "MissileChangeButton" },
+        };
+        foreach (string[] button in buttons)
+        {
+            b.Add("UI/HUDPage/" + button[1], typeof(UIButton));
+            b.links["MenuOfHUDPage." + button[0]] = "/UI/HUDPage/" + button[1];
+        }
+        b.Add("UI/HUDPage/CannonCenter", typeof(MenuOfChangeWeapon)).GetComponent<MenuOfChangeWeapon>().weapon = Weapon.Cannon;
+        b.Add("UI/HUDPage/CannonCenter/Cannon/G230", typeof(UIProgressBar));
+        b.Add("UI/HUDPage/MissileCenter", typeof(MenuOfChangeWeapon)).GetComponent<MenuOfChangeWeapon>().weapon = Weapon.Missile;
+        b.links["MenuOfHUDPage.cannonChange"] = "/UI/HUDPage/CannonCenter";
+        b.links["MenuOfHUDPage.missileChange"] = "/UI/HUDPage/MissileCenter";
+        b.Add("UI/HUDPage/Reticle");
+        b.Add("UI/HUDPage/AutoTarget");
     }
 }

@@ -67,6 +67,13 @@ public static class Scenes
         b.Add("UI/Second", typeof(MenuOfSecondPanelControl));
         b.Add("UI/Third", typeof(MenuOfThirdPanelControl));
         b.Add("UI/Fourth", typeof(MenuOfFourthPanelControl));
+        // Each panel controller's backdrop, whose collider the second one turns on and off.
+        b.links["MenuOfPanelControl.transparentPanel"] = "transparentPanel";
+        foreach (string control in new[] { "UI/Root", "UI/First", "UI/Second", "UI/Third", "UI/Fourth", "UI/hangarPanel/SelectorPanel/ScrollList" })
+        {
+            b.Add(control + "/transparentPanel", typeof(UIPanel), typeof(BoxCollider));
+            b.Get<UIPanel>(control + "/transparentPanel").IsDismissed = true;
+        }
         Page(b, "MenuOfRootPanelControl.mainPanel", typeof(MenuOfMainPage));
         Page(b, "MenuOfRootPanelControl.hangarPanel", typeof(MenuOfHangarPage));
         Page(b, "MenuOfRootPanelControl.leaderBoardPanel", typeof(MenuOfLeaderboardPage));
@@ -151,6 +158,8 @@ public static class Scenes
         b.Add("UI/PlayerInfoPage/RankIcon", typeof(PackedSprite));
         b.Add("UI/PlayerInfoPage/avatarPs", typeof(PackedSprite));
         b.Add("Hangar", typeof(HangarCamera), typeof(PlaneManager), typeof(CannonManager), typeof(MissileManager));
+        OnlineScene.Menu(b);
+        LocalScene.Menu(b);
     }
 
     // The hangar page: its radios and tech buttons by the names its handlers switch on, the selector panel with the
