@@ -12,6 +12,15 @@ public static class Battle4
         b.Add("Managers", typeof(TextManager), typeof(CameraManager), typeof(ExplosionManager), typeof(DFMController),
             typeof(SceneManager));
         b.Add("TrainingManager", typeof(TrainingManager));
+        // The notices TextManager brings in and out: each text or backdrop with its panel.
+        foreach (string text in new[] { "XPText", "waveText", "infoText" })
+        {
+            b.Add("UI/Texts/" + text, typeof(SpriteText), typeof(UIPanel));
+            b.links["TextManager." + text] = "/UI/Texts/" + text;
+        }
+        b.Add("UI/Texts/infoBack", typeof(PackedSprite), typeof(UIPanel));
+        b.links["TextManager.infoBack"] = "/UI/Texts/infoBack";
+        b.Get<SceneManager>("Managers").skyBoxMaterial = new Material((Shader)null);
         b.Add("Pools", typeof(PoolManager)).GetComponent<PoolManager>().pools = new[]
         {
             BattlePrefabs.Pool("MissilePool"), BattlePrefabs.Pool("CannonPool"), BattlePrefabs.Pool("TargetRectPool"),
@@ -22,16 +31,17 @@ public static class Battle4
 
         // Cameras: the HUD's, the look-on and auto cameras the Bridge hands to the planes.
         b.Add("HUDCamera", typeof(Camera));
-        b.Add("LookOnCamera", typeof(Camera), typeof(LookOnCameraController));
-        b.Add("AutoCamera", typeof(Camera), typeof(AutoCamera));
+        b.Add("LookOnCamera", typeof(Camera), typeof(EF2PostEffect), typeof(LookOnCameraController));
+        b.Add("AutoCameraRig/AutoCamera", typeof(Camera), typeof(EF2PostEffect), typeof(ZoomCameraCombine), typeof(AutoCamera));
         b.Add("Bridge", typeof(Bridge));
         b.links["Bridge.HUDCamera"] = "/HUDCamera";
         b.links["Bridge.HUDCamera_camera"] = "/HUDCamera";
         b.links["Bridge.lookOnCamera"] = "/LookOnCamera";
-        b.links["Bridge.autoCamera"] = "/AutoCamera";
+        b.links["Bridge.autoCamera"] = "/AutoCameraRig/AutoCamera";
+        b.links["Bridge.autoCameraScript"] = "/AutoCameraRig/AutoCamera";
         b.links["CameraManager.HUDCamera"] = "/HUDCamera";
         b.links["CameraManager.lookOnCamera"] = "/LookOnCamera";
-        b.links["CameraManager.autoCamera"] = "/AutoCamera";
+        b.links["CameraManager.autoCamera"] = "/AutoCameraRig/AutoCamera";
         b.Add("TargetRectLock", typeof(ItweenMove));
 
         // The UI root: MenuOfGame and its pages; the pause and game-over pages come from their prefabs.
@@ -48,7 +58,8 @@ public static class Battle4
         b.Add("UI/TransparentBKG", typeof(UIPanel), typeof(MenuOfTransparentBKGPage));
         b.Add("UI/Popup", typeof(UIPanel), typeof(MenuOfPopupPage));
         b.links["MenuOfPopupPage.myPanel"] = "/UI/Popup";
-        foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/OverText", "UI/BackLine" })
+        foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/OverText", "UI/BackLine", "UI/Texts/XPText",
+            "UI/Texts/waveText", "UI/Texts/infoText", "UI/Texts/infoBack" })
             b.Get<UIPanel>(panel).IsDismissed = true;
         MenuOfGame game = b.Get<MenuOfGame>("UI");
         game.backPage_iph5 = (GameObject)Prefabs.Build("Prefabs/MenuPrefabs/" + Scenes.Gen + "/GameOverBack", typeof(GameObject));

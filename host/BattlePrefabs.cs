@@ -47,9 +47,11 @@ public static class BattlePrefabs
     // The body every plane shares: the model with its missile mounts and gun ports, as the fighters find them.
     static void Body(SceneBuilder b, string name)
     {
+        // What missiles touch: the plane's body.
+        b.Add(name, typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(40f, 12f, 40f);
         b.Add(name + "/Fighter/Airframe", typeof(MeshFilter), typeof(MeshRenderer));
-        b.Add(name + "/Fighter/ML");
-        b.Add(name + "/Fighter/MR");
+        b.Add(name + "/Fighter/ML", typeof(MeshFilter), typeof(MeshRenderer));
+        b.Add(name + "/Fighter/MR", typeof(MeshFilter), typeof(MeshRenderer));
         foreach (string side in new[] { "L", "R" })
         {
             string gun = name + "/Fighter/CannonPool/InstantBullet_" + side + "/";
@@ -66,11 +68,11 @@ public static class BattlePrefabs
             return null;
         Body(b, name);
         b.Add(name + "/Fighter/GunFire");
-        b.Add(name + "/Fighter/Propeller");
-        b.Add(name + "/Fighter/jsc/Cockpit");
+        b.Add(name + "/Fighter/Propeller", typeof(MeshRenderer));
+        b.Add(name + "/Fighter/jsc/Cockpit", typeof(MeshRenderer));
         b.Add(name + "/Fighter/Air-L", typeof(PackedSprite));
         b.Add(name + "/Fighter/Air-R", typeof(PackedSprite));
-        b.Add(name + "/CameraOffset/Main Camera", typeof(Camera), typeof(ZoomCameraCombine), typeof(ZoomCameraCombineForCockpit));
+        b.Add(name + "/CameraOffset/Main Camera", typeof(Camera), typeof(EF2PostEffect), typeof(ZoomCameraCombine), typeof(ZoomCameraCombineForCockpit));
         b.Add(name + "/CameraOffsetTemp");
         b.Add(name + "/PlayerTemp");
         b.Add(name + "/cloneObj/BulletTarget");
@@ -116,6 +118,9 @@ public static class BattlePrefabs
         switch (name)
         {
             case "MissilePool":
+                SphereCollider fuse = b.Add(name, typeof(SphereCollider)).GetComponent<SphereCollider>();
+                fuse.isTrigger = true;
+                fuse.radius = 8f;
                 return b.Add(name, typeof(PhotonView), typeof(Missile));
             case "CannonPool":
                 return b.Add(name, typeof(BulletMove));
@@ -124,7 +129,7 @@ public static class BattlePrefabs
                 b.Add(name + "/PlayerAlias", typeof(SpriteText));
                 b.Add(name + "/AIAlias", typeof(SpriteText));
                 b.Add(name + "/RankIcon", typeof(PackedSprite));
-                return b.Add(name);
+                return b.Add(name, typeof(PackedSprite));
             case "DamageSmokePool":
                 return b.Add(name, typeof(DamageSmokeMove));
             default:
@@ -152,7 +157,8 @@ public static class BattlePrefabs
                 b.links["MenuOfAllGameOverPage.fbButton"] = "FBButton";
                 return b.Add(name, typeof(UIPanel), typeof(MenuOfAllGameOverPage), typeof(MenuOfGameOverPage));
             case "GameOverBack":
-                return b.Add(name, typeof(UIPanel), typeof(MenuOfGameOverBack));
+                b.Add(name, typeof(UIPanel), typeof(MenuOfGameOverBack)).GetComponent<UIPanel>().IsDismissed = true;
+                return b.Add(name);
         }
         return null;
     }

@@ -35,10 +35,24 @@ public static class Prefabs
                 case "BottomPage": b.Add(name, typeof(UIPanel), typeof(MenuOfBottomPage)); return true;
                 case "RankSelectorItem": b.Add(name, typeof(RankSelectorItemManager)); return true;
                 case "TaskSelectorItem": b.Add(name, typeof(TaskSelectorItem)); return true;
-                case "IAPItem": b.Add(name, typeof(IAPItem)); return true;
-                case "PlaneIcon": b.Add(name, typeof(PlaneIcon)); return true;
+                case "IAPItem":
+                    // The row's buy button, wired in the prefab to BuyIAP.
+                    b.Add(name, typeof(IAPItem));
+                    UIButton buy = b.Add(name + "/BuyButton", typeof(UIButton)).GetComponent<UIButton>();
+                    buy.scriptWithMethodToInvoke = b.Get<IAPItem>(name);
+                    buy.methodToInvoke = "BuyIAP";
+                    return true;
+                case "PlaneIcon":
+                    b.links["PlaneIcon.selectorManager"] = "/none"; // set by the list that adds the icon
+                    b.Add(name, typeof(PlaneIcon));
+                    return true;
                 case "CannonIcon":
-                case "MissileIcon": b.Add(name, typeof(WeaponIcon)); return true;
+                case "MissileIcon":
+                    // The list sets the manager; the icon tells missile from cannon by its button's name.
+                    b.links["WeaponIcon.selectorManager"] = "/none";
+                    b.links["WeaponIcon.weaponButton"] = page == "CannonIcon" ? "CannonButton" : "MissileButton";
+                    b.Add(name, typeof(WeaponIcon));
+                    return true;
                 case "TechIcon": b.Add(name, typeof(TechIcon)); return true;
                 case "RoomIcon": b.Add(name, typeof(RoomIcon)); return true;
                 case "MissileArrowRadar": b.Add(name, typeof(ArrowBehaviour)); return true;
@@ -61,6 +75,6 @@ public static class Prefabs
             }
             return true;
         }
-        return false;
+        return BattlePrefabs.Describe(b, path);
     }
 }

@@ -123,6 +123,7 @@ public static class Scenes
         b.links["MenuOfWelcomePage.startButton"] = "StartButton";
         b.links["MenuOfWelcomePage.skipButton"] = "SkipButton";
         BuildHangar(b);
+        BuildShop(b);
         // The panel shown first is set by the code; the top and bottom bars are loaded from their prefabs.
         b.links["MenuOfPanelControl.currentPanel"] = "/none";
         b.links["MenuOfRootPanelControl.topPanel"] = "/none";
@@ -200,6 +201,47 @@ public static class Scenes
         b.Add(h + "TechTreePanel/TechTree", typeof(TechTreeManager), typeof(TechUpgradeState));
     }
 
+    // The money pages: the more-money page's button by name, the exchange rows (the inspector's rates, at
+    // DataManager.ExchangeRate silver a gold) wired to Convert, the confirm page's button to Confirm; the settings
+    // page's controls by the names its handlers switch on.
+    static void BuildShop(SceneBuilder b)
+    {
+        b.links["MenuOfMoreMoneyPage.button"] = "Button";
+        b.links["MenuOfMoreMoneyPage.cancelButton"] = "CancelButton";
+        MenuOfExchangeMoneyPage exchange = b.Get<MenuOfExchangeMoneyPage>("UI/exchangeMoneyPanel");
+        Button(b, "UI/exchangeMoneyPanel/ChangeButton", "UI/exchangeMoneyPanel", typeof(MenuOfExchangeMoneyPage), "ChangeButtonAction");
+        b.links["MenuOfExchangeMoneyPage.changeButton"] = "ChangeButton";
+        int[] golds = { 1, 10, 100 };
+        int rate = DataManager.ExchangeRate;
+        exchange.exchangeMonetItems = new ExchangeMonetItem[golds.Length];
+        exchange.leftPrices_ExchangeForSilver = new Price[golds.Length];
+        exchange.rightPrices_ExchangeForSilver = new Price[golds.Length];
+        exchange.leftPrices_ExchangeForGold = new Price[golds.Length];
+        exchange.rightPrices_ExchangeForGold = new Price[golds.Length];
+        for (int i = 0; i < golds.Length; i++)
+        {
+            string item = "UI/exchangeMoneyPanel/Item" + i;
+            exchange.exchangeMonetItems[i] = b.Add(item, typeof(ExchangeMonetItem)).GetComponent<ExchangeMonetItem>();
+            Button(b, item + "/Button", item, typeof(ExchangeMonetItem), "Convert");
+            exchange.leftPrices_ExchangeForSilver[i] = new Price(golds[i], 0);
+            exchange.rightPrices_ExchangeForSilver[i] = new Price(0, golds[i] * rate);
+            exchange.leftPrices_ExchangeForGold[i] = new Price(0, golds[i] * rate);
+            exchange.rightPrices_ExchangeForGold[i] = new Price(golds[i], 0);
+        }
+        b.links["ExchangeMonetItem.button"] = "Button";
+        Button(b, "UI/moneyExchangeConfirmPage/ConfirmButton", "UI/moneyExchangeConfirmPage", typeof(MenuOfMoneyExchangeConfirmPage), "Confirm");
+
+        b.links["MenuOfSettingPage.musicSlider"] = "MusicSlider";
+        b.links["MenuOfSettingPage.soundSlider"] = "SoundSlider";
+        b.links["MenuOfSettingPage.musicRadio"] = "MusicRadioButton";
+        b.links["MenuOfSettingPage.soundRadio"] = "SoundRadioButton";
+        b.links["MenuOfSettingPage.flipYRadio"] = "FlipYRadioButton";
+        b.links["MenuOfSettingPage.musicSliderButton"] = "MusicSliderButton";
+        b.links["MenuOfSettingPage.soundSliderButton"] = "SoundSliderButton";
+        b.links["MenuOfSettingPage.gravityControl"] = "GravityControl";
+        b.links["MenuOfSettingPage.joystickControl"] = "JoystickControl";
+    }
+
     // A button the scene wired to a method of a page (EZ GUI's scriptWithMethodToInvoke/methodToInvoke).
     static void Button(SceneBuilder b, string path, string scriptPath, Type script, string method)
     {
@@ -223,5 +265,12 @@ public static class Scenes
         b.Add("LoadLevel", typeof(MenuOfLoadLevel2x));
         b.Add("LoadLevel/topPage", typeof(PackedSprite));
         b.Add("LoadLevel/bottomPage", typeof(PackedSprite));
+        b.Add("LoadLevel/middleSprite", typeof(PackedSprite));
+        b.links["MenuOfLoadLevel2x.topPage"] = "/LoadLevel/topPage";
+        b.links["MenuOfLoadLevel2x.bottomPage"] = "/LoadLevel/bottomPage";
+        b.links["MenuOfLoadLevel2x.middleSprite"] = "/LoadLevel/middleSprite";
+        MenuOfLoadLevel2x loader = b.Get<MenuOfLoadLevel2x>("LoadLevel");
+        loader.LoadLevelMaterial = new Material((Shader)null);
+        loader.LoadLevelMaterial.name = "LoadLevel";
     }
 }

@@ -418,7 +418,7 @@ namespace UnityEngine
             Time.BeginFrame(dt);
             Input.BeginFrame();
             RunStarts();
-            if (Time.deltaTime > 0f) CallAll("FixedUpdate");
+            if (Time.deltaTime > 0f) { CallAll("FixedUpdate"); Physics.StepTriggers(); }
             CallAll("Update");
             Invokes.Run();
             Coroutines.Run(false);

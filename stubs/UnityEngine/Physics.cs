@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics (UnityEngine): colliders and rigidbodies hold what is set; queries hit nothing.
+// Stand-in for Unity's physics (UnityEngine): colliders and rigidbodies hold what is set; queries hit nothing; trigger contacts by bounds.
 namespace UnityEngine
 {
     public static class Physics
@@ -19,6 +19,30 @@ namespace UnityEngine
         public static bool CheckCapsule(Vector3 start, Vector3 end, float radius) { return false; }
         public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layermask) { return false; }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+
+        // Trigger contacts, as the physics step reports them: when a trigger collider's bounds come to meet another
+        // collider's, both objects get OnTriggerEnter with the other collider, once per contact.
+        static System.Collections.Generic.HashSet<long> touching = new System.Collections.Generic.HashSet<long>();
+
+        internal static void StepTriggers()
+        {
+            Object[] all = Object.FindObjectsOfType(typeof(Collider));
+            System.Collections.Generic.HashSet<long> now = new System.Collections.Generic.HashSet<long>();
+            for (int i = 0; i < all.Length; i++)
+            {
+                for (int j = i + 1; j < all.Length; j++)
+                {
+                    Collider a = (Collider)all[i], b = (Collider)all[j];
+                    if ((!a.isTrigger && !b.isTrigger) || !a.enabled || !b.enabled || !a.bounds.Intersects(b.bounds)) continue;
+                    long key = ((long)a.GetInstanceID() << 32) ^ (uint)b.GetInstanceID();
+                    now.Add(key);
+                    if (touching.Contains(key)) continue;
+                    a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+                    if (a && b) b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+            touching = now;
+        }
     }
 
     public struct RaycastHit

@@ -1,0 +1,37 @@
+using Xunit;
+
+// The hangar jobs from the main menu (issue 10): browsing the plane list, buying the first plane, an early unlock
+// refused for too little gold.
+public class MenuTests
+{
+    const string Top = "TopPage_iph5(Clone)/";
+    const string Planes = "planeListPanel/List/";
+
+    [Fact]
+    public void NewPilotBuysTheFirstPlaneAndAnEarlyUnlockWithoutGoldOpensTheMoreMoneyPage()
+    {
+        using (HostRun run = new HostRun())
+        {
+            string first = run.Play("tap SkipButton", "tap doneButton", "tap HangarButton", "screen",
+                "tap PlaneMessage/button", "tap planeInfoShowPanel/button", "screen",
+                "tap P51/planeButton", "tap PlaneMessage/button", "tap planeInfoShowPanel/button", "screen");
+            // Browsing: the base plane for sale, the others locked by level or by a goal.
+            Assert.Equal("BUY", HostRun.Shown(first, "PlaneMessage/button", 1));
+            Assert.Equal("150", HostRun.Shown(first, Planes + "P47/priceText", 1));
+            Assert.Equal("LV.3", HostRun.Shown(first, Planes + "P51/planeStateText", 1));
+            Assert.Equal("GOAL", HostRun.Shown(first, Planes + "RedBaron/planeStateText", 1));
+            string silver = HostRun.Shown(first, Top + "silverText", 1);
+            // Bought: the price taken, the plane equipped.
+            Assert.Equal((int.Parse(silver) - 150).ToString(), HostRun.Shown(first, Top + "silverText", 2));
+            Assert.Equal("EQUIPPED", HostRun.Shown(first, Planes + "P47/planeStateText", 2));
+            // The early unlock costs 5 gold; a new pilot has 3: the more-money page, nothing taken.
+            Assert.Equal("Your gold is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText"));
+            Assert.Equal("3", HostRun.Shown(first, Top + "goldText"));
+            Assert.Equal("LV.3", HostRun.Shown(first, Planes + "P51/planeStateText"));
+
+            string second = run.Play("tap HangarButton", "screen");
+            Assert.Equal(HostRun.Shown(first, Top + "silverText"), HostRun.Shown(second, Top + "silverText"));
+            Assert.Equal("EQUIPPED", HostRun.Shown(second, Planes + "P47/planeStateText"));
+        }
+    }
+}
