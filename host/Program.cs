@@ -79,6 +79,12 @@ public static class Program
                     Console.WriteLine("host: no control '" + arg + "' on screen");
                 RunFor(1f);
                 break;
+            case "type":
+                string[] field = arg.Split(new[] { ' ' }, 2);
+                if (!EZGUIHost.Type(field[0], field.Length > 1 ? field[1] : string.Empty))
+                    Console.WriteLine("host: no text field '" + field[0] + "' on screen");
+                RunFor(FrameTime * 2);
+                break;
             case "alert":
                 if (!EtceteraPlatformBinding.AnswerAlert(arg))
                     Console.WriteLine("host: no open alert with '" + arg + "'");
@@ -111,7 +117,7 @@ public static class Program
                 RunFor(2f);
                 return false;
             default:
-                Console.WriteLine("host: commands are tap NAME, alert BUTTON, swipe left|right|up|down, tilt X Y Z, gui LABEL, wait SECONDS, screen, quit");
+                Console.WriteLine("host: commands are tap NAME, type FIELD TEXT, alert BUTTON, swipe left|right|up|down, tilt X Y Z, gui LABEL, wait SECONDS, screen, quit");
                 break;
         }
         return true;

@@ -175,6 +175,8 @@ public class SceneBuilder
         {
             if (ft.IsAbstract)
                 return null;
+            if (asset && IsGameType(ft))
+                return null; // a prefab's link to a scene object is made by the code that places it
             if (!asset && IsGameType(ft) && ft != typeof(Transform))
             {
                 Object existing = Object.FindObjectOfType(ft);

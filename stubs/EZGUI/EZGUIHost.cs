@@ -51,6 +51,22 @@ public static class EZGUIHost
         return true;
     }
 
+    // Types text into the shown text field with this name or path, as the device's keyboard would.
+    public static bool Type(string nameOrPath, string text)
+    {
+        foreach (Object o in Object.FindObjectsOfType(typeof(UITextField)))
+        {
+            UITextField f = (UITextField)o;
+            string path = PathOf(f.transform);
+            if ((f.name == nameOrPath || path == nameOrPath.TrimStart('/') || path.EndsWith("/" + nameOrPath)) && Tappable(f))
+            {
+                f.Text = f.maxLength > 0 && text.Length > f.maxLength ? text.Substring(0, f.maxLength) : text;
+                return true;
+            }
+        }
+        return false;
+    }
+
     // What shows: the panels not dismissed ("panel PATH"), then the texts not hidden and not inside a
     // dismissed panel ("text PATH: TEXT").
     public static string[] ScreenLines()
