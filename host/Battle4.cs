@@ -86,6 +86,7 @@ public static class Battle4
         b.links["MenuOfHUDPage.cannonChange"] = "/UI/HUDPage/CannonCenter";
         b.links["MenuOfHUDPage.missileChange"] = "/UI/HUDPage/MissileCenter";
         b.Add("UI/HUDPage/Reticle");
-        b.Add("UI/HUDPage/AutoTarget");
+        b.Add("UI/HUDPage/AutoTarget", typeof(MeshRenderer));
+        OnlineScene.Battle(b);
     }
 }

@@ -31,7 +31,8 @@ public static class BattlePrefabs
             return false;
         if (root == null)
             return false;
-        Seal(b, root);
+        if (!path.StartsWith(Menu))
+            Seal(b, root);
         return true;
     }
 
@@ -48,7 +49,7 @@ public static class BattlePrefabs
     static void Body(SceneBuilder b, string name)
     {
         // What missiles touch: the plane's body.
-        b.Add(name, typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(40f, 12f, 40f);
+        b.Add(name, typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(80f, 40f, 80f);
         b.Add(name + "/Fighter/Airframe", typeof(MeshFilter), typeof(MeshRenderer));
         b.Add(name + "/Fighter/ML", typeof(MeshFilter), typeof(MeshRenderer));
         b.Add(name + "/Fighter/MR", typeof(MeshFilter), typeof(MeshRenderer));
@@ -120,7 +121,8 @@ public static class BattlePrefabs
             case "MissilePool":
                 SphereCollider fuse = b.Add(name, typeof(SphereCollider)).GetComponent<SphereCollider>();
                 fuse.isTrigger = true;
-                fuse.radius = 8f;
+                fuse.radius = 20f;
+                b.links["Missile.myTransform"] = "/" + name;
                 return b.Add(name, typeof(PhotonView), typeof(Missile));
             case "CannonPool":
                 return b.Add(name, typeof(BulletMove));

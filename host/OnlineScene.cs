@@ -75,6 +75,18 @@ public static class OnlineScene
         b.Add("UI/photonPlayerInfoShowPanel/Rank", typeof(SimpleSprite), typeof(LoadRankTexture));
     }
 
+    // What the battle scene holds for a versus match: the result page under UI, there from the start so that it hears
+    // the score of each kill; Continue by the name its handler switches on, and the score row it copies per player.
+    public static void Battle(SceneBuilder b)
+    {
+        const string page = "UI/VersusGameOverPage";
+        b.Add(page, typeof(UIPanel), typeof(MenuOfVersusGameOverPage)).GetComponent<UIPanel>().IsDismissed = true;
+        b.Add(page + "/ContinueButton", typeof(UIButton));
+        b.links["MenuOfVersusGameOverPage.continueButton"] = "ContinueButton";
+        b.Add(page + "/VersusScore", typeof(MenuOfVersusScore));
+        b.links["MenuOfVersusGameOverPage.versusScore"] = "VersusScore";
+    }
+
     // A page's button fields ("field=Name") linked to buttons of those names on the page.
     static void Buttons(SceneBuilder b, string page, string type, params string[] fields)
     {

@@ -57,9 +57,28 @@ public static class Prefabs
                 case "RoomIcon": b.Add(name, typeof(RoomIcon)); return true;
                 case "MissileArrowRadar": b.Add(name, typeof(ArrowBehaviour)); return true;
                 case "AvatarSelectorItem":
-                    foreach (string field in new[] { "gameObjects", "buttons", "avatars", "lockIcons", "moneyIcons", "avatarFrames" })
+                    foreach (string field in new[] { "avatars", "lockIcons", "moneyIcons", "avatarFrames" })
                         b.sizes["AvatarSelectorItemManager." + field] = 4;
-                    b.Add(name, typeof(AvatarSelectorItemManager));
+                    // Each of the four places is a button, renamed after its avatar, which the tap sends on.
+                    AvatarSelectorItemManager avatars = b.Add(name, typeof(AvatarSelectorItemManager)).GetComponent<AvatarSelectorItemManager>();
+                    avatars.gameObjects = new GameObject[4];
+                    avatars.buttons = new UIButton[4];
+                    for (int i = 0; i < 4; i++)
+                    {
+                        avatars.buttons[i] = b.Add(name + "/Item" + i, typeof(UIButton)).GetComponent<UIButton>();
+                        avatars.gameObjects[i] = avatars.buttons[i].gameObject;
+                    }
+                    return true;
+                case "TechLevelButtonPage":
+                    // The tier tabs: radios "X_n" and buttons "n", by the names the page parses.
+                    MenuOfRomeNumberAction tiers = b.Add(name, typeof(MenuOfRomeNumberAction)).GetComponent<MenuOfRomeNumberAction>();
+                    tiers.romeNumbersButton = new UIRadioBtn[3];
+                    tiers.buttons = new UIButton[3];
+                    for (int i = 0; i < 3; i++)
+                    {
+                        tiers.romeNumbersButton[i] = b.Add(name + "/Tabs/X_" + (i + 1), typeof(UIRadioBtn)).GetComponent<UIRadioBtn>();
+                        tiers.buttons[i] = b.Add(name + "/" + (i + 1), typeof(UIButton)).GetComponent<UIButton>();
+                    }
                     return true;
             }
         }

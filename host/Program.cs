@@ -69,6 +69,21 @@ public static class Program
     // One typed command of the device's stand-in; false once the game is quit.
     public static bool Command(string line)
     {
+        try
+        {
+            return Do(line);
+        }
+        catch (Exception e)
+        {
+            // As the engine does for the game's exceptions: printed, and the game goes on.
+            Console.WriteLine("Exception: " + e);
+            EngineHost.Exceptions.Add(e);
+            return true;
+        }
+    }
+
+    static bool Do(string line)
+    {
         string[] parts = line.Split(new[] { ' ' }, 2);
         string verb = parts[0].ToLowerInvariant();
         string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
@@ -108,6 +123,8 @@ public static class Program
                 break;
             case "screen":
                 foreach (string l in EZGUIHost.ScreenLines())
+                    Console.WriteLine(l);
+                foreach (string l in GUI.HostScreenLines())
                     Console.WriteLine(l);
                 if (EtceteraPlatformBinding.OpenAlert != null)
                     Console.WriteLine("alert: " + EtceteraPlatformBinding.OpenAlert);

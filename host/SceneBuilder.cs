@@ -175,8 +175,8 @@ public class SceneBuilder
         {
             if (ft.IsAbstract)
                 return null;
-            if (asset && IsGameType(ft))
-                return null; // a prefab's link to a scene object is made by the code that places it
+            if (asset && IsGameType(ft) && IsSingleton(ft))
+                return null; // a prefab's link to a scene's single manager is made by the code that places it
             if (!asset && IsGameType(ft) && ft != typeof(Transform))
             {
                 Object existing = Object.FindObjectOfType(ft);
@@ -205,11 +205,19 @@ public class SceneBuilder
             so.name = name;
             return so;
         }
-        if (ft.IsAbstract || ft.GetConstructor(Type.EmptyTypes) == null)
-            return null;
-        Object blank = (Object)Activator.CreateInstance(ft);
-        blank.name = name;
-        return blank;
+        return EngineHost.MakePlaceholder(name, ft);
+    }
+
+    // A scene's single manager: a MonoSingleton, or a class keeping a static instance of itself.
+    static bool IsSingleton(Type t)
+    {
+        for (Type b = t; b != null; b = b.BaseType)
+            if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(MonoSingleton<>))
+                return true;
+        foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            if (f.FieldType == t)
+                return true;
+        return false;
     }
 
     static object Blank(Type t)

@@ -122,8 +122,11 @@ public static class Scenes
         b.links["MenuOfMainPage.freebutton"] = "FreeButton";
         b.links["MenuOfWelcomePage.startButton"] = "StartButton";
         b.links["MenuOfWelcomePage.skipButton"] = "SkipButton";
+        b.links["MenuOfTaskPage.singleButton"] = "SingleButton";
+        b.links["MenuOfTaskPage.trainingButton"] = "TrainingButton";
         BuildHangar(b);
         BuildShop(b);
+        BuildProfile(b);
         // The panel shown first is set by the code; the top and bottom bars are loaded from their prefabs.
         b.links["MenuOfPanelControl.currentPanel"] = "/none";
         b.links["MenuOfRootPanelControl.topPanel"] = "/none";
@@ -199,6 +202,38 @@ public static class Scenes
         b.Add(h + "TechTreePanel", typeof(UIPanel));
         b.Get<UIPanel>(h + "TechTreePanel").IsDismissed = true;
         b.Add(h + "TechTreePanel/TechTree", typeof(TechTreeManager), typeof(TechUpgradeState));
+        // One tier radio a tech tree level; the tech page's research button, wired in the inspector.
+        b.sizes["TechTreeManager.dotSliderButton"] = 3;
+        b.links["TechTreeManager.techLevelButtonObject"] = "/none"; // loaded from its prefab
+        Button(b, "UI/techUpgradeInfoShowPanel/researchButton", "UI/techUpgradeInfoShowPanel", typeof(MenuOfTechInfoPage), "ResearchButtonAction");
+        b.links["MenuOfTechInfoPage.researchButton"] = "researchButton";
+        // The repair page's button, wired in the inspector.
+        Button(b, "UI/repairPanel/RepairButton", "UI/repairPanel", typeof(MenuOfRepairPage), "RepairButtonAction");
+    }
+
+    // The profile page's avatar and rank buttons and the main page's props button (inspector-wired to the first
+    // panel controller), the avatar page's buy/equip buttons, the props page's buttons by the names it sends on.
+    static void BuildProfile(SceneBuilder b)
+    {
+        Button(b, "UI/profilePanel/avatarButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInAvatarPanel");
+        Button(b, "UI/profilePanel/rankButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInRankPanel");
+        b.links["MenuOfProfilePage.avatarButton"] = "avatarButton";
+        b.links["MenuOfProfilePage.rankButton"] = "rankButton";
+        Button(b, "UI/mainPanel/PropsButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInPropsPanel");
+        Button(b, "UI/avatarShowPanel/buyButton", "UI/avatarShowPanel", typeof(MenuOfAvatarUnlcokPage), "BuyAvatar");
+        Button(b, "UI/avatarShowPanel/equipButton", "UI/avatarShowPanel", typeof(MenuOfAvatarUnlcokPage), "EquipAvatar");
+        Button(b, "UI/avatarShowPanel/achievementButton", "UI/avatarShowPanel", typeof(MenuOfAvatarUnlcokPage), "ShowAchievement");
+        b.links["MenuOfAvatarUnlcokPage.buyButton"] = "buyButton";
+        b.links["MenuOfAvatarUnlcokPage.equipButton"] = "equipButton";
+        b.links["MenuOfAvatarUnlcokPage.achievementButton"] = "achievementButton";
+        // The shown avatar's picture, which the page's BroadcastMessage reaches.
+        b.Add("UI/avatarShowPanel/avatarPicture", typeof(SimpleSprite), typeof(LoadAvatarTexture));
+        b.Get<LoadAvatarTexture>("UI/avatarShowPanel/avatarPicture").receiveMessenger = false;
+        b.links["MenuOfPropsPage.xpButton"] = "XP";
+        b.links["MenuOfPropsPage.attacButton"] = "Attack";
+        b.links["MenuOfPropsPage.armorButton"] = "Armor";
+        Button(b, "UI/propsInfoShowPanel/buyButton", "UI/propsInfoShowPanel", typeof(MenuOfPropsInfoPage), "BuyProps");
+        b.links["MenuOfPropsInfoPage.buyButton"] = "buyButton";
     }
 
     // The money pages: the more-money page's button by name, the exchange rows (the inspector's rates, at

@@ -26,8 +26,8 @@ public class MenuOfAllGameOverPage : MonoBehaviour {
 
     public MenuOfWeaponInfoPop myWeaponInfoPop;
 
-    private string weaponName1 = "R73";
-    private string weaponName2 = "G255";
+    private string weaponName1 = "G255";
+    private string weaponName2 = "R73";
     private int myAddVsPoint;
     private bool hasHighWave;
 

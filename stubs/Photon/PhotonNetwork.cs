@@ -330,6 +330,7 @@ public static class PhotonNetwork
     {
         if (currentRoom == null) return;
         currentRoom.playerCount--;
+        if (currentRoom.playerCount <= 0) rooms.Remove(currentRoom); // the server closes a room its last player leaves
         currentRoom = null;
         localPlayer.ID = isOfflineMode ? 1 : -1;
         lastAssignedViewId_Player = 0;

@@ -1,27 +1,21 @@
-// Stand-in for Prime31's GameCenterMultiplayerBinding and GameCenterMultiplayerManager: there are no other players, so matchmaking ends through the game's own failure callbacks (Unity messages such as FindMatchFailed, MatchmakerFailedEvent).
+// Stand-in for Prime31's GameCenterMultiplayerBinding and GameCenterMultiplayerManager: there are no other players, so a programmatic search finds nobody until the game cancels it, and the matchmaker ends through the game's own failure callback (Unity message MatchmakerFailedEvent).
 using System;
 
 public static class GameCenterMultiplayerBinding
 {
-    static int search;
-
     public static void findMatchProgrammaticallyWithFilters(int minPlayers, int maxPlayers, uint playerGroup, uint playerAttributes)
     {
-        int s = ++search;
-        ServiceCallbacks.NextFrame(delegate
-        {
-            if (s == search) ServiceCallbacks.SendToAll("FindMatchFailed", "No players were found for a match.");
-        });
+        Console.WriteLine("[GameCenter] searching for " + minPlayers + ".." + maxPlayers + " players, group " + playerGroup + ": nobody found yet");
     }
 
     public static void showMatchmakerWithFilters(int minPlayers, int maxPlayers, uint playerGroup, uint playerAttributes)
     {
+        Console.WriteLine("[GameCenter] matchmaker, group " + playerGroup + ": no players to invite");
         ServiceCallbacks.NextFrame(delegate { ServiceCallbacks.SendToAll("MatchmakerFailedEvent", "No players are available to invite."); });
     }
 
     public static void cancelProgrammaticMatchRequest()
     {
-        ++search;
     }
 
     public static void showFriendRequestController(string message, string[] playerIds)

@@ -20,6 +20,7 @@ public static class GameKitBinding
 
     public static void showPeerPicker(bool onlineOnly)
     {
+        Console.WriteLine("[GameKit] peer picker: no peers nearby");
         ServiceCallbacks.NextFrame(delegate { ServiceCallbacks.SendToAll("PeerPickerCancelled"); });
     }
 

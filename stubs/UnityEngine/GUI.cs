@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (UnityEngine): plain; a Button/Toggle answers pressed only when the host armed its text (EngineHost.PressGui).
+// Stand-in for Unity's immediate-mode GUI (UnityEngine): plain; a Button/Toggle answers pressed only when the host armed its text (EngineHost.PressGui); what the last frame drew is kept for the host's screen.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +8,23 @@ namespace UnityEngine
         static readonly List<string> armed = new List<string>();
 
         internal static void Arm(string label) { if (label != null) armed.Add(label); }
-        internal static void Reset() { armed.Clear(); color = Color.white; enabled = true; depth = 0; skin = null; }
+        internal static void Reset() { armed.Clear(); drawn.Clear(); drawnFrame = -1; color = Color.white; enabled = true; depth = 0; skin = null; }
+
+        // What this frame's OnGUI drew, as "gui KIND: TEXT" lines.
+        static readonly List<string> drawn = new List<string>();
+        static int drawnFrame = -1;
+
+        internal static void Draw(string kind, string text)
+        {
+            if (drawnFrame != Time.frameCount) { drawn.Clear(); drawnFrame = Time.frameCount; }
+            drawn.Add("gui " + kind + ": " + (text ?? "").Replace("\n", " / "));
+        }
+
+        /// <summary>Host view: the labels, buttons, toggles and fields the last frame's OnGUI drew (none if it drew nothing).</summary>
+        public static string[] HostScreenLines()
+        {
+            return drawnFrame == Time.frameCount ? drawn.ToArray() : new string[0];
+        }
 
         // True once for an armed label.
         internal static bool Take(string label)
@@ -33,26 +49,26 @@ namespace UnityEngine
             set { skinValue = value; }
         }
 
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Box(Rect position, string text) { }
-        public static bool Button(Rect position, string text) { return Take(text); }
-        public static bool Button(Rect position, string text, GUIStyle style) { return Take(text); }
-        public static bool Button(Rect position, GUIContent content) { return Take(TextOf(content)); }
-        public static bool Toggle(Rect position, bool value, string text) { return Take(text) ? !value : value; }
-        public static string TextField(Rect position, string text) { return text; }
+        public static void Label(Rect position, string text) { Draw("label", text); }
+        public static void Label(Rect position, string text, GUIStyle style) { Draw("label", text); }
+        public static void Box(Rect position, string text) { Draw("box", text); }
+        public static bool Button(Rect position, string text) { Draw("button", text); return Take(text); }
+        public static bool Button(Rect position, string text, GUIStyle style) { Draw("button", text); return Take(text); }
+        public static bool Button(Rect position, GUIContent content) { Draw("button", TextOf(content)); return Take(TextOf(content)); }
+        public static bool Toggle(Rect position, bool value, string text) { bool v = Take(text) ? !value : value; Draw("toggle " + (v ? "on" : "off"), text); return v; }
+        public static string TextField(Rect position, string text) { Draw("field", text); return text; }
     }
 
     public class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Take(text); }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Take(text); }
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Take(GUI.TextOf(content)); }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Take(text) ? !value : value; }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        public static void Label(string text, params GUILayoutOption[] options) { GUI.Draw("label", text); }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Draw("label", text); }
+        public static void Box(string text, params GUILayoutOption[] options) { GUI.Draw("box", text); }
+        public static bool Button(string text, params GUILayoutOption[] options) { GUI.Draw("button", text); return GUI.Take(text); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Draw("button", text); return GUI.Take(text); }
+        public static bool Button(GUIContent content, params GUILayoutOption[] options) { GUI.Draw("button", GUI.TextOf(content)); return GUI.Take(GUI.TextOf(content)); }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { bool v = GUI.Take(text) ? !value : value; GUI.Draw("toggle " + (v ? "on" : "off"), text); return v; }
+        public static string TextField(string text, params GUILayoutOption[] options) { GUI.Draw("field", text); return text; }
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }

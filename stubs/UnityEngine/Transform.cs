@@ -69,6 +69,7 @@ namespace UnityEngine
         public Transform Find(string name)
         {
             if (name == null) return null;
+            if (name.StartsWith("/")) { GameObject root = GameObject.Find(name); return root == null ? null : root.transform; } // a path from the scene's root
             Transform cur = this;
             foreach (string part in name.Split('/'))
             {

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+// The online jobs through Photon (issue 14): connect, rooms, robots from the server, a 1v1 match with a robot.
+public class OnlineTests
+{
+    // New player: skip the training, keep the name, open the multi page and connect.
+    static readonly string[] Connect = { "tap SkipButton", "tap doneButton", "tap multiButton", "tap OnlineButton", "wait 1" };
+
+    // The server keeps one uploaded profile besides the player's: the robot the room asks for.
+    static HostRun WithRobot()
+    {
+        HostRun run = new HostRun();
+        Directory.CreateDirectory(run.ServerDir);
+        File.WriteAllText(Path.Combine(run.ServerDir, "profiles.json"), JsonSerializer.Serialize(new Dictionary<string, Dictionary<string, string>>
+        {
+            ["robot-1"] = new Dictionary<string, string>
+            {
+                ["userId"] = "robot-1", ["userAlias"] = "Baron", ["currentAvatar"] = "Germany", ["currentFighter"] = "P47",
+                ["currentMissile"] = "V10", ["currentCannon"] = "G230", ["level"] = "1", ["vsRating"] = "1000",
+            },
+        }));
+        return run;
+    }
+
+    [Fact]
+    public void ACreatedRoomGetsARobotThatCanBeKickedAndLeavingAndJoiningByNameGoBackToTheList()
+    {
+        using (HostRun run = WithRobot())
+        {
+            string output = run.Play(Connect.Concat(new[]
+            {
+                "screen",
+                "tap CreateButton", "tap BattleModeRadioButton", "tap OKButton", "tap doneButton", "wait 14", "screen",
+                "tap BluePlayer1/button", "tap ReopenButton", "screen",
+                "tap photonRoomPanel/BackButton", "wait 1", "screen",
+                "tap JoinButton", "type nameInput Nowhere", "tap doneButton", "wait 1", "screen",
+                "tap photonRoomListPanel/BackButton", "wait 1", "screen",
+            }).ToArray());
+            // Connected: the room list with its quick-play rows.
+            Assert.Contains("panel UI/photonRoomListPanel", output.Split("> screen")[1]);
+            Assert.Equal("Quick Play 02", HostRun.Shown(output, "QuickPlay2/roomNameText", 1));
+            // The 1v1 room: the player on red, the robot the server sent on blue.
+            string room = output.Split("> screen")[2];
+            Assert.Contains("panel UI/photonRoomPanel", room);
+            Assert.Equal("--PVP", HostRun.Shown(output, "photonRoomPanel/gameModeText", 2));
+            Assert.Equal("NewPlayer", HostRun.Shown(output, "RedPlayer1/playerNameText", 2));
+            Assert.Equal("Baron", HostRun.Shown(output, "BluePlayer1/playerNameText", 2));
+            Assert.Equal("2/2", HostRun.Shown(output, "photonRoomPanel/playerNumText", 2));
+            // Kicked: the slot is empty again.
+            Assert.Null(HostRun.Shown(output, "BluePlayer1/playerNameText", 3));
+            Assert.Equal("1/2", HostRun.Shown(output, "photonRoomPanel/playerNumText", 3));
+            // Left: back in the list, where the emptied room is gone.
+            Assert.Contains("panel UI/photonRoomListPanel", output.Split("> screen")[4]);
+            Assert.DoesNotContain("/roomNameText: Room", output.Split("> screen")[4]);
+            // No room of that name: the join fails.
+            Assert.Equal("Can not find the room,please enter another room name", HostRun.Shown(output, "nameInputPanel/infoText", 5));
+            // Back from the list disconnects, to the multi page.
+            Assert.Contains("panel UI/multiPanel", output.Split("> screen")[6]);
+            Assert.DoesNotContain("Exception", output);
+        }
+    }
+
+    [Fact]
+    public void A1v1MatchWithARobotPlaysToItsEndAndThePlayersRatingChanges()
+    {
+        using (HostRun run = WithRobot())
+        {
+            string output = run.Play(Connect.Concat(new[]
+            {
+                "tap QuickPlay2/button", "wait 14", "tap StartButton", "wait 190", "screen",
+                "tap ContinueButton", "tap MenuButton", "wait 6", "screen",
+            }).ToArray());
+            Assert.Contains("Flurry event: ONLINE_BATTLE_1V1", output);
+            Assert.Equal("0m 0s", HostRun.Shown(output, "GameManager/roundTimeText", 1));
+            Assert.Equal("Baron", HostRun.Shown(output, "scrollListOfEnemyTeam/VersusScore(Clone)/nameText", 1));
+            // The rating change by the result page's rule: outcome from the score, 2 a kill, -1 a death (same level).
+            string[] score = HostRun.Shown(output, "VersusGameOverPage/scoreText", 1).Split('-');
+            int mine = int.Parse(score[0].Trim()), theirs = int.Parse(score[1].Trim());
+            int kills = int.Parse(HostRun.Shown(output, "scrollListOfMyTeam/VersusScore(Clone)/killsText", 1));
+            int deaths = int.Parse(HostRun.Shown(output, "scrollListOfMyTeam/VersusScore(Clone)/deathsText", 1));
+            int delta = (mine > theirs ? 10 : mine == theirs ? 5 : -5) + kills * 2 - deaths;
+            // Back in the menu, and the profile the game uploaded holds the new rating.
+            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[2]);
+            var kept = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json")));
+            Dictionary<string, string> player = kept.Where(p => p.Key != "robot-1").Single().Value;
+            Assert.Equal((150 + delta).ToString(), player["vsRating"]);
+        }
+    }
+}
