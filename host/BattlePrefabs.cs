@@ -78,6 +78,8 @@ public static class BattlePrefabs
         b.Add(name + "/PlayerTemp");
         b.Add(name + "/cloneObj/BulletTarget");
         b.Add(name + "/cloneObj/AutoBulletTarget");
+        // The autopilot's enemy is none until it finds the nearest one (a placeholder there would be chased instead).
+        b.links["AutoFly.enemyTF"] = "/none";
         return b.Add(name, typeof(FighterCommon), typeof(PhotonView), typeof(PlayerEventSync), typeof(Fighter),
             typeof(PlayerControl5), typeof(SpeedControl), typeof(SpecialMove), typeof(AutoFly), typeof(DFMFly),
             typeof(CockpitFly), typeof(PlayerAutoPilot), typeof(AutoFlyRect), typeof(ExecuteOrder));
@@ -119,10 +121,12 @@ public static class BattlePrefabs
         switch (name)
         {
             case "MissilePool":
-                SphereCollider fuse = b.Add(name, typeof(SphereCollider)).GetComponent<SphereCollider>();
+                // The fuse: the missile's own trigger, its myCollider (not a child's, which it would touch first).
+                BoxCollider fuse = b.Add(name, typeof(BoxCollider)).GetComponent<BoxCollider>();
                 fuse.isTrigger = true;
-                fuse.radius = 20f;
+                fuse.size = new Vector3(40f, 40f, 40f);
                 b.links["Missile.myTransform"] = "/" + name;
+                b.links["Missile.myCollider"] = "/" + name;
                 return b.Add(name, typeof(PhotonView), typeof(Missile));
             case "CannonPool":
                 return b.Add(name, typeof(BulletMove));

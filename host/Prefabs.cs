@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 public static class Prefabs
 {
-    static readonly string Menu = "Prefabs/MenuPrefabs/" + Scenes.Gen + "/";
+    public static readonly string Menu = "Prefabs/MenuPrefabs/" + Scenes.Gen + "/";
 
     // Called by Resources.Load for a path with no data file; null gives the engine's blank placeholder.
     public static Object Build(string path, Type type)
@@ -54,6 +54,7 @@ public static class Prefabs
                     b.Add(name, typeof(WeaponIcon));
                     return true;
                 case "TechIcon": b.Add(name, typeof(TechIcon)); return true;
+                case "LeaderboardItem": b.Add(name, typeof(LeaderboardItem)); return true;
                 case "RoomIcon": b.Add(name, typeof(RoomIcon)); return true;
                 case "MissileArrowRadar": b.Add(name, typeof(ArrowBehaviour)); return true;
                 case "AvatarSelectorItem":

@@ -139,6 +139,9 @@ public static class Scenes
         b.Add("UI/Welcome", typeof(UIPanel), typeof(MenuOfWelcomePage));
         b.Add("UI/Version", typeof(MenuOfVersionController));
         b.Add("UI/Information", typeof(InformationBar));
+        // The news ticker's width on screen and its speed (inspector values).
+        b.Get<InformationBar>("UI/Information").viewableArea = new Vector2(400, 30);
+        b.Get<InformationBar>("UI/Information").moveDistance = -400f;
         b.Add("UI/PlayAgain", typeof(MenuOfPlayAgainController));
         b.Add("UI/AdPopup", typeof(AdPopupController));
         b.Add("UI/PlanePusher", typeof(IAPFighterPusher));
@@ -234,6 +237,17 @@ public static class Scenes
         b.links["MenuOfPropsPage.armorButton"] = "Armor";
         Button(b, "UI/propsInfoShowPanel/buyButton", "UI/propsInfoShowPanel", typeof(MenuOfPropsInfoPage), "BuyProps");
         b.links["MenuOfPropsInfoPage.buyButton"] = "buyButton";
+        // The plane pack page's buttons by the names it switches on.
+        b.links["MenuOfPlaneGiftPage.buyBtn"] = "BuyBtn";
+        b.links["MenuOfPlaneGiftPage.thanksBtn"] = "ThanksBtn";
+        // The goal page's OK, wired in the inspector to the third panel controller (which then shows the next goal).
+        Button(b, "UI/achievementUnlockPage/OKButton", "UI/Third", typeof(MenuOfThirdPanelControl), "DismissCurrentPanel");
+        // The leaderboard's sort radios by the names the page switches on, and its row prefab.
+        b.links["MenuOfLeaderboardPage.flownButton"] = "FlownButton";
+        b.links["MenuOfLeaderboardPage.NPCKillsButton"] = "NPCKillsButton";
+        b.links["MenuOfLeaderboardPage.VSKillsButton"] = "VSKillsButton";
+        b.links["MenuOfLeaderboardPage.VSRatingButton"] = "VSRatingButton";
+        b.Get<MenuOfLeaderboardPage>("UI/leaderBoardPanel").leaderboardItemPrefab = (GameObject)Resources.Load(Prefabs.Menu + "LeaderboardItem", typeof(GameObject));
     }
 
     // The money pages: the more-money page's button by name, the exchange rows (the inspector's rates, at
@@ -275,6 +289,8 @@ public static class Scenes
         b.links["MenuOfSettingPage.soundSliderButton"] = "SoundSliderButton";
         b.links["MenuOfSettingPage.gravityControl"] = "GravityControl";
         b.links["MenuOfSettingPage.joystickControl"] = "JoystickControl";
+        foreach (string slider in new[] { "MusicSlider", "SoundSlider" })
+            b.Add("UI/settingPanel/" + slider, typeof(UISlider)).GetComponent<UISlider>().SetSize(200, 20);
     }
 
     // A button the scene wired to a method of a page (EZ GUI's scriptWithMethodToInvoke/methodToInvoke).

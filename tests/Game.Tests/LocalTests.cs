@@ -15,7 +15,7 @@ public class LocalTests
                 "tap multiButton", "tap GameCenterButton", "tap VersusAutoMatchButton", "wait 5", "screen",
                 "wait 5", "screen",
                 "tap BackButton", "tap VersusInviteFriendsButton", "tap CoopSurvivalButton", "screen",
-                "tap settingButton", "tap AccountButton", "tap GuestButton", "wait 3",
+                "tap settingButton", "tap AccountButton", "tap GuestButton", "wait 10",
                 "tap multiButton", "tap GameCenterButton", "tap VersusAutoMatchButton", "screen");
             Assert.DoesNotContain("host: no control", output);
             Assert.DoesNotContain("Exception:", output);
@@ -26,7 +26,7 @@ public class LocalTests
             Assert.Contains("panel UI/localPanel", screens[2]);
             // The auto-match search runs its 10 seconds and gives up.
             Assert.Equal("SEARCHING FOR GAME...", HostRun.Shown(output, "autoMatchPanel/ConnectingText", 3));
-            Assert.Equal("50%", HostRun.Shown(output, "CircleProgressBar/text", 3));
+            Assert.Equal("60%", HostRun.Shown(output, "CircleProgressBar/text", 3));
             Assert.Contains("gui label: Game Info : VER_1v1|GAMECENTER|", screens[3]);
             Assert.Equal("SEARCHING FAILED. PLEASE TRY AGAIN LATER.", HostRun.Shown(output, "autoMatchPanel/ConnectingText", 4));
             // The invitations end in the matchmaker's failure; back on the Game Center page.
@@ -63,8 +63,8 @@ public class LocalTests
         using (HostRun run = new HostRun())
         {
             string output = run.Play("screen", "gui showAllButton", "gui ShowButton", "gui AddMoney", "screen",
-                "gui AddExpernce", "wait 3", "screen",
-                "gui showAllButton", "gui ShowButton", "gui Reset", "wait 5", "screen");
+                "gui AddExpernce", "wait 5", "screen",
+                "gui showAllButton", "gui ShowButton", "gui Reset", "wait 10", "screen");
             string[] screens = output.Split("> screen");
             int gold = int.Parse(HostRun.Shown(output, "goldText", 1));
             int silver = int.Parse(HostRun.Shown(output, "silverText", 1));

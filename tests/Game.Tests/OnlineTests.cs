@@ -86,7 +86,8 @@ public class OnlineTests
             // Back in the menu, and the profile the game uploaded holds the new rating.
             Assert.Contains("panel UI/mainPanel", output.Split("> screen")[2]);
             var kept = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json")));
-            Dictionary<string, string> player = kept.Where(p => p.Key != "robot-1").Single().Value;
+            string userId = Path.GetFileName(Directory.GetFiles(run.DataDir, "*Data.dat").Single()).Replace("Data.dat", "");
+            Dictionary<string, string> player = kept[userId];
             Assert.Equal((150 + delta).ToString(), player["vsRating"]);
         }
     }

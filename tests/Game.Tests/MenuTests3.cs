@@ -1,0 +1,186 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using Xunit;
+
+// The hangar jobs (issue 10: ammunition, techs, avatars, props, repair, rank and profile pages) and the menu jobs
+// of issue 11 (tasks, settings, name, leaderboard, news), each from the start; results read on screen and in the profile
+// the game uploaded to the server stand-in.
+public class MenuTests3
+{
+    const string Top = "TopPage_iph5(Clone)/";
+
+    [Fact]
+    public void NewPilotResearchesATechBuysMissilesAndIsRefusedWhatItCannotAfford()
+    {
+        using (HostRun run = new HostRun())
+        {
+            string first = run.Play("tap SkipButton", "tap doneButton", "tap HangarButton",
+                "tap PlaneMessage/button", "tap planeInfoShowPanel/button",
+                "tap TechButton", "tap techButton", "screen", "tap researchButton", "screen",
+                "tap TechBackButton", "tap hangarPanel/MissileButton", "tap V21/MissileButton", "tap WeaponMessage/button",
+                "tap weaponInfoShowPanel/button", "screen",
+                "tap R73/MissileButton", "tap WeaponMessage/button", "tap weaponInfoShowPanel/button", "screen",
+                "tap " + Top + "backButton", "tap " + Top + "avatarButton", "tap profilePanel/avatarButton", "tap America", "screen");
+            // The first tech: 500 silver of the 1050 left after the plane; one of the plane's 15 techs researched.
+            Assert.Equal("High-Speed Propeller", HostRun.Shown(first, "techUpgradeInfoShowPanel/techNameText", 1));
+            Assert.Equal("500", HostRun.Shown(first, "techUpgradeInfoShowPanel/priceText", 1));
+            Assert.Equal("0%", HostRun.Shown(first, "TechTree/planeUpgradeState", 1));
+            Assert.Equal("550", HostRun.Shown(first, Top + "silverText", 2));
+            Assert.Equal("6%", HostRun.Shown(first, "TechTree/planeUpgradeState", 2));
+            // 50 V21 missiles for 400 silver.
+            Assert.Equal("50", HostRun.Shown(first, "weaponInfoShowPanel/ammoText", 3));
+            Assert.Equal("150", HostRun.Shown(first, Top + "silverText", 3));
+            // R73 costs 15 gold, a new pilot has 3: the more-money page, nothing taken.
+            Assert.Equal("Your gold is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText", 4));
+            Assert.Equal("3", HostRun.Shown(first, Top + "goldText", 4));
+            // A flag for level 5: locked for a level-1 pilot.
+            Assert.Contains("Require level 5", HostRun.Shown(first, "avatarShowPanel/propertyText"));
+
+            JsonObject p = Uploaded(run);
+            Assert.Equal("V21", (string)p["currentMissile"]);
+            Assert.Equal(50, Json(p, "ownerMissileCounts")["V21"].GetValue<int>());
+            Assert.False(Json(p, "ownerMissileCounts").AsObject().ContainsKey("R73"));
+            Assert.Equal(1, Json(p, "ownerTechs")["P47"].AsObject().Sum(t => t.Value.GetValue<int>()));
+            Assert.Equal("[\"Man\",\"Woman\"]", (string)p["ownerAvatars"]);
+
+            string second = run.Play("tap HangarButton", "tap TechButton", "screen");
+            Assert.Equal("150", HostRun.Shown(second, Top + "silverText"));
+            Assert.Equal("6%", HostRun.Shown(second, "TechTree/planeUpgradeState"));
+            Assert.Equal("V21", (string)Uploaded(run)["currentMissile"]);
+        }
+    }
+
+    [Fact]
+    public void PilotWithMoneyRepairsBuysPropsAndAFlagAndSeesTheRankAndProfilePages()
+    {
+        using (HostRun run = new HostRun())
+        {
+            run.Play("tap SkipButton", "tap doneButton", "tap HangarButton", "tap PlaneMessage/button", "tap planeInfoShowPanel/button");
+            // The server keeps a richer, damaged profile; a device without a save gets it back at the start.
+            Restore(run, p =>
+            {
+                p["gold"] = "100";
+                p["credit"] = "20000";
+                p["experience"] = "5000";
+                JsonNode durability = Json(p, "fighterDurability");
+                durability["P47"] = 500;
+                p["fighterDurability"] = durability.ToJsonString();
+            });
+            string output = run.Play("screen", "tap HangarButton", "tap PlaneMessage/button", "screen",
+                "tap RepairButton", "screen", "tap repairCompletedPanel/okButton", "tap achievementUnlockPage/OKButton",
+                "tap " + Top + "backButton", "tap PropsButton", "tap XP", "tap propsInfoShowPanel/buyButton", "screen",
+                "tap " + Top + "avatarButton", "screen", "tap profilePanel/avatarButton", "tap America", "tap avatarShowPanel/buyButton", "screen",
+                "tap " + Top + "avatarButton", "tap profilePanel/rankButton", "screen");
+            int gold = int.Parse(HostRun.Shown(output, Top + "goldText", 1));
+            Assert.Equal("20000", HostRun.Shown(output, Top + "silverText", 1));
+            // Repair: half the lost durability times the plane's rate; the first repair's goal pays 200 back.
+            Assert.Equal("50/100", HostRun.Shown(output, "repairPanel/stateValueText", 2));
+            Assert.Equal("250 CASH", HostRun.Shown(output, "repairPanel/priceText", 2));
+            Assert.Equal("Repair Completed!", HostRun.Shown(output, "repairCompletedPanel/titleText", 3));
+            Assert.Equal("100/100", HostRun.Shown(output, "PlaneMessage/stateValueText", 3));
+            Assert.Equal("19950", HostRun.Shown(output, Top + "silverText", 3));
+            // Double XP for 15 gold, 5 games.
+            Assert.Equal("5", HostRun.Shown(output, "propsInfoShowPanel/gameText", 4));
+            Assert.Equal((gold - 15).ToString(), HostRun.Shown(output, Top + "goldText", 4));
+            // The profile page's stats.
+            Assert.Equal("10", HostRun.Shown(output, "profilePanel/levelNumText", 5));
+            Assert.Equal("150", HostRun.Shown(output, "profilePanel/VSRatingNumText", 5));
+            // The flag at level 10: 2000 silver, owned and worn.
+            Assert.Equal("17950", HostRun.Shown(output, Top + "silverText", 6));
+            // The rank page: 11 ranks by VS points.
+            Assert.Contains("text UI/rankPanel/scrollList/RankSelectorItem(Clone)/vsRatingText: >19999", output);
+
+            JsonObject p = Uploaded(run);
+            Assert.Equal("America", (string)p["currentAvatar"]);
+            Assert.Contains("America", (string)p["ownerAvatars"]);
+            Assert.Equal(5, Json(p, "ownerProps")["xp"].GetValue<int>());
+            Assert.Equal(1000, Json(p, "fighterDurability")["P47"].GetValue<int>());
+        }
+    }
+
+    [Fact]
+    public void SettingsAndANewNameAreKeptTheLeaderboardListsTheKeptProfilesAndTheTickerShowsTheNews()
+    {
+        using (HostRun run = new HostRun())
+        {
+            // The server keeps another pilot, and has a news item.
+            Directory.CreateDirectory(run.ServerDir);
+            File.WriteAllText(Path.Combine(run.ServerDir, "profiles.json"),
+                "{\"other\": {\"userId\": \"other\", \"userAlias\": \"Baron\", \"deviceName\": \"IOS\", \"killsNpc\": \"42\", \"totleFlyTimes\": \"3600\", \"killsPlayerInBattle\": \"0\", \"vsRating\": \"90\"}}");
+            File.WriteAllText(Path.Combine(run.ServerDir, "information.json"), "[{\"text\": \"Double XP weekend!\", \"url\": \"\"}]");
+            string first = run.Play("tap SkipButton", "type nameInput Ace", "tap doneButton", "tap VSPointRewardButton", "screen",
+                "tap settingButton", "tap MusicRadioButton", "tap SoundRadioButton", "tap FlipYRadioButton", "tap JoystickControl",
+                "tap leaderBoardButton", "screen", "tap NPCKillsButton", "screen", "tap VSRatingButton", "screen");
+            Assert.Equal("Ace", HostRun.Shown(first, Top + "nameText", 1));
+            // The tasks page: the day's reward, the three VS-point goals of the day, the goals.
+            Assert.Contains("TaskSelectorItem(Clone)/contentText: VS Point reach 300", first.Split("> screen")[1]);
+            Assert.Contains("TaskSelectorItem(Clone)/awardText: 1 Gold", first.Split("> screen")[1]);
+            // Fly time: the other pilot first, then the player's own row, pinned as 2nd.
+            Assert.Contains("LeaderboardItem(Clone)/playerNameText: Baron", first.Split("> screen")[2]);
+            Assert.Equal("Ace", HostRun.Shown(first, "myItem/playerNameText", 2));
+            Assert.Equal("2.", HostRun.Shown(first, "myItem/indexText", 2));
+            Assert.Equal("42", HostRun.Shown(first, "LeaderboardItem(Clone)/contentText", 3));
+            // VS points: the player's 150 before the other's 90.
+            Assert.Equal("1.", HostRun.Shown(first, "myItem/championIndex", 4));
+            Assert.Equal("150", HostRun.Shown(first, "LeaderboardItem(Clone)/contentText", 4));
+
+            // A pushed item kept on the device.
+            string prefs = Path.Combine(run.DataDir, "PlayerPrefs.json");
+            JsonObject kept = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
+            kept["Information"] = new JsonArray("string", "[\"{\\\"text\\\":\\\"Kept news\\\",\\\"url\\\":\\\"\\\"}\"]");
+            File.WriteAllText(prefs, kept.ToJsonString());
+            List<string> commands = new List<string> { "tap settingButton" };
+            for (int i = 0; i < 25; i++)
+                commands.AddRange(new[] { "screen", "wait 1" });
+            string second = run.Play(commands.ToArray());
+            Assert.Equal("Ace", HostRun.Shown(second, Top + "nameText", 1));
+            Assert.Contains("text UI/settingPanel/JoystickControl: CONTROL PAD", second);
+            Assert.Contains("informationText/button: Kept news", second);
+            Assert.Contains("informationText/button: Double XP weekend!", second);
+
+            Dictionary<string, object> saved = Saved(run);
+            Assert.Equal("False", saved["musicOn"].ToString());
+            Assert.Equal("False", saved["soundOn"].ToString());
+            Assert.Equal("JOYSTICK", (string)Uploaded(run)["control"]);
+            Assert.Equal("Ace", (string)Uploaded(run)["userAlias"]);
+            Assert.Contains("\"Invert_Y\":[\"int\",\"1\"]", File.ReadAllText(prefs).Replace(" ", "").Replace("\n", "").Replace("\r", ""));
+        }
+    }
+
+    // The player's profile as last uploaded to the server stand-in.
+    static JsonObject Uploaded(HostRun run)
+    {
+        JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json"))).AsObject();
+        return all.First(p => (string)p.Value["userId"] != "other").Value.AsObject();
+    }
+
+    // A field of the uploaded profile holding JSON text.
+    static JsonNode Json(JsonObject profile, string field)
+    {
+        return JsonNode.Parse((string)profile[field]);
+    }
+
+    // Changes the profile the server keeps and removes the device's save, so the next start restores it.
+    static void Restore(HostRun run, System.Action<JsonObject> change)
+    {
+        string file = Path.Combine(run.ServerDir, "profiles.json");
+        JsonObject all = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+        foreach (KeyValuePair<string, JsonNode> p in all)
+            change(p.Value.AsObject());
+        File.WriteAllText(file, all.ToJsonString());
+        foreach (string save in Directory.GetFiles(run.DataDir, "*Data.dat"))
+            File.Delete(save);
+    }
+
+    // The device's save, decrypted with the profile key.
+    static Dictionary<string, object> Saved(HostRun run)
+    {
+        string key = JsonDocument.Parse(File.ReadAllText(Path.Combine(HostRun.Repo, "Resources/ScriptableObject/Config/AppConfig.json")))
+            .RootElement.GetProperty("fields").GetProperty("profileKey").GetString();
+        using (BinaryReader r = new BinaryReader(File.OpenRead(Directory.GetFiles(run.DataDir, "*Data.dat")[0])))
+            return (Dictionary<string, object>)JsonParse.Json.Deserialize(Utils.PassportDecrypt(r.ReadString(), key).Replace("\0", string.Empty));
+    }
+}
