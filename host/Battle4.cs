@@ -61,6 +61,21 @@ public static class Battle4
         foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/OverText", "UI/BackLine", "UI/Texts/XPText",
             "UI/Texts/waveText", "UI/Texts/infoText", "UI/Texts/infoBack" })
             b.Get<UIPanel>(panel).IsDismissed = true;
+        // Training: the start page (Skip/Continue) TrainingManager brings in, the completion page, and the sprite
+        // of the backdrop that the completion hides.
+        b.Add("UI/TrainingStartPage/SkipButton", typeof(UIButton));
+        b.Add("UI/TrainingStartPage/ContinueButton", typeof(UIButton));
+        b.Add("UI/TrainingStartPage", typeof(UIPanel), typeof(MenuOfTrainingStartPage));
+        b.links["MenuOfTrainingStartPage.skipBtn"] = "/UI/TrainingStartPage/SkipButton";
+        b.links["MenuOfTrainingStartPage.continueBtn"] = "/UI/TrainingStartPage/ContinueButton";
+        b.links["TrainingManager.myStartPanel"] = "/UI/TrainingStartPage";
+        b.Add("UI/TrainCompletePage/MainMenuButton", typeof(UIButton));
+        b.Add("UI/TrainCompletePage", typeof(UIPanel), typeof(MenuOfTrainCompletePage));
+        b.links["MenuOfTrainCompletePage.mainMenuBtn"] = "/UI/TrainCompletePage/MainMenuButton";
+        b.links["MenuOfGame.trainCompletePage"] = "/UI/TrainCompletePage";
+        b.Add("UI/TransparentBKG/Backdrop", typeof(SimpleSprite));
+        foreach (string panel in new[] { "UI/TrainingStartPage", "UI/TrainCompletePage" })
+            b.Get<UIPanel>(panel).IsDismissed = true;
         MenuOfGame game = b.Get<MenuOfGame>("UI");
         game.backPage_iph5 = (GameObject)Prefabs.Build("Prefabs/MenuPrefabs/" + Scenes.Gen + "/GameOverBack", typeof(GameObject));
         game.backPage_iph4 = game.backPage_iph5;

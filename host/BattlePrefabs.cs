@@ -153,7 +153,7 @@ public static class BattlePrefabs
                 return b.Add(name, typeof(UIPanel), typeof(MenuOfPausePage));
             case "TrainPausePage":
                 Buttons(b, name, "MenuOfTrainPausePage", "continueButton", "calibrationButton");
-                b.links["MenuOfTrainPausePage.menuButton"] = "TrianMenuButton";
+                b.links["MenuOfTrainPausePage.giveUpButton"] = "TrianMenuButton";
                 return b.Add(name, typeof(UIPanel), typeof(MenuOfTrainPausePage));
             case "GameOverPage":
                 Buttons(b, name, "MenuOfGameOverPage", "menuButton", "playAgainButton");
