@@ -1,23 +1,72 @@
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
-// The single-player survival battle (issue 12): from the main menu through the door loader into the fight, and
-// back through the game-over page.
+// The single-player survival battle (issue 12): from the main menu through the door loader into the fight, kills
+// with the game's own autopilot and weapons, and back through the game-over page with the rewards in the profile.
 public class BattleTests
 {
+    const string Top = "TopPage_iph5(Clone)/";
+
+    // Into wave 1, then the autopilot (the HUD's camera button) chases the nearest enemy while the pilot fires.
+    static string[] Fight(string weapon, int shots)
+    {
+        List<string> c = new List<string> { "screen", "tap UI/mainPanel/SingleButton", "tap UI/singlePanel/SingleButton",
+            "tilt -0.63 0 -0.92", "wait 10", "screen", "tap CameraButton", "wait 6" };
+        c.AddRange(Enumerable.Repeat("tap " + weapon, shots));
+        c.AddRange(new[] { "screen", "tap PauseButton", "tap GiveUpButton", "wait 6", "screen", "tap MenuButton", "wait 4",
+            "screen", "tap " + Top + "avatarButton", "screen" });
+        return c.ToArray();
+    }
+
+    static int Number(string shown)
+    {
+        return int.Parse(shown.TrimStart('+', ' '));
+    }
+
     [Fact]
-    public void SingleSurvivalSpawnsWaveOneAndGivingUpReturnsThroughTheResultsToTheMainMenu()
+    public void MissileKillsAdvanceTheWavesAndTheResultsRewardsAreKeptInTheProfile()
     {
         using (HostRun run = new HostRun())
         {
-            string output = run.Play(
-                "tap UI/mainPanel/SingleButton", "tap UI/singlePanel/SingleButton", "tilt -0.63 0 -0.92", "wait 12", "screen",
-                "tap PauseButton", "tap GiveUpButton", "wait 6", "screen",
-                "tap MenuButton", "wait 4", "screen");
-            Assert.Equal("1-40", HostRun.Shown(output, "UI/HUDPage/wave", 1));
-            Assert.NotNull(HostRun.Shown(output, "TargetRectPool(Clone)/AIAlias", 1));
-            Assert.Contains("panel UI/GameOverPage", output.Split("> screen")[2]);
-            Assert.Equal("WAVE:", HostRun.Shown(output, "UI/GameOverPage/waveText", 2));
-            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[3]);
+            string output = run.Play(Fight("MissileButton", 90));
+            int silver = Number(HostRun.Shown(output, Top + "silverText", 1));
+            Assert.Equal("1-40", HostRun.Shown(output, "UI/HUDPage/wave", 2));
+            Assert.NotNull(HostRun.Shown(output, "TargetRectPool(Clone)/AIAlias", 2));
+            // The results: kills, the waves completed, 5 XP a kill of these grade-1 planes and 10 a wave, 10 silver
+            // times each wave's number.
+            Assert.Contains("panel UI/GameOverPage", output.Split("> screen")[4]);
+            int kills = Number(HostRun.Shown(output, "GameOverPage/killsText", 4));
+            int waves = Number(HostRun.Shown(output, "GameOverPage/waveNumText", 4));
+            int xp = Number(HostRun.Shown(output, "GameOverPage/XPText", 4));
+            int credit = Number(HostRun.Shown(output, "GameOverPage/sliverText", 4));
+            Assert.True(kills >= 2 && waves >= 1, output.Split("> screen")[4]);
+            // The HUD shows the next wave some seconds after the last one is cleared.
+            int hudWave = Number(HostRun.Shown(output, "UI/HUDPage/wave", 3).Split('-')[0]);
+            Assert.InRange(hudWave, System.Math.Max(2, waves), waves + 1);
+            Assert.Equal(5 * kills + 10 * waves, xp);
+            Assert.Equal(10 * waves * (waves + 1) / 2, credit);
+            // Back on the main menu and its profile page, and again after a second start.
+            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[5]);
+            string second = run.Play("screen", "tap " + Top + "avatarButton", "screen");
+            foreach (string o in new[] { output, second })
+            {
+                int at = o == output ? 5 : 1;
+                Assert.Equal((silver + credit).ToString(), HostRun.Shown(o, Top + "silverText", at));
+                Assert.Equal(kills.ToString(), HostRun.Shown(o, "profilePanel/survivalKillsNumText", at + 1));
+                Assert.Equal(xp.ToString(), HostRun.Shown(o, "profilePanel/XPNumText", at + 1));
+                Assert.Equal(waves.ToString(), HostRun.Shown(o, "profilePanel/highestSingleWaveNumText", at + 1));
+            }
+        }
+    }
+
+    [Fact]
+    public void CannonRoundsReachAndKillAnEnemyPlane()
+    {
+        using (HostRun run = new HostRun())
+        {
+            string output = run.Play(Fight("CannonButton", 40));
+            Assert.True(Number(HostRun.Shown(output, "GameOverPage/killsText", 4)) >= 1);
         }
     }
 }
