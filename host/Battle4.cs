@@ -56,8 +56,7 @@ public static class Battle4
         foreach (string loaded in new[] { "pausePage", "GameOverPage", "GameOverPageBack", "coopGameOverPage", "versusGameOverPage", "currentPage" })
             b.links["MenuOfGame." + loaded] = "/none";
         b.Add("UI/TransparentBKG", typeof(UIPanel), typeof(MenuOfTransparentBKGPage));
-        b.Add("UI/Popup", typeof(UIPanel), typeof(MenuOfPopupPage));
-        b.links["MenuOfPopupPage.myPanel"] = "/UI/Popup";
+        Scenes.Popup(b);
         foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/OverText", "UI/BackLine", "UI/Texts/XPText",
             "UI/Texts/waveText", "UI/Texts/infoText", "UI/Texts/infoBack" })
             b.Get<UIPanel>(panel).IsDismissed = true;

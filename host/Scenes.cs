@@ -120,6 +120,10 @@ public static class Scenes
         Button(b, "UI/mainPanel/VSPointRewardButton", "UI/mainPanel", typeof(MenuOfMainPage), "VSPointRewardButton");
         Button(b, "UI/mainPanel/FreeButton", "UI/mainPanel", typeof(MenuOfMainPage), "FreeButtonAction");
         b.links["MenuOfMainPage.freebutton"] = "FreeButton";
+        // The tasks page's button to the VS-point rewards, and that page's continue button, wired in the inspector.
+        Button(b, "UI/taskPanel/VSRewardButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInVSRewardPanel");
+        Button(b, "UI/vsRewardPanel/ContinueButton", "UI/vsRewardPanel", typeof(MenuOfVSPointRewardPage), "ContinueAction");
+        b.links["MenuOfVSPointRewardPage.continueButton"] = "ContinueButton";
         b.links["MenuOfWelcomePage.startButton"] = "StartButton";
         b.links["MenuOfWelcomePage.skipButton"] = "SkipButton";
         b.links["MenuOfTaskPage.singleButton"] = "SingleButton";
@@ -133,8 +137,7 @@ public static class Scenes
         b.links["MenuOfRootPanelControl.bottomPanel"] = "/none";
 
         b.Add("UI/TransparentBKG", typeof(UIPanel), typeof(MenuOfTransparentBKGPage));
-        b.Add("UI/Popup", typeof(UIPanel), typeof(MenuOfPopupPage));
-        b.links["MenuOfPopupPage.myPanel"] = "/UI/Popup";
+        Popup(b);
         b.Add("UI/WeaponGift", typeof(UIPanel), typeof(MenuOfWeaponGiftShowPage));
         b.Add("UI/Welcome", typeof(UIPanel), typeof(MenuOfWelcomePage));
         b.Add("UI/Version", typeof(MenuOfVersionController));
@@ -248,6 +251,21 @@ public static class Scenes
         b.links["MenuOfLeaderboardPage.VSKillsButton"] = "VSKillsButton";
         b.links["MenuOfLeaderboardPage.VSRatingButton"] = "VSRatingButton";
         b.Get<MenuOfLeaderboardPage>("UI/leaderBoardPanel").leaderboardItemPrefab = (GameObject)Resources.Load(Prefabs.Menu + "LeaderboardItem", typeof(GameObject));
+    }
+
+    // The pop-up page (the level-up and goal queue, the network notices), in the menu and battle scenes: its cancel
+    // button by the name its handler switches on, and the review panel it brings in, whose buttons go by theirs.
+    public static void Popup(SceneBuilder b)
+    {
+        b.Add("UI/Popup", typeof(UIPanel), typeof(MenuOfPopupPage));
+        b.links["MenuOfPopupPage.myPanel"] = "/UI/Popup";
+        b.links["MenuOfPopupPage.cancelButton"] = "CancelButton";
+        b.links["MenuOfPopupPage.reviewPanel"] = "/UI/ReviewPanel";
+        b.Add("UI/ReviewPanel", typeof(UIPanel), typeof(ReviewPanel));
+        b.links["ReviewPanel.button"] = "Button";
+        b.links["ReviewPanel.cancelButton"] = "Cancel";
+        b.Get<UIPanel>("UI/Popup").IsDismissed = true;
+        b.Get<UIPanel>("UI/ReviewPanel").IsDismissed = true;
     }
 
     // The money pages: the more-money page's button by name, the exchange rows (the inspector's rates, at
