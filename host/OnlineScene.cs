@@ -75,8 +75,8 @@ public static class OnlineScene
         b.Add("UI/photonPlayerInfoShowPanel/Rank", typeof(SimpleSprite), typeof(LoadRankTexture));
     }
 
-    // What the battle scene holds for a versus match: the result page under UI, there from the start so that it hears
-    // the score of each kill; Continue by the name its handler switches on, and the score row it copies per player.
+    // What the battle scene holds for an online match: the versus result page under UI, there from the start so that it
+    // hears the score of each kill; Continue by the name its handler switches on, and the score row it copies per player.
     public static void Battle(SceneBuilder b)
     {
         const string page = "UI/VersusGameOverPage";
@@ -85,6 +85,17 @@ public static class OnlineScene
         b.links["MenuOfVersusGameOverPage.continueButton"] = "ContinueButton";
         b.Add(page + "/VersusScore", typeof(MenuOfVersusScore));
         b.links["MenuOfVersusGameOverPage.versusScore"] = "VersusScore";
+
+        // The co-op result page likewise, there from the start (its Start clears the texts, so it must have run
+        // before SetUp fills them): Continue by name, and the two score rows, the player's and the teammate's.
+        const string coop = "UI/CoopGameOverPage";
+        b.Add(coop, typeof(UIPanel), typeof(MenuOfCoopGameOverPage)).GetComponent<UIPanel>().IsDismissed = true;
+        b.Add(coop + "/ContinueButton", typeof(UIButton));
+        b.links["MenuOfCoopGameOverPage.continueButton"] = "ContinueButton";
+        b.Add(coop + "/Me", typeof(MenuOfCoopScore));
+        b.Add(coop + "/Teammate", typeof(MenuOfCoopScore));
+        b.links["MenuOfCoopGameOverPage.me"] = "Me";
+        b.links["MenuOfCoopGameOverPage.teammate"] = "Teammate";
     }
 
     // A page's button fields ("field=Name") linked to buttons of those names on the page.

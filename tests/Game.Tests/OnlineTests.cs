@@ -8,21 +8,22 @@ using Xunit;
 public class OnlineTests
 {
     // New player: skip the training, keep the name, open the multi page and connect.
-    static readonly string[] Connect = { "tap SkipButton", "tap doneButton", "tap multiButton", "tap OnlineButton", "wait 1" };
+    internal static readonly string[] Connect = { "tap SkipButton", "tap doneButton", "tap multiButton", "tap OnlineButton", "wait 1" };
 
-    // The server keeps one uploaded profile besides the player's: the robot the room asks for.
-    static HostRun WithRobot()
+    // The server keeps uploaded profiles besides the player's: the robots the room asks for (Baron, then the others).
+    internal static HostRun WithRobot(params string[] others)
     {
         HostRun run = new HostRun();
         Directory.CreateDirectory(run.ServerDir);
-        File.WriteAllText(Path.Combine(run.ServerDir, "profiles.json"), JsonSerializer.Serialize(new Dictionary<string, Dictionary<string, string>>
-        {
-            ["robot-1"] = new Dictionary<string, string>
+        var profiles = new Dictionary<string, Dictionary<string, string>>();
+        string[] aliases = new[] { "Baron" }.Concat(others).ToArray();
+        for (int i = 0; i < aliases.Length; i++)
+            profiles["robot-" + (i + 1)] = new Dictionary<string, string>
             {
-                ["userId"] = "robot-1", ["userAlias"] = "Baron", ["currentAvatar"] = "Germany", ["currentFighter"] = "P47",
+                ["userId"] = "robot-" + (i + 1), ["userAlias"] = aliases[i], ["currentAvatar"] = "Germany", ["currentFighter"] = "P47",
                 ["currentMissile"] = "V10", ["currentCannon"] = "G230", ["level"] = "1", ["vsRating"] = "1000",
-            },
-        }));
+            };
+        File.WriteAllText(Path.Combine(run.ServerDir, "profiles.json"), JsonSerializer.Serialize(profiles));
         return run;
     }
 
