@@ -53,7 +53,10 @@ public static class Prefabs
                     b.links["WeaponIcon.weaponButton"] = page == "CannonIcon" ? "CannonButton" : "MissileButton";
                     b.Add(name, typeof(WeaponIcon));
                     return true;
-                case "TechIcon": b.Add(name, typeof(TechIcon)); return true;
+                case "TechIcon":
+                    // The player tells the tree's icons apart by the tech each pictures; a tap names it so.
+                    b.Add(name, typeof(TechIcon), typeof(TechIconName));
+                    return true;
                 case "LeaderboardItem": b.Add(name, typeof(LeaderboardItem)); return true;
                 case "RoomIcon": b.Add(name, typeof(RoomIcon)); return true;
                 case "MissileArrowRadar": b.Add(name, typeof(ArrowBehaviour)); return true;
@@ -96,5 +99,16 @@ public static class Prefabs
             return true;
         }
         return BattlePrefabs.Describe(b, path);
+    }
+}
+
+// The host's part of the tech icon prefab: names the icon after the tech it shows, as its picture does on screen.
+public class TechIconName : MonoBehaviour
+{
+    void LateUpdate()
+    {
+        TechIcon icon = GetComponent<TechIcon>();
+        if (icon.tech != null && !string.IsNullOrEmpty(icon.tech.techName))
+            name = icon.tech.techName;
     }
 }

@@ -205,6 +205,11 @@ public static class Scenes
         b.Add(h + "SelectorPanel/MessageBox/PlaneMessage", typeof(PlaneMessageManager));
         b.Add(h + "SelectorPanel/MessageBox/WeaponMessage", typeof(WeaponMessageManager));
         b.Add(h + "ItemInformation", typeof(ItemInformationManager));
+        // The hangar's plane stats and the repair page's are two sets of rows.
+        b.Add(h + "ItemInformation/planeInfoManager", typeof(PlaneInfoManager));
+        b.Add("UI/repairPanel/planeInfoManager", typeof(PlaneInfoManager));
+        b.links["ItemInformationManager.planeInfoManager"] = "planeInfoManager";
+        b.links["MenuOfRepairPage.planeInfoManager"] = "planeInfoManager";
         b.Add(h + "TechTreePanel", typeof(UIPanel));
         b.Get<UIPanel>(h + "TechTreePanel").IsDismissed = true;
         b.Add(h + "TechTreePanel/TechTree", typeof(TechTreeManager), typeof(TechUpgradeState));

@@ -23,6 +23,7 @@ public class MenuTests3
                 "tap TechBackButton", "tap hangarPanel/MissileButton", "tap V21/MissileButton", "tap WeaponMessage/button",
                 "tap weaponInfoShowPanel/button", "screen",
                 "tap R73/MissileButton", "tap WeaponMessage/button", "tap weaponInfoShowPanel/button", "screen",
+                "tap TechButton", "tap EnergyTech/techButton", "tap researchButton", "screen",
                 "tap " + Top + "backButton", "tap " + Top + "avatarButton", "tap profilePanel/avatarButton", "tap America", "screen");
             // The first tech: 500 silver of the 1050 left after the plane; one of the plane's 15 techs researched.
             Assert.Equal("High-Speed Propeller", HostRun.Shown(first, "techUpgradeInfoShowPanel/techNameText", 1));
@@ -36,6 +37,9 @@ public class MenuTests3
             // R73 costs 15 gold, a new pilot has 3: the more-money page, nothing taken.
             Assert.Equal("Your gold is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText", 4));
             Assert.Equal("3", HostRun.Shown(first, Top + "goldText", 4));
+            // Energy Tech costs 500 silver of the 150 left: the more-money page, nothing taken.
+            Assert.Equal("Your cash is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText", 5));
+            Assert.Equal("150", HostRun.Shown(first, Top + "silverText", 5));
             // A flag for level 5: locked for a level-1 pilot.
             Assert.Contains("Require level 5", HostRun.Shown(first, "avatarShowPanel/propertyText"));
 
@@ -54,7 +58,7 @@ public class MenuTests3
     }
 
     [Fact]
-    public void PilotWithMoneyRepairsBuysPropsAndAFlagAndSeesTheRankAndProfilePages()
+    public void PilotWithMoneyRepairsResearchesBuysCannonShellsPropsAndAFlagAndSeesTheRankAndProfilePages()
     {
         using (HostRun run = new HostRun())
         {
@@ -71,7 +75,9 @@ public class MenuTests3
             });
             string output = run.Play("screen", "tap HangarButton", "tap PlaneMessage/button", "screen",
                 "tap RepairButton", "screen", "tap repairCompletedPanel/okButton", "tap achievementUnlockPage/OKButton",
-                "tap " + Top + "backButton", "tap PropsButton", "tap XP", "tap propsInfoShowPanel/buyButton", "screen",
+                "tap TechButton", "tap ArmorTech/techButton", "tap researchButton", "tap TechBackButton", "screen",
+                "tap hangarPanel/CannonButton", "tap G245/CannonButton", "tap WeaponMessage/button", "tap weaponInfoShowPanel/button", "screen",
+                "tap G230/CannonButton", "tap " + Top + "backButton", "tap PropsButton", "tap XP", "tap propsInfoShowPanel/buyButton", "screen",
                 "tap " + Top + "avatarButton", "screen", "tap profilePanel/avatarButton", "tap America", "tap avatarShowPanel/buyButton", "screen",
                 "tap " + Top + "avatarButton", "tap profilePanel/rankButton", "screen");
             int gold = int.Parse(HostRun.Shown(output, Top + "goldText", 1));
@@ -82,14 +88,20 @@ public class MenuTests3
             Assert.Equal("Repair Completed!", HostRun.Shown(output, "repairCompletedPanel/titleText", 3));
             Assert.Equal("100/100", HostRun.Shown(output, "PlaneMessage/stateValueText", 3));
             Assert.Equal("19950", HostRun.Shown(output, Top + "silverText", 3));
+            // Armor Tech for 500 silver: the hangar's armor row shows its 5%.
+            Assert.Equal("+5%", HostRun.Shown(output, "planeInfoManager/armorValText", 4));
+            Assert.Equal("19450", HostRun.Shown(output, Top + "silverText", 4));
+            // 1000 G245 rounds for 500 silver on the 1000 given at the start; then the base cannon is chosen.
+            Assert.Equal("2000", HostRun.Shown(output, "weaponInfoShowPanel/ammoText", 5));
+            Assert.Equal("18950", HostRun.Shown(output, Top + "silverText", 5));
             // Double XP for 15 gold, 5 games.
-            Assert.Equal("5", HostRun.Shown(output, "propsInfoShowPanel/gameText", 4));
-            Assert.Equal((gold - 15).ToString(), HostRun.Shown(output, Top + "goldText", 4));
+            Assert.Equal("5", HostRun.Shown(output, "propsInfoShowPanel/gameText", 6));
+            Assert.Equal((gold - 15).ToString(), HostRun.Shown(output, Top + "goldText", 6));
             // The profile page's stats.
-            Assert.Equal("10", HostRun.Shown(output, "profilePanel/levelNumText", 5));
-            Assert.Equal("150", HostRun.Shown(output, "profilePanel/VSRatingNumText", 5));
+            Assert.Equal("10", HostRun.Shown(output, "profilePanel/levelNumText", 7));
+            Assert.Equal("150", HostRun.Shown(output, "profilePanel/VSRatingNumText", 7));
             // The flag at level 10: 2000 silver, owned and worn.
-            Assert.Equal("17950", HostRun.Shown(output, Top + "silverText", 6));
+            Assert.Equal("16950", HostRun.Shown(output, Top + "silverText", 8));
             // The rank page: 11 ranks by VS points.
             Assert.Contains("text UI/rankPanel/scrollList/RankSelectorItem(Clone)/vsRatingText: >19999", output);
 
@@ -98,6 +110,9 @@ public class MenuTests3
             Assert.Contains("America", (string)p["ownerAvatars"]);
             Assert.Equal(5, Json(p, "ownerProps")["xp"].GetValue<int>());
             Assert.Equal(1000, Json(p, "fighterDurability")["P47"].GetValue<int>());
+            Assert.Equal(1, Json(p, "ownerTechs")["P47"].AsObject().Sum(t => t.Value.GetValue<int>()));
+            Assert.Equal(2000, Json(p, "ownerCannonCounts")["G245"].GetValue<int>());
+            Assert.Equal("G230", (string)p["currentCannon"]);
         }
     }
 
