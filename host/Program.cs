@@ -14,6 +14,10 @@ public static class Program
     public static int Main(string[] args)
     {
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        // The device's random source, fixed by a setting for repeatable runs.
+        string seed = Environment.GetEnvironmentVariable("GAME_SEED");
+        if (!string.IsNullOrEmpty(seed))
+            UnityEngine.Random.seed = int.Parse(seed);
         GameServer.Server server = StartServer();
         Boot();
         Run(Console.In);

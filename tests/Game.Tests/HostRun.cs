@@ -20,6 +20,7 @@ public sealed class HostRun : IDisposable
         string root = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         DataDir = Path.Combine(root, "device");
         ServerDir = Path.Combine(root, "server");
+        Settings["GAME_SEED"] = "1"; // repeatable runs
     }
 
     // Starts the game, types the commands, quits, and returns all it printed.
