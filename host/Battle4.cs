@@ -55,6 +55,12 @@ public static class Battle4
         b.links["MenuOfGame.backLine"] = "/UI/BackLine";
         foreach (string loaded in new[] { "pausePage", "GameOverPage", "GameOverPageBack", "coopGameOverPage", "versusGameOverPage", "currentPage" })
             b.links["MenuOfGame." + loaded] = "/none";
+        // The results page is in the scene from the start (dismissed), so that it hears the match's messages (a
+        // new best wave, the VS points) before MenuOfGame finds it under /UI at the end.
+        GameObject over = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MenuPrefabs/" + Scenes.Gen + "/GameOverPage", typeof(GameObject)));
+        over.name = "GameOverPage";
+        over.transform.parent = b.Add("UI").transform;
+        over.GetComponent<UIPanel>().IsDismissed = true;
         b.Add("UI/TransparentBKG", typeof(UIPanel), typeof(MenuOfTransparentBKGPage));
         Scenes.Popup(b);
         foreach (string panel in new[] { "UI/TransparentBKG", "UI/Popup", "UI/OverText", "UI/BackLine", "UI/Texts/XPText",

@@ -73,7 +73,7 @@ public class OnlineTests
             string output = run.Play(Connect.Concat(new[]
             {
                 "tap QuickPlay2/button", "wait 14", "tap StartButton", "wait 190", "screen",
-                "tap ContinueButton", "tap MenuButton", "wait 6", "screen",
+                "tap ContinueButton", "wait 3", "screen", "tap MenuButton", "wait 6", "screen",
             }).ToArray());
             Assert.Contains("Flurry event: ONLINE_BATTLE_1V1", output);
             Assert.Equal("0m 0s", HostRun.Shown(output, "GameManager/roundTimeText", 1));
@@ -84,8 +84,9 @@ public class OnlineTests
             int kills = int.Parse(HostRun.Shown(output, "scrollListOfMyTeam/VersusScore(Clone)/killsText", 1));
             int deaths = int.Parse(HostRun.Shown(output, "scrollListOfMyTeam/VersusScore(Clone)/deathsText", 1));
             int delta = (mine > theirs ? 10 : mine == theirs ? 5 : -5) + kills * 2 - deaths;
-            // Back in the menu, and the profile the game uploaded holds the new rating.
-            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[2]);
+            // The results page shows the change; back in the menu, the profile the game uploaded holds the new rating.
+            Assert.Equal((delta < 0 ? "- " : "+ ") + System.Math.Abs(delta), HostRun.Shown(output, "GameOverPage/killsText", 2));
+            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[3]);
             var kept = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json")));
             string userId = Path.GetFileName(Directory.GetFiles(run.DataDir, "*Data.dat").Single()).Replace("Data.dat", "");
             Dictionary<string, string> player = kept[userId];
