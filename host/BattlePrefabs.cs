@@ -161,6 +161,9 @@ public static class BattlePrefabs
                 b.links["MenuOfAllGameOverPage.cannonButton"] = "CannonButton";
                 b.links["MenuOfAllGameOverPage.twitterButton"] = "TwitterButton";
                 b.links["MenuOfAllGameOverPage.fbButton"] = "FBButton";
+                // The weapon offer pops up on its own panel.
+                b.Add(name + "/WeaponInfoPop", typeof(UIPanel), typeof(MenuOfWeaponInfoPop)).GetComponent<UIPanel>().IsDismissed = true;
+                b.links["MenuOfAllGameOverPage.myWeaponInfoPop"] = "WeaponInfoPop";
                 return b.Add(name, typeof(UIPanel), typeof(MenuOfAllGameOverPage), typeof(MenuOfGameOverPage));
             case "GameOverBack":
                 b.Add(name, typeof(UIPanel), typeof(MenuOfGameOverBack)).GetComponent<UIPanel>().IsDismissed = true;
