@@ -80,24 +80,30 @@ public class BattleTests
             List<string> c = new List<string> { "screen", "tap UI/mainPanel/SingleButton", "tap UI/singlePanel/SingleButton",
                 "tilt -0.63 0 -0.92", "wait 10", "tap CameraButton" };
             c.AddRange(Enumerable.Repeat("tap MissileButton", 1500));
-            c.AddRange(new[] { "wait 6", "screen", "tap MenuButton", "wait 4", "screen", "tap " + Top + "avatarButton", "screen" });
+            c.AddRange(new[] { "wait 6", "screen" });
+            for (int i = 0; i < 4; i++)
+                c.AddRange(new[] { "tap OKButtonLarge", "tap OKButton", "screen" });
+            c.AddRange(new[] { "tap MenuButton", "wait 4", "screen", "tap " + Top + "avatarButton", "screen" });
             string output = run.Play(c.ToArray());
             string results = output.Split("> screen")[2];
+            int menu = output.Split("> screen").Length - 2, profile = menu + 1;
+            // The levels gained wait in the results' pop-up queue with the goals reached.
+            Assert.Contains("menuOfPopupLevelUpPage/contentText: Lv ", output);
             Assert.Contains("panel UI/GameOverPage", results);
             Assert.Contains("You are killed by", HostRun.Shown(output, "Managers/netPlayerInfo", 2));
             Assert.StartsWith("[#FF0000]", HostRun.Shown(output, "GameOverPage/stateText", 2)); // the death cost durability
             int silver = Number(HostRun.Shown(output, Top + "silverText", 1));
             int credit = Number(HostRun.Shown(output, "GameOverPage/sliverText", 2));
             int xp = Number(HostRun.Shown(output, "GameOverPage/XPText", 2));
-            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[3]);
+            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[menu]);
             // The silver shown behind the results (the credit and the prizes of the achievements unlocked) is kept.
             int kept = Number(HostRun.Shown(output, "GameOverBack(Clone)/silverText", 2));
             Assert.True(kept >= silver + credit, results);
-            Assert.Equal(kept.ToString(), HostRun.Shown(output, Top + "silverText", 3));
-            Assert.Equal(HostRun.Shown(output, "GameOverPage/killsText", 2), HostRun.Shown(output, "profilePanel/survivalKillsNumText", 4));
-            Assert.Equal(HostRun.Shown(output, "GameOverPage/gameTimeText", 2), HostRun.Shown(output, "profilePanel/totleTimeNumText", 4));
+            Assert.Equal(kept.ToString(), HostRun.Shown(output, Top + "silverText", menu));
+            Assert.Equal(HostRun.Shown(output, "GameOverPage/killsText", 2), HostRun.Shown(output, "profilePanel/survivalKillsNumText", profile));
+            Assert.Equal(HostRun.Shown(output, "GameOverPage/gameTimeText", 2), HostRun.Shown(output, "profilePanel/totleTimeNumText", profile));
             // The profile shows the XP within the level reached (levels at 110, 290, 550).
-            Assert.Contains(xp - Number(HostRun.Shown(output, "profilePanel/XPNumText", 4)), new[] { 0, 110, 290, 550 });
+            Assert.Contains(xp - Number(HostRun.Shown(output, "profilePanel/XPNumText", profile)), new[] { 0, 110, 290, 550 });
         }
     }
 }
