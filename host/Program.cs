@@ -132,6 +132,8 @@ public static class Program
                     Console.WriteLine(l);
                 if (EtceteraPlatformBinding.OpenAlert != null)
                     Console.WriteLine("alert: " + EtceteraPlatformBinding.OpenAlert);
+                if (EtceteraPlatformBinding.ActivityViewShown)
+                    Console.WriteLine("activity view shown");
                 break;
             case "quit":
                 EngineHost.Quit();

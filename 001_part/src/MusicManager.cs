@@ -62,7 +62,7 @@ public class MusicManager : MonoSingleton<MusicManager> {
 	public void PlayMusic(MusicType type)
 	{
 		musicType = type;
-		//當前狀態為 spce 播放 Music05
+		//當前狀態為 menu 播放 Music05
 		if(type == MusicType.Menu)
 			PlayMusic ("Music05", true);
 		else if(type == MusicType.Survice)

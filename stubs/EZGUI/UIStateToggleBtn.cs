@@ -10,7 +10,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 
     public string StateName { get { return stateNames.Length == 0 ? "" : stateNames[curStateIndex]; } }
 
-    public int StateNum { get { return curStateIndex; } }
 
     public void SetToggleState(int s)
     {

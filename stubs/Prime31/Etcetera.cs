@@ -71,12 +71,6 @@ public static class EtceteraPlatformBinding
         get { return openAlerts.Count == 0 ? null : Describe(openAlerts[openAlerts.Count - 1]); }
     }
 
-    /// <summary>The buttons of the newest open alert (empty when none is open).</summary>
-    public static string[] OpenAlertButtons
-    {
-        get { return openAlerts.Count == 0 ? new string[0] : (string[])openAlerts[openAlerts.Count - 1].buttons.Clone(); }
-    }
-
     /// <summary>
     /// Taps the button with this title on the newest open alert that has it: the alert closes and
     /// EtceteraAndroidManager.alertButtonClickedEvent is raised with the title. False when no open alert has that button.

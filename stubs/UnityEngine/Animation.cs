@@ -73,11 +73,6 @@ namespace UnityEngine
             }
         }
 
-        public bool IsPlaying(string name)
-        {
-            AnimationState s;
-            return name != null && states.TryGetValue(name, out s) && s.Playing(wrapMode);
-        }
 
         public bool Play() { return clip != null && Play(clip.name); }
 

@@ -11,15 +11,6 @@ namespace UnityEngine
         internal static string loadedLevelNameValue = "";
         internal static int loadedLevelValue = -1;
 
-        internal static void Reset()
-        {
-            logCallback = null;
-            loadedLevelNameValue = "";
-            loadedLevelValue = -1;
-            targetFrameRate = -1;
-            runInBackground = false;
-            backgroundLoadingPriority = ThreadPriority.BelowNormal;
-        }
 
         // ---- levels ----
         public static string loadedLevelName { get { return loadedLevelNameValue; } }
@@ -37,14 +28,12 @@ namespace UnityEngine
         public static void LoadLevel(string name) { EngineHost.RequestLoad(name, false); }
         public static void LoadLevel(int index) { string n = NameOf(index); if (n != null) LoadLevel(n); }
         public static AsyncOperation LoadLevelAsync(string levelName) { return EngineHost.RequestLoad(levelName, false); }
-        public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(name, true); }
         public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return EngineHost.RequestLoad(levelName, true); }
 
         // ---- paths and device ----
         public static string persistentDataPath { get { return EngineHost.DataPath; } }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static string version { get { return "1.0"; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -62,7 +51,6 @@ namespace UnityEngine
         {
             Console.Out.WriteLine("[Application.Quit]");
             Console.Out.Flush();
-            EngineHost.quitRequested = true;
         }
 
         // ---- logs ----

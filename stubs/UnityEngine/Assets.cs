@@ -13,12 +13,6 @@ namespace UnityEngine
             return Placeholder.Make(name, type);
         }
 
-        public AssetBundleRequest LoadAsync(string name, Type type)
-        {
-            AssetBundleRequest r = new AssetBundleRequest();
-            r.asset = Load(name, type);
-            return r;
-        }
 
         public void Unload(bool unloadAllLoadedObjects) { }
         public static AssetBundle CreateFromFile(string path) { return new AssetBundle(); }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         static readonly List<Coroutine> running = new List<Coroutine>();
 
-        internal static void Clear() { running.Clear(); }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -147,7 +146,6 @@ namespace UnityEngine
 
         static readonly List<Entry> pending = new List<Entry>();
 
-        internal static void Clear() { pending.Clear(); }
 
         internal static void Add(MonoBehaviour owner, string method, float delay, float repeat)
         {

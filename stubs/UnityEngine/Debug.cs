@@ -32,7 +32,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-        public static void Break() { }
     }
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }

@@ -13,9 +13,6 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static void Vibrate() { }
-        public static void StartActivityIndicator() { }
-        public static void StopActivityIndicator() { }
     }
 
     public static class AndroidJNI

@@ -72,9 +72,6 @@ namespace UnityEngine
         sealed class PendingLoad { public string name; public bool additive; public AsyncOperation op; }
         static readonly List<PendingLoad> loadQueue = new List<PendingLoad>();
 
-        internal static bool quitRequested;
-        /// True once the game called Application.Quit().
-        public static bool QuitRequested { get { return quitRequested; } }
 
         public static int Frame { get { return Time.frameCount; } }
 
@@ -89,11 +86,6 @@ namespace UnityEngine
                 if (!g.destroyed && !g.isAsset) yield return g;
         }
 
-        /// Every live (scene) GameObject, in creation order.
-        public static GameObject[] AllGameObjects()
-        {
-            return new List<GameObject>(LiveObjects()).ToArray();
-        }
 
         /// Live root GameObjects (no parent).
         public static GameObject[] RootGameObjects()
@@ -355,9 +347,6 @@ namespace UnityEngine
             return i;
         }
 
-        /// Loads a scene at once (as Application.LoadLevel does at the end of a frame): destroys what is not kept,
-        /// builds it with SceneBuilder, runs Awake/OnEnable, then sends OnLevelWasLoaded(index) to every object.
-        public static void LoadScene(string name) { DoLoad(name, false); }
 
         static void DoLoad(string name, bool additive)
         {
@@ -404,8 +393,6 @@ namespace UnityEngine
         public static void Quit() { SendToAll("OnApplicationQuit", null); }
 
         // ---- host input ----
-        /// Makes Input.GetKeyDown/GetKey(key) true during the next frame (GetKeyUp the frame after).
-        public static void PressKey(KeyCode key) { Input.Press(key); }
 
         /// Makes the next GUI.Button/GUILayout.Button with that text answer pressed (a Toggle with it flips).
         public static void PressGui(string label) { GUI.Arm(label); }
@@ -416,7 +403,6 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             Time.BeginFrame(dt);
-            Input.BeginFrame();
             RunStarts();
             if (Time.deltaTime > 0f) { CallAll("FixedUpdate"); Physics.StepTriggers(); }
             CallAll("Update");
@@ -427,7 +413,6 @@ namespace UnityEngine
             Coroutines.Run(true);
             RunDestroys(false);
             RunLoads();
-            Input.EndFrame();
         }
 
         static bool Runs(MonoBehaviour mb)
@@ -478,27 +463,5 @@ namespace UnityEngine
             Debug.LogException(e);
         }
 
-        /// Destroys every object and clears the stand-in's state (for tests).
-        public static void Reset()
-        {
-            foreach (GameObject g in objects.ToArray()) DestroyGameObject(g);
-            objects.Clear();
-            behaviours.Clear();
-            awakeQueue.Clear();
-            destroyQueue.Clear();
-            loadQueue.Clear();
-            deferDepth = 0;
-            Coroutines.Clear();
-            Invokes.Clear();
-            Exceptions.Clear();
-            quitRequested = false;
-            Time.Reset();
-            Input.Reset();
-            GUI.Reset();
-            Application.Reset();
-            PlayerPrefs.Unload();
-            SystemInfo.Reset();
-            Acceleration = new Vector3(0f, 0f, -1f);
-        }
     }
 }

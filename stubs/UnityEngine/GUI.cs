@@ -8,7 +8,6 @@ namespace UnityEngine
         static readonly List<string> armed = new List<string>();
 
         internal static void Arm(string label) { if (label != null) armed.Add(label); }
-        internal static void Reset() { armed.Clear(); drawn.Clear(); drawnFrame = -1; color = Color.white; enabled = true; depth = 0; skin = null; }
 
         // What this frame's OnGUI drew, as "gui KIND: TEXT" lines.
         static readonly List<string> drawn = new List<string>();
@@ -70,11 +69,6 @@ namespace UnityEngine
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { bool v = GUI.Take(text) ? !value : value; GUI.Draw("toggle " + (v ? "on" : "off"), text); return v; }
         public static string TextField(string text, params GUILayoutOption[] options) { GUI.Draw("field", text); return text; }
         public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }

@@ -47,7 +47,6 @@ namespace UnityEngine
             set { EngineHost.SetActive(this, value); }
         }
 
-        public bool activeSelf { get { return activeFlag; } }
 
         public bool activeInHierarchy
         {
@@ -265,7 +264,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

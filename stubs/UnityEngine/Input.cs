@@ -1,54 +1,19 @@
-// Stand-in for Unity's Input (UnityEngine): tilt from EngineHost.Acceleration, no touches, keys the host presses.
-using System.Collections.Generic;
-
+// Stand-in for Unity's Input (UnityEngine): tilt from EngineHost.Acceleration, no touches, no keyboard.
 namespace UnityEngine
 {
     public static class Input
     {
-        static readonly HashSet<KeyCode> armed = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly Touch[] noTouches = new Touch[0];
 
-        internal static void Press(KeyCode key) { armed.Add(key); }
-
-        internal static void BeginFrame()
-        {
-            down.Clear();
-            foreach (KeyCode k in armed) down.Add(k);
-            armed.Clear();
-        }
-
-        internal static void EndFrame()
-        {
-            up.Clear();
-            foreach (KeyCode k in down) up.Add(k);
-        }
-
-        internal static void Reset()
-        {
-            armed.Clear();
-            down.Clear();
-            up.Clear();
-        }
-
         public static Vector3 acceleration { get { return EngineHost.Acceleration; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool compensateSensors { get; set; } = true;
 
         public static Touch[] touches { get { return noTouches; } }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { return noTouches[index]; }
 
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        // No keyboard here: no key is ever pressed.
+        public static bool GetKeyDown(KeyCode key) { return false; }
 
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
     }
 
     public struct Touch
@@ -63,17 +28,6 @@ namespace UnityEngine
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
-    public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278, End = 279,
-        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308, Menu = 319,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
-    }
+    public enum KeyCode { Escape = 27 }
 }

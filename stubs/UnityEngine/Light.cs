@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
     }
 
@@ -14,6 +13,5 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawIcon(Vector3 center, string name) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
     }
 }

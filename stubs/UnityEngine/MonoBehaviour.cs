@@ -88,6 +88,5 @@ namespace UnityEngine
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : 0f; } }
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

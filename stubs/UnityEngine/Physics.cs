@@ -18,7 +18,6 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
         public static bool CheckCapsule(Vector3 start, Vector3 end, float radius) { return false; }
         public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layermask) { return false; }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
 
         // Trigger contacts, as the physics step reports them: when a trigger collider's bounds come to meet another
         // collider's, both objects get OnTriggerEnter with the other collider, once per contact.
@@ -56,7 +55,6 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Vector3 relativeVelocity { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
@@ -92,11 +90,6 @@ namespace UnityEngine
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public void AddForce(Vector3 force) { }
     }
 
     public struct LayerMask
@@ -116,7 +109,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask.mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m = new LayerMask(); m.mask = intVal; return m; }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
 
         public static int NameToLayer(string layerName)
         {

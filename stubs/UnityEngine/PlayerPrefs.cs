@@ -81,11 +81,6 @@ namespace UnityEngine
             if (key != null && Prefs.Remove(key)) Save();
         }
 
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
 
         public static void Save()
         {

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 960;
         public static int height { get; set; } = 640;
-        public static float dpi { get { return 326f; } }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static bool autorotateToPortrait { get; set; }
         public static bool autorotateToPortraitUpsideDown { get; set; }
@@ -48,7 +47,6 @@ namespace UnityEngine
 
         internal static void Reset() { deviceId = null; }
 
-        public static string deviceModel { get { return "Stand-in Android Phone"; } }
         public static string deviceName { get { return "standin"; } }
     }
 }

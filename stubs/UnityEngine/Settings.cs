@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level = 0;
-        public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = index; }
     }
 
@@ -13,7 +12,6 @@ namespace UnityEngine
         public static bool fog { get; set; }
         public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300f;
         public static Material skybox { get; set; }

@@ -3,13 +3,12 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float timeValue, deltaValue, realtime, smoothDelta;
+        static float timeValue, deltaValue, realtime;
         static int frames;
         internal static float levelLoadTime;
 
         public static float time { get { return timeValue; } }
         public static float deltaTime { get { return deltaValue; } }
-        public static float smoothDeltaTime { get { return smoothDelta; } }
         public static float realtimeSinceStartup { get { return realtime; } }
         public static float timeSinceLevelLoad { get { return timeValue - levelLoadTime; } }
         public static int frameCount { get { return frames; } }
@@ -23,15 +22,7 @@ namespace UnityEngine
             deltaValue = dt * timeScale;
             timeValue += deltaValue;
             realtime += dt;
-            smoothDelta = frames == 1 ? deltaValue : smoothDelta + (deltaValue - smoothDelta) * 0.2f;
         }
 
-        internal static void Reset()
-        {
-            timeValue = deltaValue = realtime = smoothDelta = levelLoadTime = 0f;
-            frames = 0;
-            timeScale = 1f;
-            fixedDeltaTime = 0.02f;
-        }
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
 
@@ -83,10 +82,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in ChildrenSnapshot()) c.parent = null;
-        }
 
         public IEnumerator GetEnumerator() { return ChildrenSnapshot().GetEnumerator(); }
 
@@ -215,12 +210,6 @@ namespace UnityEngine
             else rotation = Quaternion.Normalize(q * rotation);
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = Quaternion.Normalize(q * rotation);
-        }
 
         public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }

@@ -2,7 +2,11 @@
 // web server stand-in, typing the device's commands, as a player would; the tests read what it printed.
 using System;
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,7 +17,7 @@ public sealed class HostRun : IDisposable
     public readonly string DataDir;
     public readonly string ServerDir;
     // Extra settings of the run (the server stand-in's, the host's).
-    public readonly System.Collections.Generic.Dictionary<string, string> Settings = new System.Collections.Generic.Dictionary<string, string>();
+    public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
 
     public HostRun()
     {
@@ -69,6 +73,46 @@ public sealed class HostRun : IDisposable
                 return l.Substring(colon + 2);
         }
         return null;
+    }
+
+    // The key the game encrypts its save with (the AppConfig asset's profileKey).
+    public static string ProfileKey
+    {
+        get
+        {
+            return JsonDocument.Parse(File.ReadAllText(Path.Combine(Repo, "Resources/ScriptableObject/Config/AppConfig.json")))
+                .RootElement.GetProperty("fields").GetProperty("profileKey").GetString();
+        }
+    }
+
+    string SaveFile
+    {
+        get { return Directory.GetFiles(DataDir, "*Data.dat").Single(); }
+    }
+
+    // The device's save, decrypted with the profile key.
+    public Dictionary<string, object> Saved()
+    {
+        using (BinaryReader r = new BinaryReader(File.OpenRead(SaveFile)))
+            return (Dictionary<string, object>)JsonParse.Json.Deserialize(Utils.PassportDecrypt(r.ReadString(), ProfileKey).Replace("\0", string.Empty));
+    }
+
+    // The profile the game last uploaded from this device, as the server stand-in keeps it.
+    public JsonObject Uploaded()
+    {
+        string userId = Path.GetFileName(SaveFile).Replace("Data.dat", "");
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(ServerDir, "profiles.json")))[userId].AsObject();
+    }
+
+    // Changes the profiles the server keeps and removes the device's save, so the next start restores it from there.
+    public void Restore(Action<JsonObject> change)
+    {
+        string file = Path.Combine(ServerDir, "profiles.json");
+        JsonObject all = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+        foreach (KeyValuePair<string, JsonNode> p in all)
+            change(p.Value.AsObject());
+        File.WriteAllText(file, all.ToJsonString());
+        File.Delete(SaveFile);
     }
 
     static string FindRepo()

@@ -43,7 +43,7 @@ public class MenuTests3
             // A flag for level 5: locked for a level-1 pilot.
             Assert.Contains("Require level 5", HostRun.Shown(first, "avatarShowPanel/propertyText"));
 
-            JsonObject p = Uploaded(run);
+            JsonObject p = run.Uploaded();
             Assert.Equal("V21", (string)p["currentMissile"]);
             Assert.Equal(50, Json(p, "ownerMissileCounts")["V21"].GetValue<int>());
             Assert.False(Json(p, "ownerMissileCounts").AsObject().ContainsKey("R73"));
@@ -53,7 +53,7 @@ public class MenuTests3
             string second = run.Play("tap HangarButton", "tap TechButton", "screen");
             Assert.Equal("150", HostRun.Shown(second, Top + "silverText"));
             Assert.Equal("6%", HostRun.Shown(second, "TechTree/planeUpgradeState"));
-            Assert.Equal("V21", (string)Uploaded(run)["currentMissile"]);
+            Assert.Equal("V21", (string)run.Uploaded()["currentMissile"]);
         }
     }
 
@@ -64,7 +64,7 @@ public class MenuTests3
         {
             run.Play("tap SkipButton", "tap doneButton", "tap HangarButton", "tap PlaneMessage/button", "tap planeInfoShowPanel/button");
             // The server keeps a richer, damaged profile; a device without a save gets it back at the start.
-            Restore(run, p =>
+            run.Restore(p =>
             {
                 p["gold"] = "100";
                 p["credit"] = "20000";
@@ -105,7 +105,7 @@ public class MenuTests3
             // The rank page: 11 ranks by VS points.
             Assert.Contains("text UI/rankPanel/scrollList/RankSelectorItem(Clone)/vsRatingText: >19999", output);
 
-            JsonObject p = Uploaded(run);
+            JsonObject p = run.Uploaded();
             Assert.Equal("America", (string)p["currentAvatar"]);
             Assert.Contains("America", (string)p["ownerAvatars"]);
             Assert.Equal(5, Json(p, "ownerProps")["xp"].GetValue<int>());
@@ -156,46 +156,18 @@ public class MenuTests3
             Assert.Contains("informationText/button: Kept news", second);
             Assert.Contains("informationText/button: Double XP weekend!", second);
 
-            Dictionary<string, object> saved = Saved(run);
+            Dictionary<string, object> saved = run.Saved();
             Assert.Equal("False", saved["musicOn"].ToString());
             Assert.Equal("False", saved["soundOn"].ToString());
-            Assert.Equal("JOYSTICK", (string)Uploaded(run)["control"]);
-            Assert.Equal("Ace", (string)Uploaded(run)["userAlias"]);
+            Assert.Equal("JOYSTICK", (string)run.Uploaded()["control"]);
+            Assert.Equal("Ace", (string)run.Uploaded()["userAlias"]);
             Assert.Contains("\"Invert_Y\":[\"int\",\"1\"]", File.ReadAllText(prefs).Replace(" ", "").Replace("\n", "").Replace("\r", ""));
         }
-    }
-
-    // The player's profile as last uploaded to the server stand-in.
-    static JsonObject Uploaded(HostRun run)
-    {
-        JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json"))).AsObject();
-        return all.First(p => (string)p.Value["userId"] != "other").Value.AsObject();
     }
 
     // A field of the uploaded profile holding JSON text.
     static JsonNode Json(JsonObject profile, string field)
     {
         return JsonNode.Parse((string)profile[field]);
-    }
-
-    // Changes the profile the server keeps and removes the device's save, so the next start restores it.
-    static void Restore(HostRun run, System.Action<JsonObject> change)
-    {
-        string file = Path.Combine(run.ServerDir, "profiles.json");
-        JsonObject all = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-        foreach (KeyValuePair<string, JsonNode> p in all)
-            change(p.Value.AsObject());
-        File.WriteAllText(file, all.ToJsonString());
-        foreach (string save in Directory.GetFiles(run.DataDir, "*Data.dat"))
-            File.Delete(save);
-    }
-
-    // The device's save, decrypted with the profile key.
-    static Dictionary<string, object> Saved(HostRun run)
-    {
-        string key = JsonDocument.Parse(File.ReadAllText(Path.Combine(HostRun.Repo, "Resources/ScriptableObject/Config/AppConfig.json")))
-            .RootElement.GetProperty("fields").GetProperty("profileKey").GetString();
-        using (BinaryReader r = new BinaryReader(File.OpenRead(Directory.GetFiles(run.DataDir, "*Data.dat")[0])))
-            return (Dictionary<string, object>)JsonParse.Json.Deserialize(Utils.PassportDecrypt(r.ReadString(), key).Replace("\0", string.Empty));
     }
 }

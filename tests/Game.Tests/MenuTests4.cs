@@ -47,7 +47,7 @@ public class MenuTests4
             Assert.DoesNotContain("panel UI/achievementUnlockPage", screens[7]);
 
             // A second start: the goals already paid are not paid again.
-            JsonObject kept = Uploaded(run);
+            JsonObject kept = run.Uploaded();
             Assert.Equal("3", (string)kept["vsRatingAwardCount"]);
             int keptGold = int.Parse((string)kept["gold"]);
             string second = run.Play("gui showAllButton", "gui ShowButton", "gui AddVSRating", "tap VSPointRewardButton",
@@ -66,17 +66,12 @@ public class MenuTests4
             run.Play("tap SkipButton", "tap doneButton");
             // The server keeps a level-10 pilot with 10 seconds short of an hour's flying; a device without a save
             // gets it back at the start.
-            string file = Path.Combine(run.ServerDir, "profiles.json");
-            JsonObject all = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-            foreach (KeyValuePair<string, JsonNode> p in all)
+            run.Restore(p =>
             {
-                p.Value["experience"] = "4400";
-                p.Value["level"] = "10";
-                p.Value["totleFlyTimes"] = "3590";
-            }
-            File.WriteAllText(file, all.ToJsonString());
-            foreach (string save in Directory.GetFiles(run.DataDir, "*Data.dat"))
-                File.Delete(save);
+                p["experience"] = "4400";
+                p["level"] = "10";
+                p["totleFlyTimes"] = "3590";
+            });
             string output = run.Play("tap UI/mainPanel/SingleButton", "tap UI/singlePanel/SingleButton", "tilt -0.63 0 -0.92",
                 "wait 12", "tap PauseButton", "tap GiveUpButton", "wait 6", "screen",
                 "tap OKButtonLarge", "screen", "tap ReviewPanel/Button", "screen");
@@ -89,14 +84,7 @@ public class MenuTests4
             Assert.Contains("[Application.OpenURL] http://127.0.0.1:", output);
             Assert.DoesNotContain("panel UI/ReviewPanel", screens[3]);
             Assert.Contains("\"Reviewed\"", File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.json")));
-            Assert.Contains("11", (string)Uploaded(run)["achievements"]);
+            Assert.Contains("11", (string)run.Uploaded()["achievements"]);
         }
-    }
-
-    // The player's profile as last uploaded to the server stand-in.
-    static JsonObject Uploaded(HostRun run)
-    {
-        JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json"))).AsObject();
-        return all.First().Value.AsObject();
     }
 }

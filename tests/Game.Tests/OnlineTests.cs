@@ -87,10 +87,7 @@ public class OnlineTests
             // The results page shows the change; back in the menu, the profile the game uploaded holds the new rating.
             Assert.Equal((delta < 0 ? "- " : "+ ") + System.Math.Abs(delta), HostRun.Shown(output, "GameOverPage/killsText", 2));
             Assert.Contains("panel UI/mainPanel", output.Split("> screen")[3]);
-            var kept = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json")));
-            string userId = Path.GetFileName(Directory.GetFiles(run.DataDir, "*Data.dat").Single()).Replace("Data.dat", "");
-            Dictionary<string, string> player = kept[userId];
-            Assert.Equal((150 + delta).ToString(), player["vsRating"]);
+            Assert.Equal((150 + delta).ToString(), (string)run.Uploaded()["vsRating"]);
         }
     }
 }

@@ -36,10 +36,10 @@ public class OnlineTests2
             Assert.Equal(wave.ToString(), HostRun.Shown(output, "GameOverPage/waveNumText", 3));
             int credit = int.Parse(HostRun.Shown(output, "GameOverPage/sliverText", 3).Substring(2));
             int exp = int.Parse(HostRun.Shown(output, "GameOverPage/XPText", 3).Substring(2));
-            Dictionary<string, string> player = Uploaded(run);
-            Assert.Equal(wave.ToString(), player["maxCompleteWaveOfCoop"]);
-            Assert.Equal((1200 + credit).ToString(), player["credit"]);
-            Assert.Equal(exp.ToString(), player["experience"]);
+            System.Text.Json.Nodes.JsonObject player = run.Uploaded();
+            Assert.Equal(wave.ToString(), (string)player["maxCompleteWaveOfCoop"]);
+            Assert.Equal((1200 + credit).ToString(), (string)player["credit"]);
+            Assert.Equal(exp.ToString(), (string)player["experience"]);
             // Play Again: giving up left the room, so the menu opens on the room list.
             Assert.Contains("panel UI/photonRoomListPanel", output.Split("> screen")[4]);
             Assert.DoesNotContain("Exception", output);
@@ -78,13 +78,5 @@ public class OnlineTests2
             Assert.Equal(names, slots.Select(s => HostRun.Shown(output, s + "/playerNameText", 4)).ToArray());
             Assert.DoesNotContain("Exception", output);
         }
-    }
-
-    // The player's profile as the game last uploaded it to the server.
-    static Dictionary<string, string> Uploaded(HostRun run)
-    {
-        var kept = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json")));
-        string userId = Path.GetFileName(Directory.GetFiles(run.DataDir, "*Data.dat").Single()).Replace("Data.dat", "");
-        return kept[userId];
     }
 }

@@ -36,10 +36,10 @@ public class TrainingTests
             string second = run.Play("screen");
             Assert.Contains("panel UI/mainPanel", second);
             Assert.DoesNotContain("panel UI/Welcome", second);
-            string profiles = File.ReadAllText(Path.Combine(run.ServerDir, "profiles.json"));
-            Assert.Contains("\"isFinishTrain\": \"True\"", profiles);
-            Assert.Contains("\"isNewer\": \"False\"", profiles);
-            Assert.Contains("\"achievements\": \"[\\\"6\\\"]\"", profiles);
+            System.Text.Json.Nodes.JsonObject profile = run.Uploaded();
+            Assert.Equal("True", (string)profile["isFinishTrain"]);
+            Assert.Equal("False", (string)profile["isNewer"]);
+            Assert.Equal("[\"6\"]", (string)profile["achievements"]);
         }
     }
 }

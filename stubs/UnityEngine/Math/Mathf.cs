@@ -67,10 +67,8 @@ namespace UnityEngine
 
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Round(float f) { return (float)Math.Round(f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
@@ -105,11 +103,6 @@ namespace UnityEngine
             return a + num * Clamp01(t);
         }
 
-        public static float InverseLerp(float a, float b, float value)
-        {
-            if (a != b) return Clamp01((value - a) / (b - a));
-            return 0f;
-        }
 
         public static float MoveTowards(float current, float target, float maxDelta)
         {
@@ -117,20 +110,7 @@ namespace UnityEngine
             return current + Sign(target - current) * maxDelta;
         }
 
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float delta = DeltaAngle(current, target);
-            if (-maxDelta < delta && delta < maxDelta) return target;
-            target = current + delta;
-            return MoveTowards(current, target, maxDelta);
-        }
 
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
 
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
@@ -198,11 +178,6 @@ namespace UnityEngine
             return num;
         }
 
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
 
-        public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
     }
 }

@@ -87,18 +87,6 @@ namespace UnityEngine
                                m20 * p.x + m21 * p.y + m22 * p.z + m23);
         }
 
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 v = MultiplyPoint3x4(p);
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            return w != 0f && w != 1f ? v / w : v;
-        }
 
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z,
-                               m10 * v.x + m11 * v.y + m12 * v.z,
-                               m20 * v.x + m21 * v.y + m22 * v.z);
-        }
     }
 }
