@@ -10,7 +10,7 @@ public static class OnlineScene
         Buttons(b, "UI/multiPanel", "MenuOfMultiPage", "photonButon=OnlineButton", "backButton=BackButton",
             "locaButton=LocalButton", "gameCenterButton=GameCenterButton");
         Wire(b, "UI/multiPanel/OnlineButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInPhotonPanel");
-        Wire(b, "UI/multiPanel/BackButton", "UI/Root", typeof(MenuOfRootPanelControl), "BringInMainPanel");
+        Wire(b, "UI/multiPanel/BackButton", "UI/First", typeof(MenuOfFirshPanelControl), "DismissCurrentPanel");
 
         // The connecting page; its Back returns to the multi page.
         Buttons(b, "UI/photonPanel", "MenuOfPhotonConnectingPage", "backButton=BackButton");

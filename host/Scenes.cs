@@ -74,7 +74,7 @@ public static class Scenes
             b.Add(control + "/transparentPanel", typeof(UIPanel), typeof(BoxCollider));
             b.Get<UIPanel>(control + "/transparentPanel").IsDismissed = true;
         }
-        Page(b, "MenuOfRootPanelControl.mainPanel", typeof(MenuOfMainPage));
+        Page(b, "MenuOfRootPanelControl.mainPanel", typeof(MenuOfMainPage), "MainPage"); // the name the pop-ups check
         Page(b, "MenuOfRootPanelControl.hangarPanel", typeof(MenuOfHangarPage));
         Page(b, "MenuOfRootPanelControl.leaderBoardPanel", typeof(MenuOfLeaderboardPage));
         Page(b, "MenuOfFirshPanelControl.gameCenterPanel", typeof(MenuOfGameCenterPage));
@@ -115,15 +115,18 @@ public static class Scenes
         Page(b, "MenuOfFourthPanelControl.wizardPanel", typeof(MenuOfWizardPanel));
         b.Get<MenuOfPlayerInfoPage>("UI/photonPlayerInfoShowPanel").isPhoton = true;
         // The main page's buttons, wired in the inspector; the welcome page's buttons by the names it switches on.
-        Button(b, "UI/mainPanel/HangarButton", "UI/mainPanel", typeof(MenuOfMainPage), "HangarButtonAction");
-        Button(b, "UI/mainPanel/SingleButton", "UI/mainPanel", typeof(MenuOfMainPage), "SingleButtonAction");
-        Button(b, "UI/mainPanel/VSPointRewardButton", "UI/mainPanel", typeof(MenuOfMainPage), "VSPointRewardButton");
-        Button(b, "UI/mainPanel/FreeButton", "UI/mainPanel", typeof(MenuOfMainPage), "FreeButtonAction");
+        Button(b, "UI/MainPage/HangarButton", "UI/MainPage", typeof(MenuOfMainPage), "HangarButtonAction");
+        Button(b, "UI/MainPage/SingleButton", "UI/MainPage", typeof(MenuOfMainPage), "SingleButtonAction");
+        Button(b, "UI/MainPage/VSPointRewardButton", "UI/MainPage", typeof(MenuOfMainPage), "VSPointRewardButton");
+        Button(b, "UI/MainPage/FreeButton", "UI/MainPage", typeof(MenuOfMainPage), "FreeButtonAction");
         b.links["MenuOfMainPage.freebutton"] = "FreeButton";
         // The tasks page's button to the VS-point rewards, and that page's continue button, wired in the inspector.
         Button(b, "UI/taskPanel/VSRewardButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInVSRewardPanel");
         Button(b, "UI/vsRewardPanel/ContinueButton", "UI/vsRewardPanel", typeof(MenuOfVSPointRewardPage), "ContinueAction");
         b.links["MenuOfVSPointRewardPage.continueButton"] = "ContinueButton";
+        // The daily-reward page's continue button, wired in the inspector.
+        Button(b, "UI/dailyRewardPanel/ContinueButton", "UI/dailyRewardPanel", typeof(MenuOfDailyRewardsPage), "ContinueAction");
+        b.links["MenuOfDailyRewardsPage.continueButton"] = "ContinueButton";
         b.links["MenuOfWelcomePage.startButton"] = "StartButton";
         b.links["MenuOfWelcomePage.skipButton"] = "SkipButton";
         b.links["MenuOfTaskPage.singleButton"] = "SingleButton";
@@ -142,6 +145,11 @@ public static class Scenes
         b.Add("UI/Welcome", typeof(UIPanel), typeof(MenuOfWelcomePage));
         b.Add("UI/Version", typeof(MenuOfVersionController));
         b.Add("UI/Information", typeof(InformationBar));
+        // The ticker's text, whose button opens the shown item's link (wired in the inspector).
+        b.Add("UI/Information/informationText", typeof(InformationText));
+        b.links["InformationBar.informationText"] = "informationText";
+        Button(b, "UI/Information/informationText/button", "UI/Information/informationText", typeof(InformationText), "OpenURL");
+        b.links["InformationText.button"] = "button";
         // The news ticker's width on screen and its speed (inspector values).
         b.Get<InformationBar>("UI/Information").viewableArea = new Vector2(400, 30);
         b.Get<InformationBar>("UI/Information").moveDistance = -400f;
@@ -230,7 +238,7 @@ public static class Scenes
         Button(b, "UI/profilePanel/rankButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInRankPanel");
         b.links["MenuOfProfilePage.avatarButton"] = "avatarButton";
         b.links["MenuOfProfilePage.rankButton"] = "rankButton";
-        Button(b, "UI/mainPanel/PropsButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInPropsPanel");
+        Button(b, "UI/MainPage/PropsButton", "UI/First", typeof(MenuOfFirshPanelControl), "BringInPropsPanel");
         Button(b, "UI/avatarShowPanel/buyButton", "UI/avatarShowPanel", typeof(MenuOfAvatarUnlcokPage), "BuyAvatar");
         Button(b, "UI/avatarShowPanel/equipButton", "UI/avatarShowPanel", typeof(MenuOfAvatarUnlcokPage), "EquipAvatar");
         Button(b, "UI/avatarShowPanel/achievementButton", "UI/avatarShowPanel", typeof(MenuOfAvatarUnlcokPage), "ShowAchievement");
@@ -324,12 +332,13 @@ public static class Scenes
         button.methodToInvoke = method;
     }
 
-    // A page of the menus: an object under UI named after the controller's field, with a panel and the page.
-    static void Page(SceneBuilder b, string controllerField, Type page)
+    // A page of the menus: an object under UI named after the controller's field (or as given), with a panel and the
+    // page.
+    static void Page(SceneBuilder b, string controllerField, Type page, string name = null)
     {
-        string name = controllerField.Substring(controllerField.IndexOf('.') + 1);
+        name = name ?? controllerField.Substring(controllerField.IndexOf('.') + 1);
         b.Add("UI/" + name, typeof(UIPanel), page);
-        b.Get<UIPanel>("UI/" + name).IsDismissed = name != "mainPanel";
+        b.Get<UIPanel>("UI/" + name).IsDismissed = name != "MainPage";
         b.links[controllerField] = "/UI/" + name;
     }
 

@@ -51,9 +51,9 @@ public class MenuOfGameOverPage : MonoBehaviour {
                     LoadLevel("Level2");
                     break;
                 case "PlayAgainButton":
-                    // Peer session modes need a live GK session to negotiate a rematch. Other
-                    // modes skip the handshake and reload directly.
-                    if (UserProfile.inst.gameInfo.netMode == NetModes.BLUETOOTH || UserProfile.inst.gameInfo.netMode == NetModes.LOCAL || UserProfile.inst.gameInfo.netMode == NetModes.GAMECENTER) {
+                    // Peer session modes (Bluetooth, Game Center) need a live GK session to
+                    // negotiate a rematch. Other modes skip the handshake and reload directly.
+                    if (UserProfile.inst.gameInfo.netMode == NetModes.BLUETOOTH || UserProfile.inst.gameInfo.netMode == NetModes.GAMECENTER) {
                         if (GKSessionController.inst.isConnected) {
                             PlayAgain();
                         } else {

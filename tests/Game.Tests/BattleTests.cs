@@ -9,12 +9,12 @@ public class BattleTests
     const string Top = "TopPage_iph5(Clone)/";
 
     // Into wave 1, then the autopilot (the HUD's camera button) chases the nearest enemy while the pilot fires.
-    static string[] Fight(string weapon, int shots)
+    static string[] Fight(string weapon, int shots, string end = "MenuButton")
     {
-        List<string> c = new List<string> { "screen", "tap UI/mainPanel/SingleButton", "tap UI/singlePanel/SingleButton",
+        List<string> c = new List<string> { "screen", "tap UI/MainPage/SingleButton", "tap UI/singlePanel/SingleButton",
             "tilt -0.63 0 -0.92", "wait 10", "screen", "tap CameraButton", "wait 6" };
         c.AddRange(Enumerable.Repeat("tap " + weapon, shots));
-        c.AddRange(new[] { "screen", "tap PauseButton", "tap GiveUpButton", "wait 6", "screen", "tap MenuButton", "wait 4",
+        c.AddRange(new[] { "screen", "tap PauseButton", "tap GiveUpButton", "wait 6", "screen", "tap " + end, "wait 4",
             "screen", "tap " + Top + "avatarButton", "screen" });
         return c.ToArray();
     }
@@ -47,7 +47,7 @@ public class BattleTests
             Assert.Equal(5 * kills + 10 * waves, xp);
             Assert.Equal(10 * waves * (waves + 1) / 2, credit);
             // Back on the main menu and its profile page, and again after a second start.
-            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[5]);
+            Assert.Contains("panel UI/MainPage", output.Split("> screen")[5]);
             string second = run.Play("screen", "tap " + Top + "avatarButton", "screen");
             foreach (string o in new[] { output, second })
             {
@@ -65,8 +65,11 @@ public class BattleTests
     {
         using (HostRun run = new HostRun())
         {
-            string output = run.Play(Fight("CannonButton", 40));
+            string output = run.Play(Fight("CannonButton", 40, "PlayAgainButton"));
             Assert.True(Number(HostRun.Shown(output, "GameOverPage/killsText", 4)) >= 1);
+            // Play Again after survival: a new survival battle, from its first wave.
+            Assert.Equal("Survival start!", HostRun.Shown(output, "UI/Texts/waveText", 5));
+            Assert.DoesNotContain("panel UI/Popup", output.Split("> screen")[5]);
         }
     }
 
@@ -77,7 +80,7 @@ public class BattleTests
     {
         using (HostRun run = new HostRun())
         {
-            List<string> c = new List<string> { "screen", "tap UI/mainPanel/SingleButton", "tap UI/singlePanel/SingleButton",
+            List<string> c = new List<string> { "screen", "tap UI/MainPage/SingleButton", "tap UI/singlePanel/SingleButton",
                 "tilt -0.63 0 -0.92", "wait 10", "tap CameraButton" };
             c.AddRange(Enumerable.Repeat("tap MissileButton", 1500));
             c.AddRange(new[] { "wait 6", "screen" });
@@ -95,7 +98,7 @@ public class BattleTests
             int silver = Number(HostRun.Shown(output, Top + "silverText", 1));
             int credit = Number(HostRun.Shown(output, "GameOverPage/sliverText", 2));
             int xp = Number(HostRun.Shown(output, "GameOverPage/XPText", 2));
-            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[menu]);
+            Assert.Contains("panel UI/MainPage", output.Split("> screen")[menu]);
             // The silver shown behind the results (the credit and the prizes of the achievements unlocked) is kept.
             int kept = Number(HostRun.Shown(output, "GameOverBack(Clone)/silverText", 2));
             Assert.True(kept >= silver + credit, results);

@@ -29,7 +29,10 @@ public class MenuTests
             Assert.Equal("3", HostRun.Shown(first, Top + "goldText"));
             Assert.Equal("LV.3", HostRun.Shown(first, Planes + "P51/planeStateText"));
 
-            string second = run.Play("tap HangarButton", "screen");
+            // The next start: the day's reward page pops up, and its button closes it.
+            string second = run.Play("screen", "tap dailyRewardPanel/ContinueButton", "tap HangarButton", "screen");
+            Assert.Contains("panel UI/dailyRewardPanel", second.Split("> screen")[1]);
+            Assert.DoesNotContain("panel UI/dailyRewardPanel", second.Split("> screen")[2]);
             Assert.Equal(HostRun.Shown(first, Top + "silverText"), HostRun.Shown(second, Top + "silverText"));
             Assert.Equal("EQUIPPED", HostRun.Shown(second, Planes + "P47/planeStateText"));
         }

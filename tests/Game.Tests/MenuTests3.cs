@@ -145,16 +145,19 @@ public class MenuTests3
             // A pushed item kept on the device.
             string prefs = Path.Combine(run.DataDir, "PlayerPrefs.json");
             JsonObject kept = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
-            kept["Information"] = new JsonArray("string", "[\"{\\\"text\\\":\\\"Kept news\\\",\\\"url\\\":\\\"\\\"}\"]");
+            kept["Information"] = new JsonArray("string", "[\"{\\\"text\\\":\\\"Kept news\\\",\\\"url\\\":\\\"http://127.0.0.1/news\\\"}\"]");
             File.WriteAllText(prefs, kept.ToJsonString());
             List<string> commands = new List<string> { "tap settingButton" };
             for (int i = 0; i < 25; i++)
-                commands.AddRange(new[] { "screen", "wait 1" });
+                commands.AddRange(new[] { "screen", "tap informationText/button" });
             string second = run.Play(commands.ToArray());
             Assert.Equal("Ace", HostRun.Shown(second, Top + "nameText", 1));
             Assert.Contains("text UI/settingPanel/JoystickControl: CONTROL PAD", second);
-            Assert.Contains("informationText/button: Kept news", second);
-            Assert.Contains("informationText/button: Double XP weekend!", second);
+            Assert.Contains("informationText/sysFontText: Kept news", second);
+            Assert.Contains("informationText/sysFontText: Double XP weekend!", second);
+            // The kept item opens its link; the server's item and the tips have none.
+            Assert.Contains("[Application.OpenURL] http://127.0.0.1/news", second);
+            Assert.Equal(second.Split("[Application.OpenURL] ").Length, second.Split("[Application.OpenURL] http://127.0.0.1/news").Length);
 
             Dictionary<string, object> saved = run.Saved();
             Assert.Equal("False", saved["musicOn"].ToString());

@@ -27,7 +27,7 @@ public class MenuTests4
             // Ads: nothing shown, the Free button is hidden (Tapjoy off), the menu goes on.
             Assert.Contains("ADManager: PopAD (no ad service)", first);
             Assert.Contains("host: no control 'FreeButton' on screen", first);
-            Assert.Contains("panel UI/mainPanel", screens[1]);
+            Assert.Contains("panel UI/MainPage", screens[1]);
             int gold = int.Parse(HostRun.Shown(first, Top + "goldText", 1));
             int silver = int.Parse(HostRun.Shown(first, Top + "silverText", 1));
             // 120 points: the 100-point goal pays 50 silver.
@@ -72,7 +72,7 @@ public class MenuTests4
                 p["level"] = "10";
                 p["totleFlyTimes"] = "3590";
             });
-            string output = run.Play("tap UI/mainPanel/SingleButton", "tap UI/singlePanel/SingleButton", "tilt -0.63 0 -0.92",
+            string output = run.Play("tap UI/MainPage/SingleButton", "tap UI/singlePanel/SingleButton", "tilt -0.63 0 -0.92",
                 "wait 12", "tap PauseButton", "tap GiveUpButton", "wait 6", "screen",
                 "tap OKButtonLarge", "screen", "tap ReviewPanel/Button", "screen");
             string[] screens = output.Split("> screen");

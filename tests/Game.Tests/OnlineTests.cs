@@ -39,7 +39,7 @@ public class OnlineTests
                 "tap BluePlayer1/button", "tap ReopenButton", "screen",
                 "tap photonRoomPanel/BackButton", "wait 1", "screen",
                 "tap JoinButton", "type nameInput Nowhere", "tap doneButton", "wait 1", "screen",
-                "tap photonRoomListPanel/BackButton", "wait 1", "screen",
+                "tap photonRoomListPanel/BackButton", "wait 1", "screen", "tap multiPanel/BackButton", "screen",
             }).ToArray());
             // Connected: the room list with its quick-play rows.
             Assert.Contains("panel UI/photonRoomListPanel", output.Split("> screen")[1]);
@@ -61,6 +61,9 @@ public class OnlineTests
             Assert.Equal("Can not find the room,please enter another room name", HostRun.Shown(output, "nameInputPanel/infoText", 5));
             // Back from the list disconnects, to the multi page.
             Assert.Contains("panel UI/multiPanel", output.Split("> screen")[6]);
+            // Back from the multi page: the main menu, the multi page gone.
+            Assert.Contains("panel UI/MainPage", output.Split("> screen")[7]);
+            Assert.DoesNotContain("panel UI/multiPanel", output.Split("> screen")[7]);
             Assert.DoesNotContain("Exception", output);
         }
     }
@@ -86,7 +89,7 @@ public class OnlineTests
             int delta = (mine > theirs ? 10 : mine == theirs ? 5 : -5) + kills * 2 - deaths;
             // The results page shows the change; back in the menu, the profile the game uploaded holds the new rating.
             Assert.Equal((delta < 0 ? "- " : "+ ") + System.Math.Abs(delta), HostRun.Shown(output, "GameOverPage/killsText", 2));
-            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[3]);
+            Assert.Contains("panel UI/MainPage", output.Split("> screen")[3]);
             Assert.Equal((150 + delta).ToString(), (string)run.Uploaded()["vsRating"]);
         }
     }

@@ -11,7 +11,7 @@ public class StartTests
         {
             string first = run.Play("screen");
             Assert.Contains("File not Exit, Create new", first);
-            Assert.Contains("panel UI/mainPanel", first);
+            Assert.Contains("panel UI/MainPage", first);
             Assert.Equal("NewPlayer", HostRun.Shown(first, "TopPage_iph5(Clone)/nameText"));
             string gold = HostRun.Shown(first, "TopPage_iph5(Clone)/goldText");
             Assert.Single(Directory.GetFiles(run.DataDir, "*Data.dat"));
@@ -19,7 +19,7 @@ public class StartTests
             string second = run.Play("screen");
             Assert.DoesNotContain("Create new", second);
             Assert.Equal(gold, HostRun.Shown(second, "TopPage_iph5(Clone)/goldText"));
-            Assert.Contains("panel UI/mainPanel", second);
+            Assert.Contains("panel UI/MainPage", second);
         }
     }
 
@@ -41,7 +41,7 @@ public class StartTests
             string offline = run.Play("screen", "alert Retry");
             Assert.Contains("ALERT: Connection Error", offline);
             Assert.Equal(2, Count(offline, "CheckUpgradeAvailable"));
-            Assert.DoesNotContain("panel UI/mainPanel", offline);
+            Assert.DoesNotContain("panel UI/MainPage", offline);
         }
     }
 

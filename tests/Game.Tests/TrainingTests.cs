@@ -29,12 +29,12 @@ public class TrainingTests
                 HostRun.Shown(output, "TrainingStartPage/completeText", 2));
             Assert.Contains("panel UI/TrainPausePage", output.Split("> screen")[3]);
             Assert.Equal("Training complete! You are ready for real combat.", HostRun.Shown(output, "TrainCompletePage/completeText", 4));
-            Assert.Contains("panel UI/mainPanel", output.Split("> screen")[5]);
+            Assert.Contains("panel UI/MainPage", output.Split("> screen")[5]);
             Assert.DoesNotContain("panel UI/Welcome", output.Split("> screen")[5]);
 
             // A second start: no welcome offer again; the uploaded profile keeps the training and its achievement.
             string second = run.Play("screen");
-            Assert.Contains("panel UI/mainPanel", second);
+            Assert.Contains("panel UI/MainPage", second);
             Assert.DoesNotContain("panel UI/Welcome", second);
             System.Text.Json.Nodes.JsonObject profile = run.Uploaded();
             Assert.Equal("True", (string)profile["isFinishTrain"]);
