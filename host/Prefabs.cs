@@ -23,6 +23,15 @@ public static class Prefabs
         return prefab;
     }
 
+    // An icon's radio button, grouped with the other icons of its list by radioGroup (each icon has its own parent).
+    static string ListRadio(SceneBuilder b, string path, int group)
+    {
+        UIRadioBtn radio = b.Add(path, typeof(UIRadioBtn)).GetComponent<UIRadioBtn>();
+        radio.useParentForGrouping = false;
+        radio.radioGroup = group;
+        return radio.name;
+    }
+
     static bool Describe(SceneBuilder b, string path)
     {
         string name = path.Substring(path.LastIndexOf('/') + 1);
@@ -45,13 +54,15 @@ public static class Prefabs
                 case "PlaneIcon":
                     b.links["PlaneIcon.selectorManager"] = "/none"; // set by the list that adds the icon
                     b.Add(name, typeof(PlaneIcon));
+                    b.links["PlaneIcon.planeButton"] = ListRadio(b, name + "/planeButton", 0);
                     return true;
                 case "CannonIcon":
                 case "MissileIcon":
                     // The list sets the manager; the icon tells missile from cannon by its button's name.
                     b.links["WeaponIcon.selectorManager"] = "/none";
-                    b.links["WeaponIcon.weaponButton"] = page == "CannonIcon" ? "CannonButton" : "MissileButton";
                     b.Add(name, typeof(WeaponIcon));
+                    b.links["WeaponIcon.weaponButton"] = page == "CannonIcon"
+                        ? ListRadio(b, name + "/CannonButton", 2) : ListRadio(b, name + "/MissileButton", 1);
                     return true;
                 case "TechIcon":
                     // The player tells the tree's icons apart by the tech each pictures; a tap names it so.

@@ -256,6 +256,11 @@ public static class Scenes
         // The plane pack page's buttons by the names it switches on.
         b.links["MenuOfPlaneGiftPage.buyBtn"] = "BuyBtn";
         b.links["MenuOfPlaneGiftPage.thanksBtn"] = "ThanksBtn";
+        // The two weapon rows of the plane pack and of the weapon pack pages.
+        foreach (string row in new[] { "weapon1", "weapon2" })
+            b.links["MenuOfPlaneGiftPage." + row] = b.Add("UI/giftPanel/" + row, typeof(GiftWeapon)).name;
+        foreach (string row in new[] { "specialWeaponBuy1", "specialWeaponBuy2" })
+            b.links["MenuOfWeaponGiftShowPage." + row] = b.Add("UI/WeaponGift/" + row, typeof(SpecialWeaponBuy)).name;
         // The goal page's OK, wired in the inspector to the third panel controller (which then shows the next goal).
         Button(b, "UI/achievementUnlockPage/OKButton", "UI/Third", typeof(MenuOfThirdPanelControl), "DismissCurrentPanel");
         // The leaderboard's sort radios by the names the page switches on, and its row prefab.

@@ -10,9 +10,8 @@ public class MenuOfMoreMoneyPage : MonoBehaviour
 
     void Awake()
     {
-        // Only the main button gets a delegate here; cancelButton's own delegate is never
-        // attached, so the name check below sees only taps on "Button".
         button.AddInputDelegate(ButtonDelegate);
+        cancelButton.AddInputDelegate(ButtonDelegate);
         Messenger<MoreMoney>.AddListener("InitMoreMoneyPage", InitMoreMoneyPage);
     }
 
@@ -64,6 +63,7 @@ public class MenuOfMoreMoneyPage : MonoBehaviour
     void OnDestroy()
     {
         button.RemoveInputDelegate(ButtonDelegate);
+        cancelButton.RemoveInputDelegate(ButtonDelegate);
         Messenger<MoreMoney>.RemoveListener("InitMoreMoneyPage", InitMoreMoneyPage);
     }
 }

@@ -14,7 +14,8 @@ public class MenuTests
         {
             string first = run.Play("tap SkipButton", "tap doneButton", "tap HangarButton", "screen",
                 "tap PlaneMessage/button", "tap planeInfoShowPanel/button", "screen",
-                "tap P51/planeButton", "tap PlaneMessage/button", "tap planeInfoShowPanel/button", "screen");
+                "tap P51/planeButton", "tap PlaneMessage/button", "tap planeInfoShowPanel/button", "screen",
+                "tap moreMoneyPanel/CancelButton", "screen");
             // Browsing: the base plane for sale, the others locked by level or by a goal.
             Assert.Equal("BUY", HostRun.Shown(first, "PlaneMessage/button", 1));
             Assert.Equal("150", HostRun.Shown(first, Planes + "P47/priceText", 1));
@@ -25,9 +26,12 @@ public class MenuTests
             Assert.Equal((int.Parse(silver) - 150).ToString(), HostRun.Shown(first, Top + "silverText", 2));
             Assert.Equal("EQUIPPED", HostRun.Shown(first, Planes + "P47/planeStateText", 2));
             // The early unlock costs 5 gold; a new pilot has 3: the more-money page, nothing taken.
-            Assert.Equal("Your gold is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText"));
+            Assert.Equal("Your gold is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText", 3));
+            Assert.Equal("3", HostRun.Shown(first, Top + "goldText", 3));
+            Assert.Equal("LV.3", HostRun.Shown(first, Planes + "P51/planeStateText", 3));
+            // Cancel closes it, nothing bought.
+            Assert.DoesNotContain("panel UI/moreMoneyPanel", first.Split("> screen")[4]);
             Assert.Equal("3", HostRun.Shown(first, Top + "goldText"));
-            Assert.Equal("LV.3", HostRun.Shown(first, Planes + "P51/planeStateText"));
 
             // The next start: the day's reward page pops up, and its button closes it.
             string second = run.Play("screen", "tap dailyRewardPanel/ContinueButton", "tap HangarButton", "screen");

@@ -73,11 +73,12 @@ public class MenuTests3
                 durability["P47"] = 500;
                 p["fighterDurability"] = durability.ToJsonString();
             });
-            string output = run.Play("screen", "tap HangarButton", "tap PlaneMessage/button", "screen",
+            // P51 looked at, then P47 again: its card is back, and its button repairs it.
+            string output = run.Play("screen", "tap HangarButton", "tap P51/planeButton", "tap P47/planeButton", "tap PlaneMessage/button", "screen",
                 "tap RepairButton", "screen", "tap repairCompletedPanel/okButton", "tap achievementUnlockPage/OKButton",
                 "tap TechButton", "tap ArmorTech/techButton", "tap researchButton", "tap TechBackButton", "screen",
                 "tap hangarPanel/CannonButton", "tap G245/CannonButton", "tap WeaponMessage/button", "tap weaponInfoShowPanel/button", "screen",
-                "tap G230/CannonButton", "tap " + Top + "backButton", "tap PropsButton", "tap XP", "tap propsInfoShowPanel/buyButton", "screen",
+                "tap G230/CannonButton", "tap G245/CannonButton", "tap " + Top + "backButton", "tap PropsButton", "tap XP", "tap propsInfoShowPanel/buyButton", "screen",
                 "tap " + Top + "avatarButton", "screen", "tap profilePanel/avatarButton", "tap America", "tap avatarShowPanel/buyButton", "screen",
                 "tap " + Top + "avatarButton", "tap profilePanel/rankButton", "screen");
             int gold = int.Parse(HostRun.Shown(output, Top + "goldText", 1));
@@ -91,7 +92,7 @@ public class MenuTests3
             // Armor Tech for 500 silver: the hangar's armor row shows its 5%.
             Assert.Equal("+5%", HostRun.Shown(output, "planeInfoManager/armorValText", 4));
             Assert.Equal("19450", HostRun.Shown(output, Top + "silverText", 4));
-            // 1000 G245 rounds for 500 silver on the 1000 given at the start; then the base cannon is chosen.
+            // 1000 G245 rounds for 500 silver on the 1000 given at the start; then the base cannon is chosen, and G245 again.
             Assert.Equal("2000", HostRun.Shown(output, "weaponInfoShowPanel/ammoText", 5));
             Assert.Equal("18950", HostRun.Shown(output, Top + "silverText", 5));
             // Double XP for 15 gold, 5 games.
@@ -112,7 +113,7 @@ public class MenuTests3
             Assert.Equal(1000, Json(p, "fighterDurability")["P47"].GetValue<int>());
             Assert.Equal(1, Json(p, "ownerTechs")["P47"].AsObject().Sum(t => t.Value.GetValue<int>()));
             Assert.Equal(2000, Json(p, "ownerCannonCounts")["G245"].GetValue<int>());
-            Assert.Equal("G230", (string)p["currentCannon"]);
+            Assert.Equal("G245", (string)p["currentCannon"]);
         }
     }
 

@@ -40,6 +40,10 @@ public class PurchaseTests
             gold = profile.Gold;
             int cannons = profile.OwnerCannonCounts.ContainsKey(pack.cannonName) ? profile.OwnerCannonCounts[pack.cannonName] : 0;
             Program.Command("tap WeaponPusher/weaponPackButton");
+            // The pack's two rows, each with its own weapon and count.
+            string[] shown = EZGUIHost.ScreenLines();
+            Assert.Contains("text UI/WeaponGift/specialWeaponBuy1/weaponCountText: " + pack.cannonCount, shown);
+            Assert.Contains("text UI/WeaponGift/specialWeaponBuy2/weaponCountText: " + pack.missileCount, shown);
             Program.Command("tap WeaponGift/buyButton");
             Assert.True(profile.weaponPackBuy);
             Assert.Equal(cannons + pack.cannonCount, profile.OwnerCannonCounts[pack.cannonName]);
@@ -48,6 +52,9 @@ public class PurchaseTests
             string plane = DataManager.packPlanes[profile.currentPlanePackIndex].planeName;
             Assert.DoesNotContain(plane, profile.OwnerFighters);
             Program.Command("tap PlanePusher/normalButton");
+            shown = EZGUIHost.ScreenLines();
+            Assert.Contains("text UI/giftPanel/weapon1/name: " + DataManager.Cannons[DataManager.cannonNames[3]].cannonShowName, shown);
+            Assert.Contains("text UI/giftPanel/weapon2/name: " + DataManager.Missiles[DataManager.missileNames[3]].missileShowName, shown);
             Program.Command("tap BuyBtn");
             Assert.Contains(plane, profile.OwnerFighters);
             Assert.Equal(plane, profile.CurrentFighter);
