@@ -105,6 +105,14 @@ public static class Battle4
         b.Add("UI/HUDPage/MissileCenter", typeof(MenuOfChangeWeapon)).GetComponent<MenuOfChangeWeapon>().weapon = Weapon.Missile;
         b.links["MenuOfHUDPage.cannonChange"] = "/UI/HUDPage/CannonCenter";
         b.links["MenuOfHUDPage.missileChange"] = "/UI/HUDPage/MissileCenter";
+        // The control pad that ExecuteOrder finds for a pilot who chose it: the knob and its base, each drawn by a
+        // renderer, the base's button giving the touch area.
+        b.Add("UI/HUDPage/JoyStick", typeof(JoyStickControl));
+        b.Add("UI/HUDPage/JoyStick/FrontStick", typeof(MeshRenderer));
+        b.Add("UI/HUDPage/JoyStick/BackStick", typeof(MeshRenderer), typeof(UIButton)).GetComponent<UIButton>().SetSize(160, 160);
+        b.links["JoyStickControl.frontStickTF"] = "FrontStick";
+        b.links["JoyStickControl.backStickTF"] = "BackStick";
+        b.links["JoyStickControl.HUDCamera"] = "/HUDCamera";
         b.Add("UI/HUDPage/Reticle");
         b.Add("UI/HUDPage/AutoTarget", typeof(MeshRenderer));
         OnlineScene.Battle(b);

@@ -57,6 +57,9 @@ public static class OnlineScene
             b.Add(create + "/" + r[1], typeof(UIRadioBtn)).GetComponent<UIRadioBtn>().radioGroup = int.Parse(r[2]);
             b.links["MenuOfCreateRoomPage." + r[0]] = r[1];
         }
+        // The time slider's track, whose size the page gives its touch button.
+        b.Add(create + "/TimeSliderBKG", typeof(PackedSprite)).GetComponent<PackedSprite>().SetSize(240, 20);
+        b.links["MenuOfCreateRoomPage.timeSliderBKG"] = "TimeSliderBKG";
         b.Add(create + "/TimeSlider", typeof(UISlider));
         b.links["MenuOfCreateRoomPage.timeSlider"] = "TimeSlider";
 

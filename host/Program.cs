@@ -94,13 +94,23 @@ public static class Program
         switch (verb)
         {
             case "tap":
-                if (!EZGUIHost.Tap(arg))
+                // An optional point along the control: the fraction of its width from its left edge.
+                string[] at = arg.Split(' ');
+                float along;
+                if (at.Length != 2 || !float.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out along))
+                    along = 0.5f;
+                else
+                    arg = at[0];
+                if (!EZGUIHost.Tap(arg, along))
                     Console.WriteLine("host: no control '" + arg + "' on screen");
                 RunFor(1f);
                 break;
             case "type":
                 string[] field = arg.Split(new[] { ' ' }, 2);
-                if (!EZGUIHost.Type(field[0], field.Length > 1 ? field[1] : string.Empty))
+                // "#N": the N-th text field the on-screen debug GUI draws, as `screen` lists them.
+                if (field[0].StartsWith("#"))
+                    EngineHost.TypeGui(int.Parse(field[0].Substring(1)), field.Length > 1 ? field[1] : string.Empty);
+                else if (!EZGUIHost.Type(field[0], field.Length > 1 ? field[1] : string.Empty))
                     Console.WriteLine("host: no text field '" + field[0] + "' on screen");
                 RunFor(FrameTime * 2);
                 break;
@@ -140,7 +150,7 @@ public static class Program
                 RunFor(2f);
                 return false;
             default:
-                Console.WriteLine("host: commands are tap NAME, type FIELD TEXT, alert BUTTON, swipe left|right|up|down, tilt X Y Z, gui LABEL, wait SECONDS, screen, quit");
+                Console.WriteLine("host: commands are tap NAME [ALONG], type FIELD|#N TEXT, alert BUTTON, swipe left|right|up|down, tilt X Y Z, gui LABEL, wait SECONDS, screen, quit");
                 break;
         }
         return true;

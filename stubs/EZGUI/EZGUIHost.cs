@@ -4,17 +4,18 @@ using UnityEngine;
 
 public static class EZGUIHost
 {
-    public static bool Tap(string nameOrPath)
+    public static bool Tap(string nameOrPath, float along = 0.5f)
     {
         string result;
-        return Tap(nameOrPath, out result);
+        return Tap(nameOrPath, out result, along);
     }
 
     // Touches the control whose object has this name or path (a full path, or its end after a '/'):
-    // PRESS, TAP, RELEASE as a touch would. A shown, enabled control outside dismissed panels is preferred among several of the name;
+    // PRESS, TAP, RELEASE as a touch would, at the point `along` its width from its left edge (0.5 its middle).
+    // A shown, enabled control outside dismissed panels is preferred among several of the name;
     // a hidden or disabled one, one in a dismissed panel, or blocked/locked input refuses the touch.
     // result says what happened ("tapped PATH", or why not).
-    public static bool Tap(string nameOrPath, out string result)
+    public static bool Tap(string nameOrPath, out string result, float along = 0.5f)
     {
         AutoSpriteControlBase best = null;
         foreach (Object o in Object.FindObjectsOfType(typeof(AutoSpriteControlBase)))
@@ -35,7 +36,8 @@ public static class EZGUIHost
         if (InDismissedPanel(best.transform)) { result = "in a dismissed panel: " + at; return false; }
         if (UIManager.instance.InputBlocked) { result = "input blocked: " + at; return false; }
 
-        Vector3 devicePos = UIManager.instance.rayCamera.WorldToScreenPoint(best.transform.position);
+        Vector3 touched = best.transform.position + new Vector3((along - 0.5f) * best.width, 0f, 0f);
+        Vector3 devicePos = UIManager.instance.rayCamera.WorldToScreenPoint(touched);
         POINTER_INFO.INPUT_EVENT[] events = { POINTER_INFO.INPUT_EVENT.PRESS, POINTER_INFO.INPUT_EVENT.TAP, POINTER_INFO.INPUT_EVENT.RELEASE };
         foreach (POINTER_INFO.INPUT_EVENT evt in events)
         {

@@ -34,13 +34,19 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    // The UI camera: the one set, else the main camera, else one made on this object.
+    // The UI camera: the one set, else the main camera, else one made on this object, orthographic at a world unit
+    // a screen pixel, as a UI camera is set up.
     public Camera rayCamera
     {
         get
         {
             if (m_rayCamera == null) m_rayCamera = Camera.main;
-            if (m_rayCamera == null) m_rayCamera = gameObject.AddComponent<Camera>();
+            if (m_rayCamera == null)
+            {
+                m_rayCamera = gameObject.AddComponent<Camera>();
+                m_rayCamera.orthographic = true;
+                m_rayCamera.orthographicSize = Screen.height * 0.5f;
+            }
             return m_rayCamera;
         }
         set { m_rayCamera = value; }

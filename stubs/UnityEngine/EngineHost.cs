@@ -396,6 +396,8 @@ namespace UnityEngine
 
         /// Makes the next GUI.Button/GUILayout.Button with that text answer pressed (a Toggle with it flips).
         public static void PressGui(string label) { GUI.Arm(label); }
+        /// Types text into the n-th GUI text field (1-based) the next frame draws.
+        public static void TypeGui(int field, string text) { GUI.Type(field, text); }
 
         // ---- the player loop ----
         /// One frame: Start, FixedUpdate, Update, Invokes, coroutines, LateUpdate, OnGUI, end-of-frame coroutines,

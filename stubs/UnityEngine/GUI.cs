@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (UnityEngine): plain; a Button/Toggle answers pressed only when the host armed its text (EngineHost.PressGui); what the last frame drew is kept for the host's screen.
+// Stand-in for Unity's immediate-mode GUI (UnityEngine): plain; a Button/Toggle answers pressed only when the host armed its text (EngineHost.PressGui), a TextField gives what the host typed into it (EngineHost.TypeGui); what the last frame drew is kept for the host's screen.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,6 +17,20 @@ namespace UnityEngine
         {
             if (drawnFrame != Time.frameCount) { drawn.Clear(); drawnFrame = Time.frameCount; }
             drawn.Add("gui " + kind + ": " + (text ?? "").Replace("\n", " / "));
+        }
+
+        // Text the host typed into the n-th text field a frame draws (EngineHost.TypeGui), taken by its next draw.
+        static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
+
+        internal static void Type(int field, string text) { typed[field] = text; }
+
+        internal static string Field(string text)
+        {
+            int n = drawnFrame == Time.frameCount ? drawn.FindAll(l => l.StartsWith("gui field:")).Count + 1 : 1;
+            string t;
+            if (typed.TryGetValue(n, out t)) { typed.Remove(n); text = t; }
+            Draw("field", text);
+            return text;
         }
 
         /// <summary>Host view: the labels, buttons, toggles and fields the last frame's OnGUI drew (none if it drew nothing).</summary>
@@ -55,7 +69,7 @@ namespace UnityEngine
         public static bool Button(Rect position, string text, GUIStyle style) { Draw("button", text); return Take(text); }
         public static bool Button(Rect position, GUIContent content) { Draw("button", TextOf(content)); return Take(TextOf(content)); }
         public static bool Toggle(Rect position, bool value, string text) { bool v = Take(text) ? !value : value; Draw("toggle " + (v ? "on" : "off"), text); return v; }
-        public static string TextField(Rect position, string text) { Draw("field", text); return text; }
+        public static string TextField(Rect position, string text) { return Field(text); }
     }
 
     public class GUILayout
@@ -67,7 +81,7 @@ namespace UnityEngine
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Draw("button", text); return GUI.Take(text); }
         public static bool Button(GUIContent content, params GUILayoutOption[] options) { GUI.Draw("button", GUI.TextOf(content)); return GUI.Take(GUI.TextOf(content)); }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { bool v = GUI.Take(text) ? !value : value; GUI.Draw("toggle " + (v ? "on" : "off"), text); return v; }
-        public static string TextField(string text, params GUILayoutOption[] options) { GUI.Draw("field", text); return text; }
+        public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
         public static void Space(float pixels) { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }

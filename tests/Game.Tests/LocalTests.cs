@@ -63,7 +63,7 @@ public class LocalTests
         using (HostRun run = new HostRun())
         {
             string output = run.Play("screen", "gui showAllButton", "gui ShowButton", "gui AddMoney", "screen",
-                "gui AddExpernce", "wait 5", "screen",
+                "type #1 3", "gui AddWaveMoney", "screen", "gui AddExpernce", "wait 5", "screen",
                 "gui showAllButton", "gui ShowButton", "gui Reset", "wait 10", "screen");
             string[] screens = output.Split("> screen");
             int gold = int.Parse(HostRun.Shown(output, "goldText", 1));
@@ -72,12 +72,14 @@ public class LocalTests
             Assert.Contains("gui button: Reset", screens[2]);
             Assert.Equal(gold + 100, int.Parse(HostRun.Shown(output, "goldText", 2)));
             Assert.Equal(silver + 1000, int.Parse(HostRun.Shown(output, "silverText", 2)));
+            // Wave 3 typed into the field: that wave's 60 silver.
+            Assert.Equal(silver + 1060, int.Parse(HostRun.Shown(output, "silverText", 3)));
             // 75000 experience: level 31 (3 gold a level) after the menu reloads.
-            Assert.Equal("31", HostRun.Shown(output, "levelNumText", 3));
-            Assert.Equal(gold + 100 + 90, int.Parse(HostRun.Shown(output, "goldText", 3)));
+            Assert.Equal("31", HostRun.Shown(output, "levelNumText", 4));
+            Assert.Equal(gold + 100 + 90, int.Parse(HostRun.Shown(output, "goldText", 4)));
             // Reset: a new profile, through the login scene.
-            Assert.Equal("1", HostRun.Shown(output, "levelNumText", 4));
-            Assert.Equal(gold, int.Parse(HostRun.Shown(output, "goldText", 4)));
+            Assert.Equal("1", HostRun.Shown(output, "levelNumText", 5));
+            Assert.Equal(gold, int.Parse(HostRun.Shown(output, "goldText", 5)));
         }
     }
 }

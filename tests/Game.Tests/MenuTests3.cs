@@ -128,7 +128,7 @@ public class MenuTests3
                 "{\"other\": {\"userId\": \"other\", \"userAlias\": \"Baron\", \"deviceName\": \"IOS\", \"killsNpc\": \"42\", \"totleFlyTimes\": \"3600\", \"killsPlayerInBattle\": \"0\", \"vsRating\": \"90\"}}");
             File.WriteAllText(Path.Combine(run.ServerDir, "information.json"), "[{\"text\": \"Double XP weekend!\", \"url\": \"\"}]");
             string first = run.Play("tap SkipButton", "type nameInput Ace", "tap doneButton", "tap VSPointRewardButton", "screen",
-                "tap settingButton", "tap MusicRadioButton", "tap SoundRadioButton", "tap FlipYRadioButton", "tap JoystickControl",
+                "tap settingButton", "tap MusicSliderButton 0.2", "tap SoundSliderButton 0.8", "tap MusicRadioButton", "tap SoundRadioButton", "tap FlipYRadioButton", "tap JoystickControl",
                 "tap leaderBoardButton", "screen", "tap NPCKillsButton", "screen", "tap VSRatingButton", "screen");
             Assert.Equal("Ace", HostRun.Shown(first, Top + "nameText", 1));
             // The tasks page: the day's reward, the three VS-point goals of the day, the goals.
@@ -151,6 +151,8 @@ public class MenuTests3
             List<string> commands = new List<string> { "tap settingButton" };
             for (int i = 0; i < 25; i++)
                 commands.AddRange(new[] { "screen", "tap informationText/button" });
+            // A survival battle flown with the pad.
+            commands.AddRange(new[] { "tap UI/MainPage/SingleButton", "tap UI/singlePanel/SingleButton", "wait 10", "swipe up", "wait 2", "screen" });
             string second = run.Play(commands.ToArray());
             Assert.Equal("Ace", HostRun.Shown(second, Top + "nameText", 1));
             Assert.Contains("text UI/settingPanel/JoystickControl: CONTROL PAD", second);
@@ -163,6 +165,10 @@ public class MenuTests3
             Dictionary<string, object> saved = run.Saved();
             Assert.Equal("False", saved["musicOn"].ToString());
             Assert.Equal("False", saved["soundOn"].ToString());
+            Assert.Equal(0.2, double.Parse(saved["musicVolume"].ToString()), 3);
+            Assert.Equal(0.8, double.Parse(saved["soundVolume"].ToString()), 3);
+            Assert.Contains("panel UI/HUDPage", second.Split("> screen").Last());
+            Assert.DoesNotContain("Exception", second);
             Assert.Equal("JOYSTICK", (string)run.Uploaded()["control"]);
             Assert.Equal("Ace", (string)run.Uploaded()["userAlias"]);
             Assert.Contains("\"Invert_Y\":[\"int\",\"1\"]", File.ReadAllText(prefs).Replace(" ", "").Replace("\n", "").Replace("\r", ""));

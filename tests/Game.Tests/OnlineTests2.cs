@@ -53,29 +53,34 @@ public class OnlineTests2
         {
             string output = run.Play(OnlineTests.Connect.Concat(new[]
             {
-                "tap CreateButton", "tap BattleModeRadioButton", "tap 2V2RadioButton", "tap OKButton", "tap doneButton",
+                "tap CreateButton", "tap BattleModeRadioButton", "tap 2V2RadioButton",
+                "tap TimeSliderButton 0.9", "screen", "tap TimeSliderButton 0.6", "screen", "tap OKButton", "tap doneButton",
                 "wait 20", "screen", "wait 40", "screen",
-                "tap StartButton", "wait 130", "screen",
+                "tap StartButton", "wait 130", "screen", "wait 120", "screen",
                 "tap ContinueButton", "tap PlayAgainButton", "wait 6", "screen",
             }).ToArray());
+            // The time slider touched near its end, then past its middle: 6, then 4 minutes.
+            Assert.Equal("Time [#FCF202](6)", HostRun.Shown(output, "photonCreateRoomPanel/timeText", 1));
+            Assert.Equal("Time [#FCF202](4)", HostRun.Shown(output, "photonCreateRoomPanel/timeText", 2));
             // The robots come one at a time: one after the first wait, all three (two blue, one red) later.
-            Assert.Equal("2m 0s", HostRun.Shown(output, "photonRoomPanel/gameTimeText", 1));
-            Assert.Equal("2/4", HostRun.Shown(output, "photonRoomPanel/playerNumText", 1));
-            Assert.Equal("4/4", HostRun.Shown(output, "photonRoomPanel/playerNumText", 2));
+            Assert.Equal("4m 0s", HostRun.Shown(output, "photonRoomPanel/gameTimeText", 3));
+            Assert.Equal("2/4", HostRun.Shown(output, "photonRoomPanel/playerNumText", 3));
+            Assert.Equal("4/4", HostRun.Shown(output, "photonRoomPanel/playerNumText", 4));
             string[] slots = { "RedPlayer1", "RedPlayer2", "BluePlayer1", "BluePlayer2" };
-            string[] names = slots.Select(s => HostRun.Shown(output, s + "/playerNameText", 2)).ToArray();
+            string[] names = slots.Select(s => HostRun.Shown(output, s + "/playerNameText", 4)).ToArray();
             Assert.Equal("NewPlayer", names[0]);
             Assert.Equal(new[] { "Ace", "Baron", "Red" }, names.Skip(1).OrderBy(n => n));
-            // The match runs to the round timer's end: two rows a side on the versus result page.
+            // The match runs the 4 minutes to the round timer's end: two rows a side on the versus result page.
             Assert.Contains("Flurry event: ONLINE_BATTLE_2V2", output);
-            Assert.Equal("0m 0s", HostRun.Shown(output, "GameManager/roundTimeText", 3));
-            string result = output.Split("> screen")[3];
+            Assert.StartsWith("1m ", HostRun.Shown(output, "GameManager/roundTimeText", 5));
+            Assert.Equal("0m 0s", HostRun.Shown(output, "GameManager/roundTimeText", 6));
+            string result = output.Split("> screen")[6];
             Assert.Equal(2, result.Split('\n').Count(l => l.Contains("scrollListOfMyTeam/VersusScore(Clone)/nameText")));
             Assert.Equal(2, result.Split('\n').Count(l => l.Contains("scrollListOfEnemyTeam/VersusScore(Clone)/nameText")));
             // Play Again keeps the player in the room: the menu opens on the room page with the same robots.
-            Assert.Contains("panel UI/photonRoomPanel", output.Split("> screen")[4]);
-            Assert.Equal("4/4", HostRun.Shown(output, "photonRoomPanel/playerNumText", 4));
-            Assert.Equal(names, slots.Select(s => HostRun.Shown(output, s + "/playerNameText", 4)).ToArray());
+            Assert.Contains("panel UI/photonRoomPanel", output.Split("> screen")[7]);
+            Assert.Equal("4/4", HostRun.Shown(output, "photonRoomPanel/playerNumText", 7));
+            Assert.Equal(names, slots.Select(s => HostRun.Shown(output, s + "/playerNameText", 7)).ToArray());
             Assert.DoesNotContain("Exception", output);
         }
     }
