@@ -30,7 +30,9 @@ public static class Battle4
         };
 
         // Cameras: the HUD's, the look-on and auto cameras the Bridge hands to the planes.
-        b.Add("HUDCamera", typeof(Camera));
+        // The HUD's camera, set by HUDCameraSetting to draw the HUD over the sky; drawn last.
+        b.Add("HUDCamera", typeof(Camera), typeof(HUDCameraSetting)).GetComponent<Camera>().depth = 1f;
+        b.links["HUDCameraSetting.renderCamera"] = "/HUDCamera";
         b.Add("LookOnCamera", typeof(Camera), typeof(EF2PostEffect), typeof(LookOnCameraController));
         b.Add("AutoCameraRig/AutoCamera", typeof(Camera), typeof(EF2PostEffect), typeof(ZoomCameraCombine), typeof(AutoCamera));
         b.Add("Bridge", typeof(Bridge));
@@ -97,7 +99,7 @@ public static class Battle4
         };
         foreach (string[] button in buttons)
         {
-            b.Add("UI/HUDPage/" + button[1], typeof(UIButton));
+            b.Add("UI/HUDPage/" + button[1], typeof(UIButton)).transform.position = new Vector3(440f, -200f, 0f);
             b.links["MenuOfHUDPage." + button[0]] = "/UI/HUDPage/" + button[1];
         }
         b.Add("UI/HUDPage/CannonCenter", typeof(MenuOfChangeWeapon)).GetComponent<MenuOfChangeWeapon>().weapon = Weapon.Cannon;
@@ -113,6 +115,8 @@ public static class Battle4
         b.links["JoyStickControl.frontStickTF"] = "FrontStick";
         b.links["JoyStickControl.backStickTF"] = "BackStick";
         b.links["JoyStickControl.HUDCamera"] = "/HUDCamera";
+        // The pad in the lower left of the screen (placed with its knob and base), the buttons on the right.
+        b.Add("UI/HUDPage/JoyStick").transform.position = new Vector3(-400f, -160f, 0f);
         b.Add("UI/HUDPage/Reticle");
         b.Add("UI/HUDPage/AutoTarget", typeof(MeshRenderer));
         OnlineScene.Battle(b);

@@ -128,6 +128,14 @@ public static class Program
                 EngineHost.Acceleration = new Vector3(float.Parse(v[0]), float.Parse(v[1]), float.Parse(v[2]));
                 RunFor(FrameTime);
                 break;
+            case "drag":
+                string[] d = arg.Split(' ');
+                Vector3 from;
+                if (!OnScreen(d[0], out from))
+                    Console.WriteLine("host: no object '" + d[0] + "' on screen");
+                else
+                    Drag(from, new Vector2(float.Parse(d[1]), float.Parse(d[2])), d.Length > 3 ? float.Parse(d[3]) : 1f);
+                break;
             case "gui":
                 EngineHost.PressGui(arg);
                 RunFor(FrameTime * 2);
@@ -144,16 +152,63 @@ public static class Program
                     Console.WriteLine("alert: " + EtceteraPlatformBinding.OpenAlert);
                 if (EtceteraPlatformBinding.ActivityViewShown)
                     Console.WriteLine("activity view shown");
+                // The sky isn't drawn here: the plane the pilot flies, its heading and its pitch (nose up positive).
+                ExecuteOrder pilot = (ExecuteOrder)UnityEngine.Object.FindObjectOfType(typeof(ExecuteOrder));
+                if (pilot != null)
+                    Console.WriteLine("player: heading " + Mathf.RoundToInt(pilot.transform.eulerAngles.y) % 360 + " pitch "
+                        + Mathf.RoundToInt(-Mathf.DeltaAngle(0f, pilot.transform.eulerAngles.x)));
                 break;
             case "quit":
                 EngineHost.Quit();
                 RunFor(2f);
                 return false;
             default:
-                Console.WriteLine("host: commands are tap NAME [ALONG], type FIELD|#N TEXT, alert BUTTON, swipe left|right|up|down, tilt X Y Z, gui LABEL, wait SECONDS, screen, quit");
+                Console.WriteLine("host: commands are tap NAME [ALONG], drag NAME DX DY [SECONDS], type FIELD|#N TEXT, alert BUTTON, swipe left|right|up|down, tilt X Y Z, gui LABEL, wait SECONDS, screen, quit");
                 break;
         }
         return true;
+    }
+
+    // Where the object with this name or path (or its end after a '/'), active and outside dismissed panels, is on the
+    // screen: as the camera that draws its layer and is drawn last (the highest depth) shows it.
+    static bool OnScreen(string nameOrPath, out Vector3 at)
+    {
+        at = Vector3.zero;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            string path = EZGUIHost.PathOf(t);
+            if (!t.gameObject.activeInHierarchy || EZGUIHost.InDismissedPanel(t) || (t.name != nameOrPath && path != nameOrPath.TrimStart('/') && !path.EndsWith("/" + nameOrPath)))
+                continue;
+            Camera top = null;
+            foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
+                if (c.enabled && (c.cullingMask & (1 << t.gameObject.layer)) != 0 && (top == null || c.depth > top.depth))
+                    top = c;
+            if (top == null)
+                return false;
+            at = top.WorldToScreenPoint(t.position);
+            return true;
+        }
+        return false;
+    }
+
+    // One finger as a touch screen reports it: it lands at `at`, moves `by` pixels over five frames, rests there
+    // `rest` seconds and lifts.
+    static void Drag(Vector2 at, Vector2 by, float rest)
+    {
+        const int moves = 5;
+        Finger(at, Vector2.zero, TouchPhase.Began);
+        for (int i = 1; i <= moves; i++)
+            Finger(at + by * i / moves, by / moves, TouchPhase.Moved);
+        for (float t = 0; t < rest; t += FrameTime)
+            Finger(at + by, Vector2.zero, TouchPhase.Stationary);
+        Finger(at + by, Vector2.zero, TouchPhase.Ended);
+        EngineHost.Touches = new Touch[0];
+    }
+
+    static void Finger(Vector2 position, Vector2 delta, TouchPhase phase)
+    {
+        EngineHost.Touches = new[] { new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase } };
+        Frame();
     }
 
     public static void RunFor(float seconds)

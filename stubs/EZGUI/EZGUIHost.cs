@@ -100,7 +100,7 @@ public static class EZGUIHost
         return !c.IsHidden() && c.controlIsEnabled && !InDismissedPanel(c.transform);
     }
 
-    static bool InDismissedPanel(Transform t)
+    public static bool InDismissedPanel(Transform t)
     {
         for (; t != null; t = t.parent)
         {
@@ -110,7 +110,7 @@ public static class EZGUIHost
         return false;
     }
 
-    static string PathOf(Transform t)
+    public static string PathOf(Transform t)
     {
         string path = t.name;
         for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;

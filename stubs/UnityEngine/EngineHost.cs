@@ -14,6 +14,8 @@ namespace UnityEngine
         public static readonly List<string> SceneNames = new List<string>();
         /// What Input.acceleration returns.
         public static Vector3 Acceleration = new Vector3(0f, 0f, -1f);
+        /// The fingers on the touch screen this frame: what Input.touches returns.
+        public static Touch[] Touches = new Touch[0];
         /// Exceptions thrown by game code the loop caught and logged (as Unity logs them), for tests to check.
         public static readonly List<Exception> Exceptions = new List<Exception>();
 

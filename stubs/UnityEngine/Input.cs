@@ -1,15 +1,13 @@
-// Stand-in for Unity's Input (UnityEngine): tilt from EngineHost.Acceleration, no touches, no keyboard.
+// Stand-in for Unity's Input (UnityEngine): tilt from EngineHost.Acceleration, fingers from EngineHost.Touches, no keyboard.
 namespace UnityEngine
 {
     public static class Input
     {
-        static readonly Touch[] noTouches = new Touch[0];
-
         public static Vector3 acceleration { get { return EngineHost.Acceleration; } }
 
-        public static Touch[] touches { get { return noTouches; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { return noTouches[index]; }
+        public static Touch[] touches { get { return EngineHost.Touches; } }
+        public static int touchCount { get { return EngineHost.Touches.Length; } }
+        public static Touch GetTouch(int index) { return EngineHost.Touches[index]; }
 
         // No keyboard here: no key is ever pressed.
         public static bool GetKeyDown(KeyCode key) { return false; }

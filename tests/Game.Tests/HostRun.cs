@@ -75,6 +75,19 @@ public sealed class HostRun : IDisposable
         return null;
     }
 
+    // How far the pilot's heading turned (degrees, to the right positive) from one screen to a later one.
+    public static int Turned(string output, int from, int to)
+    {
+        string[] screens = output.Split("> screen");
+        int turn = Heading(screens[to]) - Heading(screens[from]);
+        return (turn + 540) % 360 - 180;
+    }
+
+    static int Heading(string screen)
+    {
+        return int.Parse(screen.Split("player: heading ")[1].Split(' ')[0]);
+    }
+
     // The key the game encrypts its save with (the AppConfig asset's profileKey).
     public static string ProfileKey
     {

@@ -15,7 +15,7 @@ public class TrainingTests
         // straight again, fires.
         List<string> c = new List<string> { "tilt -0.63 0 -0.92", "screen", "tap UI/Welcome/StartButton", "wait 4", "screen",
             "tap PauseButton", "screen", "tap TrainPausePage/ContinueButton", "tap TrainingStartPage/ContinueButton",
-            "tilt -0.63 0.25 -0.92", "wait 20", "tap MissileButton", "tap CannonButton", "wait 8", "swipe left", "wait 8",
+            "tilt -0.63 0.25 -0.92", "screen", "wait 2", "screen", "wait 18", "tap MissileButton", "tap CannonButton", "wait 8", "swipe left", "wait 8",
             "swipe down", "wait 6" };
         c.AddRange(Enumerable.Repeat(new[] { "wait 2", "tap DFMButton" }, 450).SelectMany(x => x));
         c.Add("tilt -0.63 0 -0.92");
@@ -28,9 +28,10 @@ public class TrainingTests
             Assert.Equal("Welcome to flight training! Follow the instructions to learn how to fly and fight.",
                 HostRun.Shown(output, "TrainingStartPage/completeText", 2));
             Assert.Contains("panel UI/TrainPausePage", output.Split("> screen")[3]);
-            Assert.Equal("Training complete! You are ready for real combat.", HostRun.Shown(output, "TrainCompletePage/completeText", 4));
-            Assert.Contains("panel UI/MainPage", output.Split("> screen")[5]);
-            Assert.DoesNotContain("panel UI/Welcome", output.Split("> screen")[5]);
+            Assert.InRange(System.Math.Abs(HostRun.Turned(output, 4, 5)), 10, 179); // the tilt turns the plane
+            Assert.Equal("Training complete! You are ready for real combat.", HostRun.Shown(output, "TrainCompletePage/completeText", 6));
+            Assert.Contains("panel UI/MainPage", output.Split("> screen")[7]);
+            Assert.DoesNotContain("panel UI/Welcome", output.Split("> screen")[7]);
 
             // A second start: no welcome offer again; the uploaded profile keeps the training and its achievement.
             string second = run.Play("screen");
