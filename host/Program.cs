@@ -176,8 +176,7 @@ public static class Program
         at = Vector3.zero;
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            string path = EZGUIHost.PathOf(t);
-            if (!t.gameObject.activeInHierarchy || EZGUIHost.InDismissedPanel(t) || (t.name != nameOrPath && path != nameOrPath.TrimStart('/') && !path.EndsWith("/" + nameOrPath)))
+            if (!t.gameObject.activeInHierarchy || EZGUIHost.InDismissedPanel(t) || !EZGUIHost.Named(t, nameOrPath))
                 continue;
             Camera top = null;
             foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())

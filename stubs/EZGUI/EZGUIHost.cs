@@ -21,8 +21,7 @@ public static class EZGUIHost
         foreach (Object o in Object.FindObjectsOfType(typeof(AutoSpriteControlBase)))
         {
             AutoSpriteControlBase c = (AutoSpriteControlBase)o;
-            string path = PathOf(c.transform);
-            if (c.name != nameOrPath && path != nameOrPath.TrimStart('/') && !path.EndsWith("/" + nameOrPath)) continue;
+            if (!Named(c.transform, nameOrPath)) continue;
             if (best == null || (!Tappable(best) && Tappable(c))) best = c;
         }
         if (best == null)
@@ -59,8 +58,7 @@ public static class EZGUIHost
         foreach (Object o in Object.FindObjectsOfType(typeof(UITextField)))
         {
             UITextField f = (UITextField)o;
-            string path = PathOf(f.transform);
-            if ((f.name == nameOrPath || path == nameOrPath.TrimStart('/') || path.EndsWith("/" + nameOrPath)) && Tappable(f))
+            if (Named(f.transform, nameOrPath) && Tappable(f))
             {
                 f.Text = f.maxLength > 0 && text.Length > f.maxLength ? text.Substring(0, f.maxLength) : text;
                 return true;
@@ -110,7 +108,14 @@ public static class EZGUIHost
         return false;
     }
 
-    public static string PathOf(Transform t)
+    // Whether the object has this name or path (a full path, or its end after a '/').
+    public static bool Named(Transform t, string nameOrPath)
+    {
+        string path = PathOf(t);
+        return t.name == nameOrPath || path == nameOrPath.TrimStart('/') || path.EndsWith("/" + nameOrPath);
+    }
+
+    static string PathOf(Transform t)
     {
         string path = t.name;
         for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
