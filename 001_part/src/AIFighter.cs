@@ -266,8 +266,8 @@ public class AIFighter : AIFighterBase
 
 	public void ApplyDamage(float damage, float damageModulus, string whoCauseDamage, int flag, int weaponFlag, string alias, Camps camp)
 	{
-		// HP exactly 0 still passes this check, so a hit at zero HP is still processed.
-		if(HP < 0)
+		// HP at or below 0 means the jet is already dead, so further hits are ignored.
+		if(HP <= 0)
 		{
 			//It is dead.
 			return;
