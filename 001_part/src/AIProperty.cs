@@ -272,15 +272,15 @@ public class AIProperty {
 			robotIntelligentProperty[i].rightBehaviourList = rightBehaviourList;
 			
 			List<AIBehaviour> rightAwayBehaviourList = new List<AIBehaviour>(15);
-			rightAwayBehaviourList.Add(new AIBehaviour("leftHorizon",rightAwayBehaviourData[i,0],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftHorizonIn",rightAwayBehaviourData[i,1],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftHorizonOut",rightAwayBehaviourData[i,2],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftUpHorizon",rightAwayBehaviourData[i,3],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftUpHorizonIn",rightAwayBehaviourData[i,4],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftUpHorizonOut",rightAwayBehaviourData[i,5],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftDownHorizon",rightAwayBehaviourData[i,6],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftDownHorizonIn",rightAwayBehaviourData[i,7],5));
-			rightAwayBehaviourList.Add(new AIBehaviour("leftDownHorizonOut",rightAwayBehaviourData[i,8],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightHorizon",rightAwayBehaviourData[i,0],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightHorizonIn",rightAwayBehaviourData[i,1],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightHorizonOut",rightAwayBehaviourData[i,2],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightUpHorizon",rightAwayBehaviourData[i,3],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightUpHorizonIn",rightAwayBehaviourData[i,4],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightUpHorizonOut",rightAwayBehaviourData[i,5],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightDownHorizon",rightAwayBehaviourData[i,6],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightDownHorizonIn",rightAwayBehaviourData[i,7],5));
+			rightAwayBehaviourList.Add(new AIBehaviour("rightDownHorizonOut",rightAwayBehaviourData[i,8],5));
 			rightAwayBehaviourList.Add(new AIBehaviour("top",rightAwayBehaviourData[i,9],5));
 			rightAwayBehaviourList.Add(new AIBehaviour("topIn",rightAwayBehaviourData[i,10],5));
 			rightAwayBehaviourList.Add(new AIBehaviour("topOut",rightAwayBehaviourData[i,11],5));
