@@ -21,7 +21,7 @@ public class MissileInfo
 public abstract class SpecialMoveState : State
 {
     /// <summary>
-    /// Holds the mode-chosen implementation, fixed on the first call until clearObj is called.
+    /// Holds the mode-chosen implementation (not used in co-op), fixed on the first call until clearObj is called.
     /// </summary>
     private static SpecialMoveState single = null;
 
@@ -49,11 +49,11 @@ public abstract class SpecialMoveState : State
             {
                 if(personType == PersonType.virtualPerson)
                 {
-                    single = RobotSpecialMoveState.Instance();
+                    return RobotSpecialMoveState.Instance();
                 }
                 else
                 {
-                    single = AISpecialMoveState.Instance();
+                    return AISpecialMoveState.Instance();
                 } 
             }
             else
