@@ -486,6 +486,8 @@ public class TargetNullStateNetworkAI : TargetNullState
             setEntityTarget(ref entity, playerName);
             return;
         }
+
+        setEntityTarget(ref entity, UnityEngine.Random.value > 0.5f ? playerName : otherPlayerName);
     }
 
     /// <summary>
