@@ -32,9 +32,12 @@ public class CircleProgressBar : MonoBehaviour
 		// the array.
 		int idx = Mathf.RoundToInt(m_value*23);
 		
-		dots[idx].PlayAnim("filled");
+		for (int i = 0; i <= idx; i++)
+		{
+			dots[i].PlayAnim("filled");
+		}
 		
-		// Only the dot at idx is set to filled; dots below it keep their previous animation.
+		// Dots up to and including idx are set to filled; the rest are set to empty.
 		for (int i = idx+1; i < 24; i++)
 		{
 			dots[i].PlayAnim("empty");
