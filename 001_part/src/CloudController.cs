@@ -66,10 +66,7 @@ public class CloudController : MonoBehaviour {
 			    }
 			    if(distance > showDis)
 			    {
-				    if(renderer.enabled)
-				    {
-					    renderer.enabled = false;
-				    }
+				    a = 0;
 			    }
 			    else if(distance > standDis)
 			    {
@@ -122,7 +119,6 @@ public class CloudController : MonoBehaviour {
 	void OnBecameInvisible()
 	{
 		enabled = false;
-		renderer.enabled = false;
 		isVisable = false;
 	}
 }
