@@ -37,6 +37,10 @@ public class CloudManager : MonoBehaviour {
 	//云层出现逐渐变大动画
 	void CloudMove()
 	{
+		foreach (PackedSprite sp in sprites) 
+		{
+			sp.Hide(false);
+		}
 		iTween.ValueTo(gameObject,iTween.Hash("time",moveTime,"from",0,"to",1,"easetype",iTween.EaseType.easeInCirc ,"onupdate","UpdateCloudController", "onupdatetarget",gameObject,"oncomplete","CompleteOfCloudController","oncompletetarget",gameObject));
 	}
 	void UpdateCloudController(float newValue)
