@@ -385,8 +385,8 @@ public class DataManager : MonoSingleton<DataManager>
 		}
 
 		string awardName = string.Empty;
-		// Integer Range excludes 5, giving 0..4 to match the five names in each boss award list.
-		int ran2 = UnityEngine.Random.Range (0, 5);
+		// The 1-based weighted awardIndex gives 0..4 to match the five names in each boss award list.
+		int ran2 = awardIndex - 1;
 
 		if(isCannon)
 		{
