@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using JsonParse;
 
@@ -21,14 +22,14 @@ public class DiscountItem
 		}
 		if (dict.ContainsKey("discount"))
 		{
-			disount = float.Parse(dict["discount"].ToString());
+			disount = Convert.ToSingle(dict["discount"], CultureInfo.InvariantCulture);
 		}
 		if (dict.ContainsKey("leftTime"))
 		{
 			// leftTime must be in "h:m:s" form. For example, "1:02:03" gives 3723 seconds. A value
 			// with fewer parts or non-numeric parts throws.
 			string[] array = dict["leftTime"].ToString().Split(':');
-			leftTime = float.Parse(array[0]) * 3600f + float.Parse(array[1]) * 60f + float.Parse(array[2]);
+			leftTime = float.Parse(array[0], CultureInfo.InvariantCulture) * 3600f + float.Parse(array[1], CultureInfo.InvariantCulture) * 60f + float.Parse(array[2], CultureInfo.InvariantCulture);
 		}
 		if (dict.ContainsKey("gifts"))
 		{
