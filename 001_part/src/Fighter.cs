@@ -35,6 +35,8 @@ public class Fighter : FighterBaseClass
 		private bool isRight;
 		private string missileName = "Missile";
 		private PhotonViewID viewID = PhotonViewID.unassigned;
+		private string leftMissileName = "Missile";
+		private PhotonViewID leftViewID = PhotonViewID.unassigned;
 	
 		public int tempCannonCount;
 		private int consumeCannonCount;
@@ -266,10 +268,10 @@ public class Fighter : FighterBaseClass
 						missileDamage *= 1 + DataManager.propAddAttack;
 				}
 		
-				if (gameMode != GameModes.Training && ownerTechs [MonoSingleton<UserProfile>.inst.CurrentFighter].ContainsKey ("HawkeyeSystem"))
-						techLevel = ownerTechs [MonoSingleton<UserProfile>.inst.CurrentFighter] ["HawkeyeSystem"];
+				if (gameMode != GameModes.Training && ownerTechs [MonoSingleton<UserProfile>.inst.CurrentFighter].ContainsKey ("RocketProjectileRotationStability"))
+						techLevel = ownerTechs [MonoSingleton<UserProfile>.inst.CurrentFighter] ["RocketProjectileRotationStability"];
 				else
-						techLevel = 5;
+						techLevel = 0;
 				if (gameMode == GameModes.Training) {
 						// In Training the missile is given a full-circle trace angle.
 						missileTraceDegree = 360;
@@ -521,9 +523,9 @@ public class Fighter : FighterBaseClass
 								// The name and view ID are created before the fall animation and
 								// sent to opponents now. The FallComplete handler reads the same
 								// fields when it spawns the local missile.
-								missileName = "Missile" + System.Guid.NewGuid ().ToString ("N");
-								viewID = PhotonNetwork.AllocateViewID ();
-								playerEventSync.MissileFireEvent (target, tempMissileTraceDegree, x2Attack, missileDamage, missileName, viewID, fighterCommon.userInfo.currentMissile);
+								leftMissileName = "Missile" + System.Guid.NewGuid ().ToString ("N");
+								leftViewID = PhotonNetwork.AllocateViewID ();
+								playerEventSync.MissileFireEvent (target, tempMissileTraceDegree, x2Attack, missileDamage, leftMissileName, leftViewID, fighterCommon.userInfo.currentMissile);
 						}
 				} else if ((rightMissile.renderer.enabled) && !isRight) {
 						Messenger<bool>.Broadcast ("MissileHideRight", true);
@@ -544,7 +546,7 @@ public class Fighter : FighterBaseClass
 		{
 				leftMissile.renderer.enabled = false;
 				PlayMissileFireSound ();
-				MissileFire_Base (leftMissile, missileName, viewID, fighterCommon.userInfo.currentMissile);
+				MissileFire_Base (leftMissile, leftMissileName, leftViewID, fighterCommon.userInfo.currentMissile);
 				// The mount is reset to its rest position before the reload timer starts.
 				// MountMissile only makes it visible again.
 				leftMissile.localPosition = missilePositionL;
@@ -641,7 +643,7 @@ public class Fighter : FighterBaseClass
 						}
 						// This can fire more than one shot in a single frame when the frame time
 						// is longer than the fire interval.
-						while (nextFireTime < Time.time) {
+						while (nextFireTime < Time.time && (isBaseType_cannon || tempCannonCount > 0)) {
 								if (!isCannonFire) {
 										isCannonFire = true;
 										if (playerEventSync) {
@@ -654,6 +656,9 @@ public class Fighter : FighterBaseClass
 										tempCannonCount -= 2;
 								} else {
 										tempCannonCount--;
+								}
+								if (!isBaseType_cannon && tempCannonCount < 0) {
+										tempCannonCount = 0;
 								}
 								cannonCount [fighterCommon.userInfo.currentCannon] = tempCannonCount;
 								nextFireTime += cannonFireRateTime;
@@ -885,11 +890,14 @@ public class Fighter : FighterBaseClass
 
 
 		/// <summary>
-		/// Rewards go into cannonCount only. tempCannonCount is not changed until that cannon is
-		/// initialised again.
+		/// Rewards go into cannonCount, and also into tempCannonCount when the reward is for the
+		/// selected cannon.
 		/// </summary>
 		private void AddRewardCannon (string cannonName, int count)
 		{
+				if (cannonName == fighterCommon.userInfo.currentCannon) {
+						tempCannonCount += count;
+				}
 				if (cannonCount.ContainsKey (cannonName)) {
 						cannonCount [cannonName] += count;
 				} else {
@@ -899,6 +907,9 @@ public class Fighter : FighterBaseClass
 
 		private void AddRewardMissile (string missileName, int count)
 		{
+				if (missileName == fighterCommon.userInfo.currentMissile) {
+						tempMissileCount += count;
+				}
 				if (missileCount.ContainsKey (missileName)) {
 						missileCount [missileName] += count;
 				} else {
