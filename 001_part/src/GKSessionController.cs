@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Runs the two-device handshake for one match. The order is: connect, agree on host, host syncs
@@ -230,7 +231,7 @@ public class GKSessionController : MonoBehaviour
     void AdjustmentNetworkTime()
     {
         adjustmentTime = Time.realtimeSinceStartup;
-        string time = NetworkTime().ToString();
+        string time = NetworkTime().ToString(CultureInfo.InvariantCulture);
         // Raw messages go to the object named GKSessionController, not to gameObject.name as the
         // other sends do, because these handlers are static.
         GKSessionBinding.SendRawMessageToAllPeersReliably("GKSessionController", "AdjustmentNetworkTime_Remote", time);
@@ -242,8 +243,8 @@ public class GKSessionController : MonoBehaviour
     public static void AdjustmentNetworkTime_Remote(byte[] bytes)
     {
         string timeStr = System.Text.Encoding.UTF8.GetString(bytes);
-        float time_origin = float.Parse(timeStr);
-        string timeDifference_ = (NetworkTime() - time_origin).ToString();
+        float time_origin = float.Parse(timeStr, CultureInfo.InvariantCulture);
+        string timeDifference_ = (NetworkTime() - time_origin).ToString(CultureInfo.InvariantCulture);
         GKSessionBinding.SendRawMessageToAllPeersReliably("GKSessionController", "AdjustmentNetworkTime_Local", timeDifference_);
     }
 
@@ -256,7 +257,7 @@ public class GKSessionController : MonoBehaviour
         float delayTime = (Time.realtimeSinceStartup - adjustmentTime) / 2;
         string timeStr = System.Text.Encoding.UTF8.GetString(bytes);
 
-        timeDifference = float.Parse(timeStr);
+        timeDifference = float.Parse(timeStr, CultureInfo.InvariantCulture);
         timeDifference -= delayTime;
     }
 
