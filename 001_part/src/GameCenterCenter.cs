@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 
 public class MessageItem
 {
@@ -98,7 +99,7 @@ public class GameCenterCenter : MonoBehaviour
 		{
 			if(trans)
 			{
-				sb.Append(trans.parent.name + "," + trans.position.x + "," + trans.position.y + "," + trans.position.z + "," + trans.rotation.x + "," + trans.rotation.y + "," + trans.rotation.z + "," + trans.rotation.w + "," + GameManager.inst.NetworkTime());
+				sb.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8}", trans.parent.name, trans.position.x, trans.position.y, trans.position.z, trans.rotation.x, trans.rotation.y, trans.rotation.z, trans.rotation.w, GameManager.inst.NetworkTime()));
 				sb.Append("|");
 			}
 		}
@@ -119,14 +120,14 @@ public class GameCenterCenter : MonoBehaviour
             if (array2.Length < 9)
                 continue;
             float px, py, pz, rx, ry, rz, rw, ts;
-            if (!float.TryParse(array2[1], out px) ||
-                !float.TryParse(array2[2], out py) ||
-                !float.TryParse(array2[3], out pz) ||
-                !float.TryParse(array2[4], out rx) ||
-                !float.TryParse(array2[5], out ry) ||
-                !float.TryParse(array2[6], out rz) ||
-                !float.TryParse(array2[7], out rw) ||
-                !float.TryParse(array2[8], out ts))
+            if (!float.TryParse(array2[1], NumberStyles.Float, CultureInfo.InvariantCulture, out px) ||
+                !float.TryParse(array2[2], NumberStyles.Float, CultureInfo.InvariantCulture, out py) ||
+                !float.TryParse(array2[3], NumberStyles.Float, CultureInfo.InvariantCulture, out pz) ||
+                !float.TryParse(array2[4], NumberStyles.Float, CultureInfo.InvariantCulture, out rx) ||
+                !float.TryParse(array2[5], NumberStyles.Float, CultureInfo.InvariantCulture, out ry) ||
+                !float.TryParse(array2[6], NumberStyles.Float, CultureInfo.InvariantCulture, out rz) ||
+                !float.TryParse(array2[7], NumberStyles.Float, CultureInfo.InvariantCulture, out rw) ||
+                !float.TryParse(array2[8], NumberStyles.Float, CultureInfo.InvariantCulture, out ts))
                 continue;
             MessageItem[] data = new MessageItem[ 15];
             m_TimestampCount = 0;
