@@ -2056,6 +2056,10 @@ public class GameManager : Photon.MonoBehaviour {
                 numberOfDis_2 = numberOfDis;
 				numberOfDis = dis;
 			}
+			else if (dis > numberOfDis && (numberOfDis_2 == -1 || dis < numberOfDis_2))
+			{
+				numberOfDis_2 = dis;
+			}
 		}
 		foreach (Vector3 key in distanceList.Keys)
 		{
