@@ -99,6 +99,11 @@ public class LoadGames : MonoSingleton<LoadGames>
 			{
                 Debug.Log(www.text);
                 Dictionary<string, object> dit = Json.Deserialize(www.text) as Dictionary<string, object>;
+				if(dit==null)
+				{
+					ShowError();
+					yield break;
+				}
 				
 				if(dit.ContainsKey("TapjoyEnable"))
 				{
@@ -656,6 +661,7 @@ public class LoadGames : MonoSingleton<LoadGames>
 		recursive++;
 		if(recursive>8)
 		{
+			recursive=0;
 			return -1;
 		}
 		
@@ -673,6 +679,7 @@ public class LoadGames : MonoSingleton<LoadGames>
 		}
 		else
 		{
+			recursive=0;
 			return currentIndex;
 		}
 	}
