@@ -130,6 +130,7 @@ public class LookOnCameraController : MonoBehaviour {
 					// degrees.
 					wantedx += dx * xSpeed * 0.02f;
 					wantedy += dy * ySpeed * 0.02f;
+					wantedy = Mathf.Clamp(wantedy, yMinLimit, yMaxLimit);
 				}
 			}
 			
@@ -142,7 +143,7 @@ public class LookOnCameraController : MonoBehaviour {
 			
 			
             // A fixed 0.5 per frame smooths more as the frame rate rises; yMinLimit and yMaxLimit
-            // are not applied here.
+            // are applied to wantedy above.
             myTransform.rotation = Quaternion.Slerp(myTransform.rotation,rotation,0.5f);
 			
 		}
