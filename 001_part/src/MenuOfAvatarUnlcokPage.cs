@@ -107,7 +107,7 @@ public class MenuOfAvatarUnlcokPage : MonoBehaviour
 				{
 					buyButton.Hide(true);
 					Utils.HideMoney(ref moneyIcon,ref priceText, true);
-					achievementButton.Hide(true);
+					achievementButton.Hide(false);
 					
 					infoBuilder.Append("[#FFFFFFFF]Reach Goal:\n[#95DFFFFF]"+avatarObject.achievementAlias);
 				}
