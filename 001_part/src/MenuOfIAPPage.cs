@@ -50,7 +50,7 @@ public class MenuOfIAPPage : MonoBehaviour {
 				// 0, 1, 2 when it is off.
 				startIndex = -1;
 			}
-			for (int i = 0; i < IAPManager.inst.productIdentifiers.Length; i ++)
+			for (int i = 0; startIndex < IAPManager.inst.productIdentifiers.Length; i ++)
 			{
 				IAPItems[i].SetUp(startIndex);
 				startIndex ++;
