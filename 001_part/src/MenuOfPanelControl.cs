@@ -16,9 +16,9 @@ public class MenuOfPanelControl : MonoBehaviour
         {
             DismissTransparentPanel();
             currentPanel.Dismiss();
-            // Remove already returns false when absent; the check only makes the intent plain.
+            // The newest entry for this panel is removed; the check keeps RemoveAt from a missing index.
             if (paths.Contains(currentPanel))
-                paths.Remove(currentPanel);
+                paths.RemoveAt(paths.LastIndexOf(currentPanel));
             currentPanel = null;
 
             // Dismissal pops the stack: the previous panel is brought back in.
