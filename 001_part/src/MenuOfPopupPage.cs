@@ -347,6 +347,7 @@ public class MenuOfPopupPage:MonoBehaviour
                 break;
             case Popups.ConnectFailed:
                 HideExceptNetInfo();
+                this.menuOfPopupNetworkInfoPage.Hide(true);
                 this.menuOfPopupConnectInfoPage.SetUp(pop);
                 break;
             
