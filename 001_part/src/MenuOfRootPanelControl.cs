@@ -203,7 +203,7 @@ public class MenuOfRootPanelControl : MenuOfPanelControl
 
         if(!PlayerPrefs.HasKey(PlayerPrefsManager.REPAIRPOPDATE))
         {
-            Messenger<string>.Broadcast("InitRepairPage", MonoSingleton<UserProfile>.inst.CurrentFighter);
+            Messenger<string>.Broadcast("InitRepairPage", currentFighter);
             MenuOfFirshPanelControl._instance.BringInRepairPanel();
             // The date is saved as the current culture's string and read back with Parse below, so
             // a change of device culture can make the read fail.
@@ -216,7 +216,7 @@ public class MenuOfRootPanelControl : MenuOfPanelControl
             // Repeats at most every 10 whole days; 9 days and 23 hours still counts as 9.
             if(diff.Days >= 10)
             {
-                Messenger<string>.Broadcast("InitRepairPage", MonoSingleton<UserProfile>.inst.CurrentFighter);
+                Messenger<string>.Broadcast("InitRepairPage", currentFighter);
                 MenuOfFirshPanelControl._instance.BringInRepairPanel();
                 PlayerPrefs.SetString(PlayerPrefsManager.REPAIRPOPDATE, System.DateTime.Now.Date.ToString());
             }
