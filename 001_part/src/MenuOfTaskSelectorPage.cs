@@ -33,12 +33,9 @@ public class MenuOfTaskSelectorPage : MonoBehaviour
         // Reset here so the item setups, which presumably add to it, count completions from zero.
         MonoSingleton<UserProfile>.inst.completedNumbers = 0;
 
-        // A refresh does nothing here apart from resetting the counter; the percentage below then
-        // reads 0%.
-        if (refresh)
-        {
-        }
-        else if (scrollList.Count == 0)
+        // A refresh re-runs the row setups below, so the counter is rebuilt before the percentage
+        // is shown.
+        if (scrollList.Count == 0)
         {
             if (taskContainerItemPrefab == null)
             {
