@@ -30,14 +30,13 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 	
 	void OnDestroy()
 	{
-		if(_Instance == null)
+		// Each object releases its own listeners; the registered reference is cleared only when it
+		// is this object, and the next access then searches again.
+		Release();
+		if(_Instance == this)
 		{
-			_Instance = this as T;
+			_Instance = null;
 		}
-		// Release runs on the registered instance, which might not be this object. The next access
-		// then searches again.
-		_Instance.Release();
-        _Instance = null;
 	}
 		
 	public virtual void Release()
