@@ -101,6 +101,7 @@ public class MusicManager : MonoSingleton<MusicManager> {
 	//暫停音樂播放
 	public void PauseMusic(){
 		audio.Pause();
+		needPlay = false;
 	}
 	
 	//淡出
