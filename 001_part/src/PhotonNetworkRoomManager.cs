@@ -565,6 +565,9 @@ public class PhotonNetworkRoomManager : Photon.MonoBehaviour
     {
         if (PhotonNetwork.isMasterClient && PhotonNetwork.room != null)
         {
+            photonPlayers.Clear();
+            photonPlayers.AddRange(PhotonNetwork.otherPlayers);
+
             Hashtable prop = PhotonNetwork.room.customProperties;
 
             if (prop.ContainsKey("MasterLevel"))
