@@ -92,9 +92,11 @@ public class PhotonTransformSync : Photon.MonoBehaviour
                 }
                 else//无缓冲数据则不进行插值
                 {
-                    myTransform.position = m_BufferedState[0].pos;
+                    if (m_TimestampCount > 0 && syncOption != SyncOption.Rot)
+                        myTransform.position = m_BufferedState[0].pos;
 
-                    myTransform.rotation = m_BufferedState[0].rot;
+                    if (m_TimestampCount > 0 && syncOption != SyncOption.Pos)
+                        myTransform.rotation = m_BufferedState[0].rot;
                 }
             }
         }
