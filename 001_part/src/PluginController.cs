@@ -15,11 +15,16 @@ public class PluginController : MonoBehaviour {
 	public GameObject android;
 
 	void Awake(){
-		// This object persists across scene loads. The iOS child is destroyed on Awake, so only
-		// the other plugin children stay alive.
+		// This object persists across scene loads. On iOS the Android child is destroyed on Awake,
+		// elsewhere the iOS child is, so only the matching plugin children stay alive.
 		DontDestroyOnLoad(this.gameObject);
 
-		if(IOS){
+		if(Application.platform == RuntimePlatform.IPhonePlayer){
+			if(android){
+				Destroy(android);
+			}
+		}
+		else if(IOS){
 			Destroy(IOS);
 		}
 	}
