@@ -33,8 +33,7 @@ public class RoomIcon : MonoBehaviour
 	{
 		this.roomInfo = roomInfo;
 
-        // Two-player rooms and rooms with 4 players show the real count; any other room shows a
-        // fixed "3/".
+        // Every room shows its real player count.
         if(roomInfo.maxPlayers == 2)
         {
             playerNumText.Text = roomInfo.playerCount + "/" + roomInfo.maxPlayers;
@@ -45,7 +44,7 @@ public class RoomIcon : MonoBehaviour
         }
         else
         {
-            playerNumText.Text = "3/" + roomInfo.maxPlayers;
+            playerNumText.Text = roomInfo.playerCount + "/" + roomInfo.maxPlayers;
         }
 
 		roomNameText.Text = roomInfo.name;
