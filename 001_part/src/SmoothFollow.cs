@@ -28,6 +28,8 @@ public class SmoothFollow : MonoBehaviour {
 	/// </summary>
 	public float f = 1.0f;
 
+	private bool lockFlipped = false;
+
 	void Awake()
 	{
 		myTransform = transform;
@@ -96,16 +98,23 @@ public class SmoothFollow : MonoBehaviour {
 			
 			Debug.Log("angle : " + angle);
 			
-			// Past 30 degrees between target and lock target, side and height flip; this repeats
-			// each frame while the angle stays large.
-			if(angle > 30f)
+			// Past 30 degrees between target and lock target, side and height flip; this happens
+			// once per lock and is undone when the lock ends.
+			if(angle > 30f && !lockFlipped)
 			{
 				f *= -1f;
 				height *= -1f;
+				lockFlipped = true;
 			}
 		}
 		else
 		{
+			if(lockFlipped)
+			{
+				f *= -1f;
+				height *= -1f;
+				lockFlipped = false;
+			}
 			myTransform.rotation = Quaternion.LookRotation(target.position - myTransform.position);
 		}
 	}
