@@ -477,6 +477,7 @@ public class SpecialMove : MonoBehaviour
     }
     void FingerGestures_OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
     {
+        if (menu != null && menu.isPause == true) return;
         // Slow swipes are ignored so normal drags are not read twice.
         if (velocity < 200) return;
         Ray ray = MonoSingleton<CameraManager>.inst.HUDCamera.ScreenPointToRay(startPos);

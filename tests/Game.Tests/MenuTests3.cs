@@ -151,9 +151,11 @@ public class MenuTests3
             List<string> commands = new List<string> { "tap settingButton" };
             for (int i = 0; i < 25; i++)
                 commands.AddRange(new[] { "screen", "tap informationText/button" });
-            // A survival battle flown with the pad: a finger on the stick turns right, then back; one on the cannon button doesn't steer.
+            // A survival battle flown with the pad: a finger on the stick turns right, then back; one on the cannon button doesn't steer;
+            // a swipe while paused does nothing.
             commands.AddRange(new[] { "tap UI/MainPage/SingleButton", "tap UI/singlePanel/SingleButton", "wait 10", "screen",
-                "drag BackStick 80 0 2", "screen", "drag BackStick -80 0 2", "screen", "drag CannonButton 80 0 2", "screen", "swipe up", "wait 2", "screen" });
+                "drag BackStick 80 0 2", "screen", "drag BackStick -80 0 2", "screen", "drag CannonButton 80 0 2", "screen",
+                "tap PauseButton", "swipe up", "tap ContinueButton", "wait 2", "screen", "swipe up", "wait 2", "screen" });
             string second = run.Play(commands.ToArray());
             Assert.Equal("Ace", HostRun.Shown(second, Top + "nameText", 1));
             Assert.Contains("text UI/settingPanel/JoystickControl: CONTROL PAD", second);
@@ -172,6 +174,9 @@ public class MenuTests3
             Assert.InRange(HostRun.Turned(second, 26, 27), 30, 179);
             Assert.InRange(HostRun.Turned(second, 27, 28), -179, -30);
             Assert.Equal(0, HostRun.Turned(second, 28, 29));
+            // A swipe while paused starts no manoeuvre: after Continue the plane flies on as it was.
+            string[] screens = second.Split("> screen");
+            Assert.Equal(screens[29].Split("player: ")[1].Split('\n')[0], screens[30].Split("player: ")[1].Split('\n')[0]);
             Assert.DoesNotContain("Exception", second);
             Assert.Equal("JOYSTICK", (string)run.Uploaded()["control"]);
             Assert.Equal("Ace", (string)run.Uploaded()["userAlias"]);
