@@ -524,7 +524,7 @@ public class SpecialRotateFive : SpecialRotate
         Vector3 srcLocalEuler = Vector3.zero;
         
         tempLocalEuler.x = Mathf.SmoothDampAngle(tempLocalEuler.x, srcLocalEuler.x, ref srcAngleVelocity.x, needTime);
-        tempLocalEuler.y = Mathf.SmoothDamp(tempLocalEuler.y, srcLocalEuler.y, ref srcAngleVelocity.y, needTime);
+        tempLocalEuler.y = Mathf.SmoothDampAngle(tempLocalEuler.y, srcLocalEuler.y, ref srcAngleVelocity.y, needTime);
         tempLocalEuler.z = Mathf.SmoothDampAngle(tempLocalEuler.z, srcLocalEuler.z, ref srcAngleVelocity.z, needTime);
         
         cameraOffsetTempTF.localEulerAngles = tempLocalEuler;
@@ -542,7 +542,7 @@ public class SpecialRotateFive : SpecialRotate
             needTime = 0.2f;        
         }
         currentOffsetLocalEuler.x = Mathf.SmoothDampAngle(currentOffsetLocalEuler.x, srcOffsetLocalEuler.x, ref srcAngleVelocity.x, needTime);
-        currentOffsetLocalEuler.y = Mathf.SmoothDamp(currentOffsetLocalEuler.y, srcOffsetLocalEuler.y, ref srcAngleVelocity.y, needTime);
+        currentOffsetLocalEuler.y = Mathf.SmoothDampAngle(currentOffsetLocalEuler.y, srcOffsetLocalEuler.y, ref srcAngleVelocity.y, needTime);
         currentOffsetLocalEuler.z = Mathf.SmoothDampAngle(currentOffsetLocalEuler.z, srcOffsetLocalEuler.z, ref srcAngleVelocity.z, needTime);
         cameraOffsetTF.localEulerAngles = currentOffsetLocalEuler;
     }
