@@ -569,7 +569,7 @@ public class SpecialRotateSeven : SpecialRotate
 		Vector3 tempEuler = cameraOffsetTempTF.localEulerAngles;
 		Vector3 destEuler = Vector3.zero;
 		tempEuler.x = Mathf.SmoothDampAngle(tempEuler.x, destEuler.x, ref srcAngleVelocity.x, time);
-		tempEuler.y = Mathf.SmoothDamp(tempEuler.y, destEuler.y, ref srcAngleVelocity.y, time);
+		tempEuler.y = Mathf.SmoothDampAngle(tempEuler.y, destEuler.y, ref srcAngleVelocity.y, time);
 		tempEuler.z = Mathf.SmoothDampAngle(tempEuler.z, destEuler.z, ref srcAngleVelocity.z, time);
 		cameraOffsetTempTF.localEulerAngles = tempEuler;
 
@@ -588,7 +588,7 @@ public class SpecialRotateSeven : SpecialRotate
 			time = 0.2f;
 		}
 		tempEuler.x = Mathf.SmoothDampAngle(tempEuler.x, destEuler.x, ref srcAngleVelocity.x, time);
-		tempEuler.y = Mathf.SmoothDamp(tempEuler.y, destEuler.y, ref srcAngleVelocity.y, time);
+		tempEuler.y = Mathf.SmoothDampAngle(tempEuler.y, destEuler.y, ref srcAngleVelocity.y, time);
 		tempEuler.z = Mathf.SmoothDampAngle(tempEuler.z, destEuler.z, ref srcAngleVelocity.z, time);
 		cameraOffsetTF.localEulerAngles = tempEuler;
 	}
