@@ -559,7 +559,7 @@ public class SpecialRotateSix : SpecialRotate
         Vector3 localRot = cameraOffsetTempTF.localEulerAngles;
         Vector3 destRot = Vector3.zero;
         localRot.x = Mathf.SmoothDampAngle(localRot.x, destRot.x, ref srcAngleVelocity.x, time);
-        localRot.y = Mathf.SmoothDamp(localRot.y, destRot.y, ref srcAngleVelocity.y, time);
+        localRot.y = Mathf.SmoothDampAngle(localRot.y, destRot.y, ref srcAngleVelocity.y, time);
         localRot.z = Mathf.SmoothDampAngle(localRot.z, destRot.z, ref srcAngleVelocity.z, time);
         cameraOffsetTempTF.localEulerAngles = localRot;
         // The camera's world rotation is composed from playerTempTF (the balance attitude) and the
@@ -577,7 +577,7 @@ public class SpecialRotateSix : SpecialRotate
             time = .2f;
         }
         localRot.x = Mathf.SmoothDampAngle(localRot.x, destRot.x, ref srcAngleVelocity.x, time);
-        localRot.y = Mathf.SmoothDamp(localRot.y, destRot.y, ref srcAngleVelocity.y, time);
+        localRot.y = Mathf.SmoothDampAngle(localRot.y, destRot.y, ref srcAngleVelocity.y, time);
         localRot.z = Mathf.SmoothDampAngle(localRot.z, destRot.z, ref srcAngleVelocity.z, time);
         cameraOffsetTF.localEulerAngles = localRot;
 
@@ -743,6 +743,11 @@ public class SpecialRotateSix : SpecialRotate
         localEuler.y = Mathf.SmoothDampAngle(localEuler.y, destEuler.y, ref srcAngleVelocity.y, time);
         localEuler.z = Mathf.SmoothDampAngle(localEuler.z, destEuler.z, ref srcAngleVelocity.z, time);
         cameraOffsetTF.localEulerAngles = localEuler;
+        if (Mathf.Abs(Mathf.DeltaAngle(localEuler.x, destEuler.x)) < .5f && Mathf.Abs(Mathf.DeltaAngle(localEuler.y, destEuler.y)) < .5f && Mathf.Abs(Mathf.DeltaAngle(localEuler.z, destEuler.z)) < .5f)
+        {
+            isSetVerticalPullCameraRotateResetOver = true;
+            srcAngleVelocity = Vector3.zero;
+        }
 
     }
     public float getDestCameraOffsetDestEulerX()
