@@ -25,7 +25,7 @@ public class TechIcon : MonoBehaviour
     public void SetUp()
     {
         // A level counts as done once the owned level of this tech reaches this icon's level.
-        // Otherwise it is unlockable only when its parent tech sits exactly one level below.
+        // Otherwise it is unlockable only once its parent tech has reached this icon's level.
         if (MonoSingleton<UserProfile>.inst.OwnerTechs[MonoSingleton<UserProfile>.inst.CurrentFighter][this.tech.techName] >= this.level)
         {
             techState = TechState.DotNeedUpgrade;
@@ -34,7 +34,7 @@ public class TechIcon : MonoBehaviour
         {
             if (parentTech != null)
             {
-                if (MonoSingleton<UserProfile>.inst.OwnerTechs[MonoSingleton<UserProfile>.inst.CurrentFighter][this.parentTech.techName] == this.level - 1)
+                if (MonoSingleton<UserProfile>.inst.OwnerTechs[MonoSingleton<UserProfile>.inst.CurrentFighter][this.parentTech.techName] >= this.level)
                 {
                     techState = TechState.CanUpgrade;
                 }

@@ -23,7 +23,7 @@ public class MenuTests3
                 "tap TechBackButton", "tap hangarPanel/MissileButton", "tap V21/MissileButton", "tap WeaponMessage/button",
                 "tap weaponInfoShowPanel/button", "screen",
                 "tap R73/MissileButton", "tap WeaponMessage/button", "tap weaponInfoShowPanel/button", "screen",
-                "tap TechButton", "tap EnergyTech/techButton", "tap researchButton", "screen",
+                "tap TechButton", "tap ArmorTech/techButton", "tap researchButton", "screen",
                 "tap " + Top + "backButton", "tap " + Top + "avatarButton", "tap profilePanel/avatarButton", "tap America", "screen");
             // The first tech: 500 silver of the 1050 left after the plane; one of the plane's 15 techs researched.
             Assert.Equal("High-Speed Propeller", HostRun.Shown(first, "techUpgradeInfoShowPanel/techNameText", 1));
@@ -37,7 +37,7 @@ public class MenuTests3
             // R73 costs 15 gold, a new pilot has 3: the more-money page, nothing taken.
             Assert.Equal("Your gold is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText", 4));
             Assert.Equal("3", HostRun.Shown(first, Top + "goldText", 4));
-            // Energy Tech costs 500 silver of the 150 left: the more-money page, nothing taken.
+            // Armor Tech, open once its parent is researched, costs 500 silver of the 150 left: the more-money page, nothing taken.
             Assert.Equal("Your cash is not enough!", HostRun.Shown(first, "moreMoneyPanel/infoText", 5));
             Assert.Equal("150", HostRun.Shown(first, Top + "silverText", 5));
             // A flag for level 5: locked for a level-1 pilot.
@@ -76,7 +76,7 @@ public class MenuTests3
             // P51 looked at, then P47 again: its card is back, and its button repairs it.
             string output = run.Play("screen", "tap HangarButton", "tap P51/planeButton", "tap P47/planeButton", "tap PlaneMessage/button", "screen",
                 "tap RepairButton", "screen", "tap repairCompletedPanel/okButton", "tap achievementUnlockPage/OKButton",
-                "tap TechButton", "tap ArmorTech/techButton", "tap researchButton", "tap TechBackButton", "screen",
+                "tap TechButton", "tap techButton", "tap researchButton", "tap ArmorTech/techButton", "tap researchButton", "tap TechBackButton", "screen",
                 "tap hangarPanel/CannonButton", "tap G245/CannonButton", "tap WeaponMessage/button", "tap weaponInfoShowPanel/button", "screen",
                 "tap G230/CannonButton", "tap G245/CannonButton", "tap " + Top + "backButton", "tap PropsButton", "tap XP", "tap propsInfoShowPanel/buyButton", "screen",
                 "tap " + Top + "avatarButton", "screen", "tap profilePanel/avatarButton", "tap America", "tap avatarShowPanel/buyButton", "screen",
@@ -89,12 +89,12 @@ public class MenuTests3
             Assert.Equal("Repair Completed!", HostRun.Shown(output, "repairCompletedPanel/titleText", 3));
             Assert.Equal("100/100", HostRun.Shown(output, "PlaneMessage/stateValueText", 3));
             Assert.Equal("19950", HostRun.Shown(output, Top + "silverText", 3));
-            // Armor Tech for 500 silver: the hangar's armor row shows its 5%.
+            // High-Speed Propeller, then its child Armor Tech, 500 silver each: the hangar's armor row shows its 5%.
             Assert.Equal("+5%", HostRun.Shown(output, "planeInfoManager/armorValText", 4));
-            Assert.Equal("19450", HostRun.Shown(output, Top + "silverText", 4));
+            Assert.Equal("18950", HostRun.Shown(output, Top + "silverText", 4));
             // 1000 G245 rounds for 500 silver on the 1000 given at the start; then the base cannon is chosen, and G245 again.
             Assert.Equal("2000", HostRun.Shown(output, "weaponInfoShowPanel/ammoText", 5));
-            Assert.Equal("18950", HostRun.Shown(output, Top + "silverText", 5));
+            Assert.Equal("18450", HostRun.Shown(output, Top + "silverText", 5));
             // Double XP for 15 gold, 5 games.
             Assert.Equal("5", HostRun.Shown(output, "propsInfoShowPanel/gameText", 6));
             Assert.Equal((gold - 15).ToString(), HostRun.Shown(output, Top + "goldText", 6));
@@ -102,7 +102,7 @@ public class MenuTests3
             Assert.Equal("10", HostRun.Shown(output, "profilePanel/levelNumText", 7));
             Assert.Equal("150", HostRun.Shown(output, "profilePanel/VSRatingNumText", 7));
             // The flag at level 10: 2000 silver, owned and worn.
-            Assert.Equal("16950", HostRun.Shown(output, Top + "silverText", 8));
+            Assert.Equal("16450", HostRun.Shown(output, Top + "silverText", 8));
             // The rank page: 11 ranks by VS points.
             Assert.Contains("text UI/rankPanel/scrollList/RankSelectorItem(Clone)/vsRatingText: >19999", output);
 
@@ -111,7 +111,7 @@ public class MenuTests3
             Assert.Contains("America", (string)p["ownerAvatars"]);
             Assert.Equal(5, Json(p, "ownerProps")["xp"].GetValue<int>());
             Assert.Equal(1000, Json(p, "fighterDurability")["P47"].GetValue<int>());
-            Assert.Equal(1, Json(p, "ownerTechs")["P47"].AsObject().Sum(t => t.Value.GetValue<int>()));
+            Assert.Equal(2, Json(p, "ownerTechs")["P47"].AsObject().Sum(t => t.Value.GetValue<int>()));
             Assert.Equal(2000, Json(p, "ownerCannonCounts")["G245"].GetValue<int>());
             Assert.Equal("G245", (string)p["currentCannon"]);
         }
