@@ -67,7 +67,9 @@ public class TechUpgradeWizard : MonoSingleton<TechUpgradeWizard>
 
 	void FinishUpgradeTech()
 	{
-		// Runs the check again, which hides the hand once the upgrade is done.
+		// Gives the pointer its normal layers back and runs the check again, which hides the hand
+		// once the upgrade is done.
+		UIManager.instance.pointers[0, 0].layerMask = normalMask;
 		StartCoroutine(Start());
 	}
 }
