@@ -12,7 +12,7 @@ public class TerrainMaterialManager : MonoBehaviour {
 	{
 		if(!mat.mainTexture)
 		{
-			mat.mainTexture = (Texture2D)Resources.Load("Textures/Terrains/" + mat.name, typeof(Texture2D));
+			mat.mainTexture = (Texture2D)Resources.Load("Textures/Terrains/" + mat.name.Replace(" (Instance)", ""), typeof(Texture2D));
 		}
 	}
 }
