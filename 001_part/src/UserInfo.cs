@@ -113,6 +113,14 @@ public class UserInfo
     /// </summary>
     public override string ToString()
     {
-        return userId + "|" + userAlias + "|" + userAvatar + "|" + currentFighter + "|" + currentMissile + "|" + currentCannon + "|" + level + "|" + vsRating + "|" + camp + "|" + personType;
+        return Clean(userId) + "|" + Clean(userAlias) + "|" + Clean(userAvatar) + "|" + Clean(currentFighter) + "|" + Clean(currentMissile) + "|" + Clean(currentCannon) + "|" + level + "|" + vsRating + "|" + camp + "|" + personType;
+    }
+
+    /// <summary>
+    /// Keeps a text field from containing the field separator.
+    /// </summary>
+    private static string Clean(string s)
+    {
+        return s == null ? s : s.Replace('|', ' ');
     }
 }
