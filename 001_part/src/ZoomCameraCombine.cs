@@ -91,7 +91,7 @@ public class ZoomCameraCombine: MonoBehaviour {
 			if (cannonMove != Vector3.zero)
 			{
 				// Undo only the last step; sway from earlier shots stays in the rotation.
-				transform.localEulerAngles -= cannonMove;
+				transform.localEulerAngles -= new Vector3(0,cannonMove.x,0);
 				cannonMove = Vector3.zero;
 			}
 		}
