@@ -757,9 +757,8 @@ public class Fighter : FighterBaseClass
 		}
 		public void ApplyDamage (float damage, float damageModulus, string whoCauseDamage, int flag, int weaponflag, string alias, Camps camp)
 		{
-				// Only HP below 0 stops further hits. A plane at exactly 0 can still receive one
-				// more.
-				if (HP < 0) {
+				// HP at or below 0 means the plane is already dead, so further hits are ignored.
+				if (HP <= 0) {
 						return;
 				}
 				// Only weaponflag 0 hits roll the avatar's damage reduction. For example, with a
