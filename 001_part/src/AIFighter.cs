@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -251,7 +252,7 @@ public class AIFighter : AIFighterBase
 		string[] strArray = param.Split('|');
 		// flag 1 marks damage that came from the network, so ApplyDamage does not send it back
 		// out.
-		ApplyDamage(float.Parse(strArray[0]), float.Parse(strArray[1]), strArray[2], 1, int.Parse(strArray[3]), strArray[4], (Camps)Enum.Parse(typeof(Camps), strArray[5], true));
+		ApplyDamage(float.Parse(strArray[0], CultureInfo.InvariantCulture), float.Parse(strArray[1], CultureInfo.InvariantCulture), strArray[2], 1, int.Parse(strArray[3]), strArray[4], (Camps)Enum.Parse(typeof(Camps), strArray[5], true));
 	}
 
 	private void WeaponApplyDamage(float damage, float damageModulus, string whoCauseDamage, Transform trans, int weaponFlag, string alias, Camps camp)

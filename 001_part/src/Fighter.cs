@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 /// <summary>
 /// Player-controlled plane. Stats come from the player's upgrades, and ammunition counts live in
@@ -753,7 +754,7 @@ public class Fighter : FighterBaseClass
 				// missing or non-numeric field throws here.
 				string[] args = param.Split (new []{'|'});
 				// Flag 1 marks a remote hit, so ApplyDamage does not send it back to the network.
-				ApplyDamage (float.Parse (args [0]), float.Parse (args [1]), args [2], 1, int.Parse (args [3]), args [4], (Camps)Enum.Parse (typeof(Camps), args [5], true));
+				ApplyDamage (float.Parse (args [0], CultureInfo.InvariantCulture), float.Parse (args [1], CultureInfo.InvariantCulture), args [2], 1, int.Parse (args [3]), args [4], (Camps)Enum.Parse (typeof(Camps), args [5], true));
 		}
 		public void ApplyDamage (float damage, float damageModulus, string whoCauseDamage, int flag, int weaponflag, string alias, Camps camp)
 		{

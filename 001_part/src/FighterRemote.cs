@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 public class FighterRemote : FighterBaseClass {
     public GameObject targetRect;
     public Transform targetRectTransform;
@@ -110,9 +111,9 @@ public class FighterRemote : FighterBaseClass {
         }
         
         string tempMissileName                   = strs[7];
-        tempMissileTraceDegree  = float.Parse(  strs[1]);
-        x2Attack                = float.Parse(  strs[2]);
-        missileDamage           = float.Parse(  strs[3]);
+        tempMissileTraceDegree  = float.Parse(  strs[1], CultureInfo.InvariantCulture);
+        x2Attack                = float.Parse(  strs[2], CultureInfo.InvariantCulture);
+        missileDamage           = float.Parse(  strs[3], CultureInfo.InvariantCulture);
         missileName             =               strs[4];
         viewID                  = new PhotonViewID(int.Parse(strs[5])-(int.Parse(strs[6]) * PhotonNetwork.MAX_VIEW_IDS),PhotonPlayer.Find(int.Parse(strs[6])));
         
@@ -150,7 +151,7 @@ public class FighterRemote : FighterBaseClass {
     public void ApplyDamage_Remote(string param) {
         string[] strs = param.Split('|');
         
-        ApplyDamage(float.Parse(strs[0]), float.Parse(strs[1]), strs[2], 1, int.Parse(strs[3]), strs[4], (Camps)System.Enum.Parse(typeof(Camps), strs[5], true));        
+        ApplyDamage(float.Parse(strs[0], CultureInfo.InvariantCulture), float.Parse(strs[1], CultureInfo.InvariantCulture), strs[2], 1, int.Parse(strs[3]), strs[4], (Camps)System.Enum.Parse(typeof(Camps), strs[5], true));        
     }
     
     

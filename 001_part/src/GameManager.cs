@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using JsonParse;
 using System;
 using System.Linq;
+using System.Globalization;
 using P31;
 
 [RequireComponent(typeof(PhotonView))]
@@ -289,13 +290,13 @@ public class GameManager : Photon.MonoBehaviour {
 	void CountTime(){
 		if(IsMasterServer()){
 			realyStartTime = NetworkTime();
-			SendMessageToAllPeersReliably("CountTime_Remote", realyStartTime.ToString());
+			SendMessageToAllPeersReliably("CountTime_Remote", realyStartTime.ToString(CultureInfo.InvariantCulture));
 		}
 	}
 	
 	[RPC]
 	void CountTime_Remote(string param){
-		realyStartTime = float.Parse(param);
+		realyStartTime = float.Parse(param, CultureInfo.InvariantCulture);
 	}
     
     #endregion
@@ -1255,7 +1256,7 @@ public class GameManager : Photon.MonoBehaviour {
 				Json.Serialize(BlueCampGameResults) + "^" +
 				RedCampLeaveGameResults.ToString() + "^" +
 			    BlueCampLeaveGameResults.ToString());
-			SendMessageToPeers(bla, string.Empty, "CountTime_Remote", realyStartTime.ToString());
+			SendMessageToPeers(bla, string.Empty, "CountTime_Remote", realyStartTime.ToString(CultureInfo.InvariantCulture));
 		}
         TextManager.inst.AddNetInfo(bla.name + " connected to Game");
         if (player)
@@ -1674,7 +1675,7 @@ public class GameManager : Photon.MonoBehaviour {
 			if(battleSituation == BattleSituation.Null){
 				battleSituation = BattleSituation.Failure;
 			}
-			SendMessageToAllPeersReliably("GiveUp_Remote", giveUpTime.ToString());
+			SendMessageToAllPeersReliably("GiveUp_Remote", giveUpTime.ToString(CultureInfo.InvariantCulture));
 		} else if(gameMode == GameModes.VER_2v2){
 			if(battleSituation == BattleSituation.Null){
 				battleSituation = BattleSituation.Failure;
@@ -1700,7 +1701,7 @@ public class GameManager : Photon.MonoBehaviour {
 	
 	[RPC]
 	public void GiveUp_Remote(string param){
-		giveUpTime_Remote = float.Parse(param);
+		giveUpTime_Remote = float.Parse(param, CultureInfo.InvariantCulture);
 		if(giveUpTime == 0){
 			battleSituation = BattleSituation.Victory;
 		} else if(giveUpTime > giveUpTime_Remote){

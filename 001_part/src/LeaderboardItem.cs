@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 /// <summary>
 /// One leaderboard row; the top three places get their own colours, and the player's own row
 /// overrides them with myColor.
@@ -31,7 +32,7 @@ public class LeaderboardItem:MonoBehaviour
         {
             // playTime arrives as a float in seconds and is cut to whole seconds before
             // formatting, so 3725.9 is shown as 3725 seconds.
-            value = Utils.TimeStringUseWordWhitHour((int)float.Parse(itemContent[sortField.ToString()].ToString()));
+            value = Utils.TimeStringUseWordWhitHour((int)System.Convert.ToSingle(itemContent[sortField.ToString()], CultureInfo.InvariantCulture));
         }
         else
         {

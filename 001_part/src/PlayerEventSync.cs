@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Carries a plane's fire, damage and death events to its copies on the other clients, where the
@@ -15,7 +16,7 @@ public class PlayerEventSync : Photon.MonoBehaviour
     /// </summary>
     public void MissileFireEvent(Transform target, float traceDegree, float x2Attack, float damage, string missileName, PhotonViewID viewID, string missileType)
     {
-        string param = (target ? target.name : "null") + "|" + traceDegree + "|" + x2Attack + "|" + damage + "|" + missileName
+        string param = (target ? target.name : "null") + "|" + traceDegree.ToString(CultureInfo.InvariantCulture) + "|" + x2Attack.ToString(CultureInfo.InvariantCulture) + "|" + damage.ToString(CultureInfo.InvariantCulture) + "|" + missileName
             + "|" + viewID.ID + "|" + (viewID.ID / PhotonNetwork.MAX_VIEW_IDS) + "|" + missileType;
         SendToOthers("MissileFire_RPC", "MissileFire_Remote", param);
     }
@@ -41,7 +42,7 @@ public class PlayerEventSync : Photon.MonoBehaviour
     /// </summary>
     public void ApplyDamageEvent(float damage, float damageModulus, string whoCauseDamage, int weaponFlag, string alias, Camps camp)
     {
-        SendToOthers("ApplyDamage_RPC", "ApplyDamage_Remote", damage + "|" + damageModulus + "|" + whoCauseDamage + "|" + weaponFlag + "|" + alias + "|" + camp);
+        SendToOthers("ApplyDamage_RPC", "ApplyDamage_Remote", damage.ToString(CultureInfo.InvariantCulture) + "|" + damageModulus.ToString(CultureInfo.InvariantCulture) + "|" + whoCauseDamage + "|" + weaponFlag + "|" + alias + "|" + camp);
     }
 
     /// <summary>
