@@ -70,6 +70,6 @@ public class VirtualPlayer
     /// </summary>
     public override string ToString()
     {
-        return gameObjectName + "|" + AIAlias + "|" + AIAvatar + "|" + currentFighter + "|" + currentMissile + "|" + currentCannon + "|" + AIGradeLevel + "|" + AIIntelligentLevel + "|" + vsRating + "|" + level + "|" + ID + "|" + camp;
+        return gameObjectName + "|" + (AIAlias == null ? AIAlias : AIAlias.Replace('|', ' ')) + "|" + AIAvatar + "|" + currentFighter + "|" + currentMissile + "|" + currentCannon + "|" + AIGradeLevel + "|" + AIIntelligentLevel + "|" + vsRating + "|" + level + "|" + ID + "|" + camp;
     }
 }
