@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// The single-player survival battle (issue 12): from the main menu through the door loader into the fight, kills
+// The single-player survival battle: from the main menu through the door loader into the fight, kills
 // with the game's own autopilot and weapons, and back through the game-over page with the rewards in the profile.
 public class BattleTests
 {

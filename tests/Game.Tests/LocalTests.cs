@@ -1,6 +1,6 @@
 using Xunit;
 
-// Local (GameKit) and Game Center play, Game Center achievements and the on-screen debug panel (issue 15).
+// Local (GameKit) and Game Center play, Game Center achievements and the on-screen debug panel.
 public class LocalTests
 {
     [Fact]

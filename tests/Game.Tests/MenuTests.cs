@@ -1,6 +1,6 @@
 using Xunit;
 
-// The hangar jobs from the main menu (issue 10): browsing the plane list, buying the first plane, an early unlock
+// The hangar jobs from the main menu: browsing the plane list, buying the first plane, an early unlock
 // refused for too little gold.
 public class MenuTests
 {

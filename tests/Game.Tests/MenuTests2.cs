@@ -1,6 +1,6 @@
 using Xunit;
 
-// The money jobs from the main menu (issue 11): exchanging gold for silver, refused for too little gold; the
+// The money jobs from the main menu: exchanging gold for silver, refused for too little gold; the
 // daily reward given once a day.
 public class MenuTests2
 {

@@ -5,8 +5,8 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using Xunit;
 
-// The hangar jobs (issue 10: ammunition, techs, avatars, props, repair, rank and profile pages) and the menu jobs
-// of issue 11 (tasks, settings, name, leaderboard, news), each from the start; results read on screen and in the profile
+// The hangar jobs (ammunition, techs, avatars, props, repair, rank and profile pages) and the menu jobs
+// (tasks, settings, name, leaderboard, news), each from the start; results read on screen and in the profile
 // the game uploaded to the server stand-in.
 public class MenuTests3
 {

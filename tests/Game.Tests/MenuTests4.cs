@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
-// The menu jobs of issue 11 left after MenuTests3: VS-point rewards and the tasks, the goal and level-up pop-ups with
+// The menu jobs left after MenuTests3: VS-point rewards and the tasks, the goal and level-up pop-ups with
 // the review panel, the ads; each from the start.
 public class MenuTests4
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using Xunit;
 
-// The online jobs through Photon (issue 14): connect, rooms, robots from the server, a 1v1 match with a robot.
+// The online jobs through Photon: connect, rooms, robots from the server, a 1v1 match with a robot.
 public class OnlineTests
 {
     // New player: skip the training, keep the name, open the multi page and connect.

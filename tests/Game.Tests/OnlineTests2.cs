@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json;
 using Xunit;
 
-// The online jobs through Photon (issue 14), second part: a co-op survival match with a robot teammate, a 2v2 match
+// The online jobs through Photon, second part: a co-op survival match with a robot teammate, a 2v2 match
 // with three robots, and the return to the menu by Play Again.
 public class OnlineTests2
 {

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The paid purchase rules (issue 11): the billing stand-in answers paid only by this test's own call, so the game is
+// The paid purchase rules: the billing stand-in answers paid only by this test's own call, so the game is
 // booted in this process (once for the whole test run: the game's static tables refuse a second load) and driven
 // with the host's commands: a coin pack, the weapon pack and the plane pack, each granting what it sells.
 public class PurchaseTests

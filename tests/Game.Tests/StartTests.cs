@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// The start-up job: boot scene, version check, profile, profile check, main menu (issue 9).
+// The start-up job: boot scene, version check, profile, profile check, main menu.
 public class StartTests
 {
     [Fact]

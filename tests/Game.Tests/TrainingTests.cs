@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The training mission (issue 13): offered to a new pilot on the welcome page, flown in the battle scene through the
+// The training mission: offered to a new pilot on the welcome page, flown in the battle scene through the
 // door loader step by step, and kept as finished in the profile.
 public class TrainingTests
 {
