@@ -135,10 +135,10 @@ public class AIFighter : AIFighterBase
 		}
 		else
 		{			
-			GameObject temp1 = GameObject.Find(strArray[0]);
-			if(null != temp1)
+			GameObject targetObject = GameObject.Find(strArray[0]);
+			if(null != targetObject)
 			{
-				target = temp1.transform;
+				target = targetObject.transform;
 			}
 			else
 			{
@@ -216,10 +216,10 @@ public class AIFighter : AIFighterBase
 		}
 		else
 		{			
-			GameObject temp1 = GameObject.Find(strArray[1]);
-			if(null != temp1)
+			GameObject targetObject = GameObject.Find(strArray[1]);
+			if(null != targetObject)
 			{
-				cannonTarget = temp1.transform;
+				cannonTarget = targetObject.transform;
 			}
 			else
 			{

@@ -127,9 +127,9 @@ public class DFMFly : MonoBehaviour {
             Vector3 targetPos = getTargetPos(thisTransform, targetTF);
             // Aims at a lead point, not the target itself; rotation is capped at dfmFlyRotateSpeed
             // degrees per second.
-            Quaternion from = Quaternion.LookRotation(targetPos - thisTransform.position, Vector3.up);
+            Quaternion targetRotation = Quaternion.LookRotation(targetPos - thisTransform.position, Vector3.up);
 
-            thisTransform.rotation = Quaternion.RotateTowards(thisTransform.rotation, from, Time.deltaTime * dfmFlyRotateSpeed); 
+            thisTransform.rotation = Quaternion.RotateTowards(thisTransform.rotation, targetRotation, Time.deltaTime * dfmFlyRotateSpeed); 
         }
     }
 

@@ -386,13 +386,13 @@ public class DataManager : MonoSingleton<DataManager>
 
 		string awardName = string.Empty;
 		// The 1-based weighted awardIndex gives 0..4 to match the five names in each boss award list.
-		int ran2 = awardIndex - 1;
+		int nameIndex = awardIndex - 1;
 
 		if(isCannon)
 		{
-			awardName = BossAwardCannonNames[ran2]; 
+			awardName = BossAwardCannonNames[nameIndex]; 
 		}else{
-			awardName = BossAwardMissileNames[ran2];
+			awardName = BossAwardMissileNames[nameIndex];
 		}
 
 		return awardName;

@@ -270,7 +270,7 @@ public class FighterBaseClass : MonoBehaviour {
         
         float tempDistance = 0;
         float distance = 0;
-        Transform tempTarget = null;
+        Transform nearestTarget = null;
         
         if(target)
         {
@@ -287,24 +287,24 @@ public class FighterBaseClass : MonoBehaviour {
             return;            
         }
                 
-        foreach(GameObject tempObj in GameManager.inst.Enemys)
+        foreach(GameObject enemy in GameManager.inst.Enemys)
         {
-            if(tempObj && CalculateTargetDistance(tempObj.transform, ref tempDistance))
+            if(enemy && CalculateTargetDistance(enemy.transform, ref tempDistance))
             {
                 if(distance == 0)
                 {
                     distance = tempDistance;
-                    tempTarget = tempObj.transform;
+                    nearestTarget = enemy.transform;
                 }                
                 else if(tempDistance <= distance){
                     distance = tempDistance;
-                    tempTarget = tempObj.transform;
+                    nearestTarget = enemy.transform;
                 }
             }
         }
-        if(tempTarget)
+        if(nearestTarget)
         {
-            target = tempTarget;
+            target = nearestTarget;
             target.SendMessage("BeLockedMessage", SendMessageOptions.DontRequireReceiver);
             targetFighter = target.Find("Fighter");
         }
@@ -331,10 +331,10 @@ public class FighterBaseClass : MonoBehaviour {
                 }
             }
             
-            Vector3 mainCameraPosition = MainCamera.WorldToViewportPoint(myTransform.position);
+            Vector3 selfInScreenPosition = MainCamera.WorldToViewportPoint(myTransform.position);
             Vector3 targetInScreenPosition = MainCamera.WorldToViewportPoint(trans.position);
             distance = (myTransform.position - trans.position).sqrMagnitude;
-            if(targetInScreenPosition.z > mainCameraPosition.z &&  distance < lockDistance
+            if(targetInScreenPosition.z > selfInScreenPosition.z &&  distance < lockDistance
                && targetInScreenPosition.x > 0 && targetInScreenPosition.x < 1 
                && targetInScreenPosition.y > 0 && targetInScreenPosition.y < 1
                && !Physics.Linecast(myTransform.position, trans.position, 1<<21))

@@ -238,11 +238,11 @@ public class FlyControlAssist : FlyControl{
 	
 	public float getLocalY()
 	{
-		float destEulerX = getDestCameraOffsetDestEulerY();				
+		float destEulerY = getDestCameraOffsetDestEulerY();				
 		float needTime = followRotateNeedTime.y;
 		// Moves 6 percent toward the target each frame, so how fast it settles depends on the
 		// frame rate.
-		float result =  Mathf.Lerp(currentClampValue.y,destEulerX ,0.06f);
+		float result =  Mathf.Lerp(currentClampValue.y,destEulerY ,0.06f);
 		return result;
 	}
 	

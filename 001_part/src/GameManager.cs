@@ -1248,17 +1248,17 @@ public class GameManager : Photon.MonoBehaviour {
     }
 	
     #region 元数据传输相关
-    void OnPhotonPlayerConnected(PhotonPlayer bla)
+    void OnPhotonPlayerConnected(PhotonPlayer connectedPlayer)
     {
 		if(PhotonNetwork.isMasterClient){
-            SendMessageToPeers(bla, string.Empty, "SendGameResult_Remote",
+            SendMessageToPeers(connectedPlayer, string.Empty, "SendGameResult_Remote",
                 Json.Serialize(RedCampGameResults) + "^" +
 				Json.Serialize(BlueCampGameResults) + "^" +
 				RedCampLeaveGameResults.ToString() + "^" +
 			    BlueCampLeaveGameResults.ToString());
-			SendMessageToPeers(bla, string.Empty, "CountTime_Remote", realyStartTime.ToString(CultureInfo.InvariantCulture));
+			SendMessageToPeers(connectedPlayer, string.Empty, "CountTime_Remote", realyStartTime.ToString(CultureInfo.InvariantCulture));
 		}
-        TextManager.inst.AddNetInfo(bla.name + " connected to Game");
+        TextManager.inst.AddNetInfo(connectedPlayer.name + " connected to Game");
         if (player)
         {
             float hp = player.GetComponent<Fighter>().HP;
@@ -1272,7 +1272,7 @@ public class GameManager : Photon.MonoBehaviour {
                                                                      hp,
                                                                      hpTemp,
                                                                      0, 0, false, currentWave);
-            SendMessageToPeers(bla, string.Empty, "InitPlayer_Remote", dataTransmission.ToString());
+            SendMessageToPeers(connectedPlayer, string.Empty, "InitPlayer_Remote", dataTransmission.ToString());
         }
     }
     [RPC]
@@ -1581,7 +1581,7 @@ public class GameManager : Photon.MonoBehaviour {
 		}
 	}
 
-    void DestroyKickedPlayer(PhotonPlayer bla)
+    void DestroyKickedPlayer(PhotonPlayer targetPlayer)
     {
         foreach (GamePlayer otherPlayer in otherGamePlayers)
         {
@@ -1600,12 +1600,12 @@ public class GameManager : Photon.MonoBehaviour {
                                                                          AI_Plane.grade,
                                                                          AI_Plane.intelligence,
                                                                          false, currentWave);
-                SendMessageToPeers(bla, string.Empty, "InitAI_Remote", dataTransmission.ToString());
+                SendMessageToPeers(targetPlayer, string.Empty, "InitAI_Remote", dataTransmission.ToString());
             }
         }
     }
 
-    void InitVirtualPlayerToRemote(PhotonPlayer bla)
+    void InitVirtualPlayerToRemote(PhotonPlayer targetPlayer)
     {
         foreach (GamePlayer otherPlayer in otherGamePlayers)
         {
@@ -1624,7 +1624,7 @@ public class GameManager : Photon.MonoBehaviour {
                                                                          AI_Plane.grade,
                                                                          AI_Plane.intelligence,
                                                                          false, currentWave);
-                SendMessageToPeers(bla, string.Empty, "InitAI_Remote", dataTransmission.ToString());
+                SendMessageToPeers(targetPlayer, string.Empty, "InitAI_Remote", dataTransmission.ToString());
             }
         }
     }
@@ -1813,7 +1813,7 @@ public class GameManager : Photon.MonoBehaviour {
         }
     }
 	
-    void OnPhotonPlayerDisconnected(PhotonPlayer bla)
+    void OnPhotonPlayerDisconnected(PhotonPlayer disconnectedPlayer)
     {
 		if(gameState == GameState.GameOver){
 			return;
@@ -1825,7 +1825,7 @@ public class GameManager : Photon.MonoBehaviour {
 		}
 		if(gameMode == GameModes.VER_2v2){
 			System.Collections.Hashtable table = new System.Collections.Hashtable();
-		    table = bla.customProperties;
+		    table = disconnectedPlayer.customProperties;
 		    UserInfo userInfo = new UserInfo(table["UserInfo"].ToString());
 		    if(userInfo.camp != Camps.NULL){
 				if(userInfo.camp == UserProfile.inst.myCamp){
@@ -1844,13 +1844,13 @@ public class GameManager : Photon.MonoBehaviour {
 				}
 			}
 			if(!PhotonNetwork.room.open){
-				List<int> testList = null;
+				List<int> enemySide = null;
 				if(UserProfile.inst.myCamp == Camps.Blue){
-					testList = PhotonNetworkRoomManager.inst.RedSide;
+					enemySide = PhotonNetworkRoomManager.inst.RedSide;
 				} else {
-					testList = PhotonNetworkRoomManager.inst.BlueSide;
+					enemySide = PhotonNetworkRoomManager.inst.BlueSide;
 				}
-				if(testList.Count == 0 || testList.Count == 1 && testList.Contains(bla.ID)){
+				if(enemySide.Count == 0 || enemySide.Count == 1 && enemySide.Contains(disconnectedPlayer.ID)){
 					GameOver();
 				}
 			}
@@ -1862,7 +1862,7 @@ public class GameManager : Photon.MonoBehaviour {
 				GameOver();
 	        }
 		}
-		TextManager.inst.AddNetInfo(Utils.ProcLength(bla.name,isFriend) + " Disconnected ");
+		TextManager.inst.AddNetInfo(Utils.ProcLength(disconnectedPlayer.name,isFriend) + " Disconnected ");
 		if(PhotonNetwork.player.isMasterClient){
 			foreach (GamePlayer otherPlayer in otherGamePlayers) {
 				if (otherPlayer.player) {
@@ -1988,20 +1988,20 @@ public class GameManager : Photon.MonoBehaviour {
 				distanceList.Add(birthPoints[i], dis);
 			}
 		}
-		float numberOfDis = -1;
+		float minDis = -1;
 		foreach(KeyValuePair<Vector3, float> item in distanceList){
-			if(numberOfDis == -1){
-				numberOfDis = item.Value;
+			if(minDis == -1){
+				minDis = item.Value;
 			}
-			if(item.Value < numberOfDis){
+			if(item.Value < minDis){
 				Vector3 point = camera.WorldToViewportPoint(item.Key);
 				if(point.z < 0){
-					numberOfDis = item.Value;
+					minDis = item.Value;
 				}
 			}
 		}
 		foreach(Vector3 key in distanceList.Keys){
-			if(distanceList[key] == numberOfDis){
+			if(distanceList[key] == minDis){
 				return key;
 			}
 		}
@@ -2016,17 +2016,17 @@ public class GameManager : Photon.MonoBehaviour {
 				distanceList.Add(birthPoints[i], dis);
 			}
 		}
-		float numberOfDis = -1;
+		float minDis = -1;
 		foreach(float dis in distanceList.Values){
-			if(numberOfDis == -1){
-				numberOfDis = dis;
+			if(minDis == -1){
+				minDis = dis;
 			}
-			if(dis < numberOfDis){
-				numberOfDis = dis;
+			if(dis < minDis){
+				minDis = dis;
 			}
 		}
 		foreach(Vector3 key in distanceList.Keys){
-			if(distanceList[key] == numberOfDis){
+			if(distanceList[key] == minDis){
 				return key;
 			}
 		}
@@ -2044,27 +2044,27 @@ public class GameManager : Photon.MonoBehaviour {
 				distanceList.Add(birthPoints[i], dis);
 			}
 		}
-		float numberOfDis = -1;
-		float numberOfDis_2 = -1;
+		float minDis = -1;
+		float secondMinDis = -1;
 		foreach (float dis in distanceList.Values)
 		{
-			if (numberOfDis == -1)
+			if (minDis == -1)
 			{
-				numberOfDis = dis;
+				minDis = dis;
 			}
-			if (dis < numberOfDis)
+			if (dis < minDis)
 			{
-                numberOfDis_2 = numberOfDis;
-				numberOfDis = dis;
+                secondMinDis = minDis;
+				minDis = dis;
 			}
-			else if (dis > numberOfDis && (numberOfDis_2 == -1 || dis < numberOfDis_2))
+			else if (dis > minDis && (secondMinDis == -1 || dis < secondMinDis))
 			{
-				numberOfDis_2 = dis;
+				secondMinDis = dis;
 			}
 		}
 		foreach (Vector3 key in distanceList.Keys)
 		{
-			if (distanceList[key] == numberOfDis_2)
+			if (distanceList[key] == secondMinDis)
 			{
 				return key;
 			}
@@ -2081,17 +2081,17 @@ public class GameManager : Photon.MonoBehaviour {
 				distanceList.Add(birthPoints[i], dis1 + dis2);
 			}
 		}
-		float numberOfDis = -1;
+		float minDis = -1;
 		foreach(float dis in distanceList.Values){
-			if(numberOfDis == -1){
-				numberOfDis = dis;
+			if(minDis == -1){
+				minDis = dis;
 			}
-			if(dis < numberOfDis){
-				numberOfDis = dis;
+			if(dis < minDis){
+				minDis = dis;
 			}
 		}
 		foreach(Vector3 key in distanceList.Keys){
-			if(distanceList[key] == numberOfDis){
+			if(distanceList[key] == minDis){
 				return key;
 			}
 		}

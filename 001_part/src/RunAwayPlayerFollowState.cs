@@ -185,7 +185,7 @@ public class RunAwayPlayerFollowState : State
 	private Vector3 doCommand(AIBehaviour behaviour,ref AIEntity entity){
 		
 		
-		Transform grandson = entity.AIObj.transform;
+		Transform selfTF = entity.AIObj.transform;
 		Transform destTF = entity.targetTransform;
 		
 		string command = behaviour.command;
@@ -201,13 +201,13 @@ public class RunAwayPlayerFollowState : State
 		// Unrecognised commands give identity, whose Euler angles are zero, the same value
 		// returned when there is no target.
 		if(command == "top"){
-			rotation = Quaternion.Euler(-90,grandson.eulerAngles.y,0);
+			rotation = Quaternion.Euler(-90,selfTF.eulerAngles.y,0);
 		}else if(command == "keep"){
-			rotation = grandson.rotation;
+			rotation = selfTF.rotation;
 		}else if(command == "horizon"){
 			rotation = Quaternion.Euler(0,destTF.eulerAngles.y,0) * Quaternion.Euler(0,90,0);
 		}else if(command == "down"){
-			rotation = Quaternion.Euler(90,grandson.eulerAngles.y,0);
+			rotation = Quaternion.Euler(90,selfTF.eulerAngles.y,0);
 		}else{
 			rotation = Quaternion.identity;
 		}

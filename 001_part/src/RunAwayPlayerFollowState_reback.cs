@@ -78,7 +78,7 @@ public class RunAwayPlayerFollowState_reback : State
 	private Vector3 doCommand(AIBehaviour behaviour,ref AIEntity entity){
 		
 		
-		Transform grandson = entity.AIObj.transform;
+		Transform selfTF = entity.AIObj.transform;
 		Transform destTF = entity.targetTransform;
 		
 		string command = behaviour.command;
@@ -94,13 +94,13 @@ public class RunAwayPlayerFollowState_reback : State
 		// Returns Euler angles, not a quaternion; both the identity case and the case with no
 		// target give zero.
 		if(command == "top"){
-			rotation = Quaternion.Euler(-90,grandson.eulerAngles.y,0);
+			rotation = Quaternion.Euler(-90,selfTF.eulerAngles.y,0);
 		}else if(command == "keep"){
-			rotation = grandson.rotation;
+			rotation = selfTF.rotation;
 		}else if(command == "horizon"){
 			rotation = Quaternion.Euler(0,destTF.eulerAngles.y,0) * Quaternion.Euler(0,90,0);
 		}else if(command == "down"){
-			rotation = Quaternion.Euler(90,grandson.eulerAngles.y,0);
+			rotation = Quaternion.Euler(90,selfTF.eulerAngles.y,0);
 		}else{
 			rotation = Quaternion.identity;
 		}

@@ -38,7 +38,7 @@ public class SearchTargetState : State
 	public void AIEnter(AIEntity entity){
 		
 
-		Transform grandson = entity.AIObj.transform;
+		Transform selfTF = entity.AIObj.transform;
 		Transform targetTF = entity.targetTransform;
 
 		entity.lastEnterStateTime = Time.time;
@@ -75,11 +75,11 @@ public class SearchTargetState : State
 		//如果看到目标，并且进入可射击距离
 		if(EnemyAIUtil.CanSeeTarget(ref entity)){
 			
-			Transform grandson = entity.AIObj.transform;
+			Transform selfTF = entity.AIObj.transform;
 			Transform targetTF = entity.targetTransform;
 			
 			//计算距离
-			float dis = (grandson.position - targetTF.position).sqrMagnitude;
+			float dis = (selfTF.position - targetTF.position).sqrMagnitude;
 
 			// Close targets go to cannon fire; otherwise robot AI and the rest go to different
 			// fire states.
@@ -127,7 +127,7 @@ public class SearchTargetState : State
 
 	public void RotateTowardSearchTarget(ref AIEntity entity){
 		
-		Transform grandson = entity.AIObj.transform;
+		Transform selfTF = entity.AIObj.transform;
 		Transform targetTF = entity.targetTransform;
 		
 		if(targetTF == null){
@@ -137,7 +137,7 @@ public class SearchTargetState : State
 		if (entity.intelligent == 0) {
 			EnemyAIUtil.setRotateDirection_predict (ref entity, entity.searchRotateSpeed);
 		} else {
-			float dis = (targetTF.position - grandson.position).sqrMagnitude;
+			float dis = (targetTF.position - selfTF.position).sqrMagnitude;
 			if (dis < closeDistanceSqrtm) {
 				// Only a robot AI not already doing a special move does rapidBack when it is close
 				// and in front; every other case uses predictive turning.

@@ -159,7 +159,7 @@ public class SpecialRotateFourth : SpecialRotate
 	}
 	
 	
- 	// SECTION 7.3: RESET 
+ 	// Reset
 	private void setChangePlayerTempRotation()
 	{
 		this.isCameraOffsetPositionOneOver = false;
@@ -170,41 +170,41 @@ public class SpecialRotateFourth : SpecialRotate
 	
 	private void setPlayerHorizontalOffset()
 	{
-		Vector3 vectorTest = Vector3.zero;
+		Vector3 targetOffset = Vector3.zero;
 		// The sideways offset grows linearly with the roll angle. Example: playerOffset.x 85 at a
 		// roll of 360 gives x = 85.
-		vectorTest.x = playerOffset.x / 360.0f * specialRotated.z;
+		targetOffset.x = playerOffset.x / 360.0f * specialRotated.z;
 
 		if(playerControl.isLeftMove) {
-			vectorTest.x = -vectorTest.x;
+			targetOffset.x = -targetOffset.x;
 		}
 		
 		// z follows a parabola z = a*x^2 fitted so that x = playerOffset.x gives z =
 		// playerOffset.z. playerOffset.x must not be 0.
 		Single param = playerOffset.z / Mathf.Pow(playerOffset.x, 2);
-		vectorTest.z = param * Mathf.Pow(vectorTest.x, 2);//y = ax^2
+		targetOffset.z = param * Mathf.Pow(targetOffset.x, 2);//y = ax^2
 
 		Vector3 currentChildPosition = modelTF.localPosition;
 		Single timeParam = 0.1f;
-		currentChildPosition.x = Mathf.SmoothDamp(currentChildPosition.x, vectorTest.x, ref srcVelocity.x, timeParam);
-		currentChildPosition.z = Mathf.SmoothDamp(currentChildPosition.z, vectorTest.z, ref srcVelocity.z, timeParam);
+		currentChildPosition.x = Mathf.SmoothDamp(currentChildPosition.x, targetOffset.x, ref srcVelocity.x, timeParam);
+		currentChildPosition.z = Mathf.SmoothDamp(currentChildPosition.z, targetOffset.z, ref srcVelocity.z, timeParam);
 		
 		modelTF.localPosition = currentChildPosition;
 	}
 	
 	private void setPlayerHorizontalOffset2()
 	{
-		Vector3 vectorTest = Vector3.zero;
+		Vector3 targetOffset = Vector3.zero;
 		if(playerControl.isLeftMove) {
-			vectorTest.x = -playerOffset2.x;
+			targetOffset.x = -playerOffset2.x;
 		} else { // playerControl.isrightMove
-			vectorTest.x = playerOffset2.x;
+			targetOffset.x = playerOffset2.x;
 		}
-		vectorTest.z = playerOffset2.z;
+		targetOffset.z = playerOffset2.z;
 		
 		Vector3 currentChildPosition = modelTF.localPosition;
-		currentChildPosition.x = Mathf.SmoothDamp(currentChildPosition.x, vectorTest.x, ref srcVelocity.x, 0.3f);
-		currentChildPosition.z = Mathf.SmoothDamp(currentChildPosition.z, vectorTest.z, ref srcVelocity.z, 0.3f);
+		currentChildPosition.x = Mathf.SmoothDamp(currentChildPosition.x, targetOffset.x, ref srcVelocity.x, 0.3f);
+		currentChildPosition.z = Mathf.SmoothDamp(currentChildPosition.z, targetOffset.z, ref srcVelocity.z, 0.3f);
 		
 		modelTF.localPosition = currentChildPosition;
 	}
@@ -278,7 +278,7 @@ public class SpecialRotateFourth : SpecialRotate
 		this.isAutoAdjustOver = true;
 	}
 	
- 	// SECTION 7.4: Vertical Up
+ 	// Vertical up
 	public override void setVerticalRotateBySpecialUpward()
 	{
 		this.doPlayerVerticleUp();
@@ -500,7 +500,7 @@ public class SpecialRotateFourth : SpecialRotate
 		cameraOffsetTF.localPosition = currentChildPosition;
 	}
 	
- 	// SECTION 7.5: Vertical Down
+ 	// Vertical down
 	public override void setVerticalRotateBySpecialDownward()
 	{
 		this.doPlayerVerticleDown();
@@ -544,7 +544,7 @@ public class SpecialRotateFourth : SpecialRotate
 		                        playerControl.playerSpeed * Time.deltaTime); // update position
 	}
 	
-	// SECTION 8.3: UTILITY - LOGIC
+	// Utility
 	public System.Boolean isVerticalSpeedStaticTime()
 	{
 		if(verticalSpeedStartTime + verticalSpeedStaticTime > Time.time) {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SunRotate : MonoBehaviour
 {
-	private float rotateSpeed1 = -5.0f;
+	private float rotateSpeed = -5.0f;
 	
 	// Use this for initialization
 	void Start()
@@ -19,7 +19,7 @@ public class SunRotate : MonoBehaviour
 	void Update()
 	{
 		// Turns about 5 degrees per second clockwise around world Z whatever the frame rate.
-		transform.Rotate(Vector3.forward * Time.deltaTime * rotateSpeed1, Space.World);
+		transform.Rotate(Vector3.forward * Time.deltaTime * rotateSpeed, Space.World);
 	}
 
 	void OnBecameVisible()

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Owns the timed in-game notices. Each notice logs its start time and how long it stays in dict,
+/// Owns the timed in-game notices. Each notice logs its start time and how long it stays in eventTimes,
 /// and Update clears the text once that time has passed.
 /// </summary>
 public class TextManager : MonoBehaviour
@@ -32,7 +32,7 @@ public class TextManager : MonoBehaviour
     /// Keyed by event name. The value is {start time, keep seconds}. A start time of -1 marks a
     /// notice already cleared, so Update skips it.
     /// </summary>
-    private Dictionary<string, float[]> dict = new Dictionary<string, float[]>(8);
+    private Dictionary<string, float[]> eventTimes = new Dictionary<string, float[]>(8);
 
     private List<NetInfos> netInfos = new List<NetInfos>(3);
     private static Dictionary<string, int> ds;
@@ -225,13 +225,13 @@ public class TextManager : MonoBehaviour
 
     void Update()
     {
-        foreach (KeyValuePair<string, float[]> pair in dict)
+        foreach (KeyValuePair<string, float[]> pair in eventTimes)
         {
             // The > 0 check skips notices already cleared. For example, start 10.0 with keep 2 is
             // cleared on the first frame after 12.0.
             if (pair.Value[0] > 0 && Time.time - pair.Value[0] > pair.Value[1])
             {
-                // Only the array's contents change, not the dictionary, so the foreach over dict
+                // Only the array's contents change, not the dictionary, so the foreach over eventTimes
                 // stays valid.
                 pair.Value[0] = -1;
                 ClearText(pair.Key);
@@ -266,13 +266,13 @@ public class TextManager : MonoBehaviour
     /// </summary>
     void LogEventTime(string eventName, float time, float keepTime)
     {
-        if (dict.ContainsKey(eventName))
+        if (eventTimes.ContainsKey(eventName))
         {
-            dict[eventName] = new float[] { time, keepTime };
+            eventTimes[eventName] = new float[] { time, keepTime };
         }
         else
         {
-            dict.Add(eventName, new float[] { time, keepTime });
+            eventTimes.Add(eventName, new float[] { time, keepTime });
         }
     }
 
