@@ -13,7 +13,7 @@ public class AIWave : ScriptableObject
     public AIWave()
     {
         maxWave = 40;
-        waveDatas = new WaveData[40];
+        waveDatas = new WaveData[maxWave];
     }
 }
 

@@ -148,8 +148,8 @@ public class Constant
 	public const int WAVEINTERVAL = 5;
 
 	/// <summary>
-	/// SkyBoxCameraController sets its own field of view and far clip plane directly (42000) rather
-	/// than reading these constants.
+	/// SkyBoxCameraController sets its own far clip plane directly (42000) rather than reading
+	/// FAR_CLIP_PLANE_OF_SKYBOXCAMERA.
 	/// </summary>
 	public const float FIELD_OF_VIEW = 60f;
 

@@ -537,8 +537,7 @@ public class EnemyAIUtil {
 	
 	//分子弹环是否满
 	public static bool DFMRingFull(ref AIEntity srcEntity){
-		bool isFire=false;
-		return isFire;
+		return false;
 	}
 	
 	//通知目标，被锁定

@@ -113,8 +113,7 @@ public class GameManager : Photon.MonoBehaviour {
 	{
 		if (_instance == null)
 		{
-			GameManager inst = FindObjectOfType(typeof(GameManager)) as GameManager;
-			_instance = inst;
+			_instance = FindObjectOfType(typeof(GameManager)) as GameManager;
 		}
 		
 		return _instance != null;
@@ -368,11 +367,11 @@ public class GameManager : Photon.MonoBehaviour {
 		player = Instantiate(Resources.Load("Prefabs/FighterPrefabs/" + currentFighter 
 		                                    , typeof(GameObject)), birthPosition, Quaternion.identity) as GameObject;
 		player.name = userInfo.userId;
-		FighterCommon userPlane = player.GetComponent<FighterCommon>() as FighterCommon;
+		FighterCommon userPlane = player.GetComponent<FighterCommon>();
 		userPlane.Init(userInfo);
-		PhotonView photonView_Mine = player.GetComponent<PhotonView>() as PhotonView;
+		PhotonView photonView_Mine = player.GetComponent<PhotonView>();
 		photonView_Mine.viewID = PhotonNetwork.AllocateViewID();
-		Fighter currentFighterInfo = player.GetComponent<Fighter>() as Fighter;
+		Fighter currentFighterInfo = player.GetComponent<Fighter>();
 		float hp = currentFighterInfo.HP;
 		float hpTemp = hp;
 		DataTransmission dataTransmission = new DataTransmission(userInfo, 
@@ -459,10 +458,10 @@ public class GameManager : Photon.MonoBehaviour {
 			PhotonPlayer player = PhotonPlayer.Find(dataTransmission.idOfPlayer);
 			PhotonViewID viewID = new PhotonViewID(dataTransmission.idOfViewID - (dataTransmission.idOfPlayer * PhotonNetwork.MAX_VIEW_IDS), player);
 			userPlane.GetComponent<PhotonView>().viewID = viewID;
-			FighterRemote fighterRemote = userPlane.GetComponent<FighterRemote>() as FighterRemote;
+			FighterRemote fighterRemote = userPlane.GetComponent<FighterRemote>();
 			fighterRemote.HP = dataTransmission.HP;
 			fighterRemote.HPTemp = dataTransmission.HPTemp;
-			FighterCommon userPlaneCommon = userPlane.GetComponent<FighterCommon>() as FighterCommon;
+			FighterCommon userPlaneCommon = userPlane.GetComponent<FighterCommon>();
 			userPlaneCommon.Init(dataTransmission.userInfo);
 			SetFriendAndEnemy(dataTransmission.userInfo.camp, userPlane);
 			GamePlayer otherPlayer = new GamePlayer(userPlane,dataTransmission.userInfo);
@@ -525,8 +524,8 @@ public class GameManager : Photon.MonoBehaviour {
 		float hp = aiProperty.HP;
 		float hpTemp = hp;
         GameObject virtualAI = InstantiateAI(new UserInfo(virtualPlayer), birthPoint, virtualPlayer.AIGradeLevel, virtualPlayer.AIIntelligentLevel, hp, hpTemp);
-		AIFighterBase virtualAICurrentInfo = virtualAI.GetComponent<AIFighterBase>() as AIFighterBase;
-		EnemyAI2 aiScript = virtualAI.GetComponent<EnemyAI2>() as EnemyAI2;
+		AIFighterBase virtualAICurrentInfo = virtualAI.GetComponent<AIFighterBase>();
+		EnemyAI2 aiScript = virtualAI.GetComponent<EnemyAI2>();
 		virtualAICurrentInfo.HP = hp;
 		virtualAICurrentInfo.HPTemp = hpTemp;
 		virtualAICurrentInfo.setGrade(aiProperty);
@@ -708,13 +707,13 @@ public class GameManager : Photon.MonoBehaviour {
 		GameObject AI = Instantiate(Resources.Load("Prefabs/AIFighterPrefabs/" + userInfo.currentFighter
 			, typeof(GameObject)), birthPoint, quaternion) as GameObject;
         AI.name = userInfo.userId;
-        FighterCommon planeScript = AI.GetComponent<FighterCommon>() as FighterCommon;
+        FighterCommon planeScript = AI.GetComponent<FighterCommon>();
 		planeScript.Init(userInfo, grade, intelligence);
 		SetFriendAndEnemy(userInfo.camp, AI);
 		GamePlayer otherPlayer = new GamePlayer(AI, userInfo);
         AddOtherGamePlayers(otherPlayer);
         AddGamePlayers(otherPlayer);
-		PhotonView photonView = AI.GetComponent<PhotonView>() as PhotonView;
+		PhotonView photonView = AI.GetComponent<PhotonView>();
 		photonView.viewID = PhotonNetwork.AllocateSceneViewID();
 		Messenger<GameObject, PlayerType>.Broadcast("OtherPlayerInit", AI, planeScript.playerType);
         if (userInfo.personType == PersonType.virtualPerson) {
@@ -754,7 +753,7 @@ public class GameManager : Photon.MonoBehaviour {
             GameObject AI = Instantiate(Resources.Load("Prefabs/AIFighterPrefabs/" + dataTransmission.userInfo.currentFighter
                 , typeof(GameObject)), dataTransmission.birthPoint, Quaternion.identity) as GameObject;
             AI.name = dataTransmission.userInfo.userId;
-            FighterCommon planeTarget = AI.GetComponent<FighterCommon>() as FighterCommon;
+            FighterCommon planeTarget = AI.GetComponent<FighterCommon>();
             planeTarget.Init(dataTransmission.userInfo, dataTransmission.grade, dataTransmission.intelligence, dataTransmission.isBossWave);
             PhotonViewID viewID = new PhotonViewID(dataTransmission.idOfViewID, null);
             PhotonView photonView = AI.GetComponent<PhotonView>();
@@ -1264,7 +1263,7 @@ public class GameManager : Photon.MonoBehaviour {
             float hp = player.GetComponent<Fighter>().HP;
             float hpTemp = player.GetComponent<Fighter>().HPTemp;
             PhotonView photonView_Mine = player.GetComponent<PhotonView>();
-            FighterCommon fighterScript = player.GetComponent<FighterCommon>() as FighterCommon;
+            FighterCommon fighterScript = player.GetComponent<FighterCommon>();
             DataTransmission dataTransmission = new DataTransmission(fighterScript.userInfo,
                                                                      player.transform.position,
                                                                      photonView_Mine.viewID.ID,
@@ -1590,7 +1589,7 @@ public class GameManager : Photon.MonoBehaviour {
                 float hp = otherPlayer.player.GetComponent<AIFighter>().HP;
                 float hpTemp = otherPlayer.player.GetComponent<AIFighter>().HPTemp;
                 PhotonView photonView_Target = otherPlayer.player.GetComponent<PhotonView>();
-                FighterCommon AI_Plane = otherPlayer.player.GetComponent<FighterCommon>() as FighterCommon;
+                FighterCommon AI_Plane = otherPlayer.player.GetComponent<FighterCommon>();
                 DataTransmission dataTransmission = new DataTransmission(AI_Plane.userInfo,
                                                                          otherPlayer.player.transform.position,
                                                                          photonView_Target.viewID.ID,
@@ -1614,7 +1613,7 @@ public class GameManager : Photon.MonoBehaviour {
                 float hp = otherPlayer.player.GetComponent<AIFighter>().HP;
                 float hpTemp = otherPlayer.player.GetComponent<AIFighter>().HPTemp;
                 PhotonView photonView_Target = otherPlayer.player.GetComponent<PhotonView>();
-                FighterCommon AI_Plane = otherPlayer.player.GetComponent<FighterCommon>() as FighterCommon;
+                FighterCommon AI_Plane = otherPlayer.player.GetComponent<FighterCommon>();
                 DataTransmission dataTransmission = new DataTransmission(AI_Plane.userInfo,
                                                                          otherPlayer.player.transform.position,
                                                                          photonView_Target.viewID.ID,

@@ -742,7 +742,7 @@ public class LoadGames : MonoSingleton<LoadGames>
 			leftVSTime=24*60*60;
 			leftTime=leftVSTime;
 		}
-        return (float)leftTime;
+        return leftTime;
 	}
 	
 	private void ShowError()

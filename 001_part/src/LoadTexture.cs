@@ -21,7 +21,7 @@ public class LoadTexture : MonoBehaviour {
 	{
 		if( material == null)
 		{
-			Renderer render = (Renderer)GetComponent<Renderer>();
+			Renderer render = GetComponent<Renderer>();
 			if(render == null)
 			{
 				Debug.LogWarning( gameObject.name +" No renderer Component ");

@@ -60,7 +60,7 @@ public class MenuOfRootPanelControl : MenuOfPanelControl
         yield return new WaitForSeconds(0.1f);
         // Find returns null if no object has this name, and the next call then throws before any
         // button gets a sound.
-        clickSoundSource = GameObject.Find("ButtonClickSource2").GetComponent<AudioSource>() as AudioSource;
+        clickSoundSource = GameObject.Find("ButtonClickSource2").GetComponent<AudioSource>();
         // Only buttons active at this moment are found; anything created later keeps its own click
         // sound.
         Object[] uibuttons = GameObject.FindObjectsOfType(typeof(UIButton));

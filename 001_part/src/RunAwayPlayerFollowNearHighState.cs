@@ -54,10 +54,7 @@ public class RunAwayPlayerFollowNearHighState : State
     public bool AIExcute(ref AIEntity entity)
     {
         EnemyAIUtil.debugInfo("execute RunAwayPlayerFollowNearHighState");
-        bool tempBoo = true;
-        tempBoo = cannonExecute(ref entity);
-
-        return tempBoo;
+        return cannonExecute(ref entity);
     }
 
     public bool cannonExecute(ref AIEntity entity)

@@ -11,10 +11,10 @@ public class SkyBoxCameraController : MonoBehaviour
 	private Transform myTransform;
 
 	/// <summary>
-	/// This offset keeps the sky camera 50000 units along x from the view it mirrors, which matches
-	/// Constant.SKYBOX_POSITION_X.
+	/// This offset keeps the sky camera Constant.SKYBOX_POSITION_X units along x from the view it
+	/// mirrors.
 	/// </summary>
-	private Vector3 addPosition = new Vector3(50000f, 0f, 0f);
+	private Vector3 addPosition = new Vector3(Constant.SKYBOX_POSITION_X, 0f, 0f);
 
 	private void Awake()
 	{
@@ -44,7 +44,7 @@ public class SkyBoxCameraController : MonoBehaviour
 
 	private void Start()
 	{
-		skyBoxCamera.fieldOfView = 60f;
+		skyBoxCamera.fieldOfView = Constant.FIELD_OF_VIEW;
 		skyBoxCamera.farClipPlane = 42000f;
 		skyBoxCamera.clearFlags = CameraClearFlags.SolidColor;
 		// A depth of -10 draws this camera before the main camera, and the culling mask limits it

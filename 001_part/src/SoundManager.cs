@@ -57,8 +57,7 @@ public class SoundManager : MonoBehaviour {
 	public static bool Exists()
 	{
     	if (_instance == null) {
-       		SoundManager instance = FindObjectOfType(typeof(SoundManager)) as SoundManager;
-        	_instance = instance;
+       		_instance = FindObjectOfType(typeof(SoundManager)) as SoundManager;
 		}
 		return (_instance != null);
 	}
