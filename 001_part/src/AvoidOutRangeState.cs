@@ -44,17 +44,17 @@ public class AvoidOutRangeState : State {
         // Reset once the interval has expired, so the check below can start a new interval with a
         // fresh heading.
         entity.avoidOutRangeStartTime = 0f;
-        Transform against = entity.AIObj.transform;
+        Transform selfTransform = entity.AIObj.transform;
         //2D
-        Vector2 srcVector = new Vector2(against.position.x, against.position.z);
-        if (against.position.y > this.upRange || srcVector.sqrMagnitude>this.xzRange)
+        Vector2 srcVector = new Vector2(selfTransform.position.x, selfTransform.position.z);
+        if (selfTransform.position.y > this.upRange || srcVector.sqrMagnitude>this.xzRange)
         {
             if (entity.avoidOutRangeStartTime == 0f)
             {
                 entity.avoidOutRangeStartTime = Time.time;
                 // The heading toward the map centre is fixed once per avoidance interval and held
                 // for avoidAutRangePersistTime seconds.
-                entity.currentGlobalQuaternion = Quaternion.LookRotation(centerPoint - against.position, Vector3.up);
+                entity.currentGlobalQuaternion = Quaternion.LookRotation(centerPoint - selfTransform.position, Vector3.up);
             }
             return true;
         }

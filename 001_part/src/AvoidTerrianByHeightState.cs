@@ -37,14 +37,14 @@ public class AvoidTerrianByHeightState : State {
             return true;
         }
         entity.avoidTerrianByHeightStartTime = 0f;
-        Transform against = entity.AIObj.transform;
-        if (against.position.y < awareHeight)
+        Transform selfTransform = entity.AIObj.transform;
+        if (selfTransform.position.y < awareHeight)
         {
             if (entity.avoidTerrianByHeightStartTime == 0f)
             {
                 entity.avoidTerrianByHeightStartTime = Time.time;
                 // Pitch -90 points the nose straight up while keeping the current yaw and roll.
-                entity.currentGlobalQuaternion = Quaternion.Euler(-90f, against.eulerAngles.y, against.eulerAngles.z);
+                entity.currentGlobalQuaternion = Quaternion.Euler(-90f, selfTransform.eulerAngles.y, selfTransform.eulerAngles.z);
             }
             return true;
         }

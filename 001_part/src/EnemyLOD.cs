@@ -31,7 +31,7 @@ public class EnemyLOD : MonoBehaviour
     void Start()
     {
         updateInterval = 0.25f;
-        currentTimeToInterval = 0.25f;
+        currentTimeToInterval = updateInterval;
         distanceLOD1Sqr = 250000f;
     }
     private float distanceFromObjectSqr;

@@ -42,8 +42,8 @@ public class FighterRemote : FighterBaseClass {
         aiAlias.Hide(true);
         playerAlias.Hide(false);
         playerAlias.Text = fighterCommon.userInfo.userAlias;
-        rankIcon.PlayAnim(DataManager.rankNames[(int)UserProfile.VsRatingToRank(fighterCommon.userInfo.vsRating)]);
-        blood.Value = ((float)HP / (float)HPTemp);
+        rankIcon.PlayAnim(DataManager.rankNames[UserProfile.VsRatingToRank(fighterCommon.userInfo.vsRating)]);
+        blood.Value = (HP / HPTemp);
         while(fighterCommon.playerType == PlayerType.NULL)
         {
             yield return null;
@@ -100,17 +100,17 @@ public class FighterRemote : FighterBaseClass {
         }
         else 
         {
-            GameObject tempObj = GameObject.Find((string)strs[0]);
-            if(tempObj)
+            GameObject targetObject = GameObject.Find(strs[0]);
+            if(targetObject)
             {
-                target = tempObj.transform;
+                target = targetObject.transform;
             }
             else{
                 target = null;
             }
         }
         
-        string tempMissileName                   = strs[7];
+        string missileType                   = strs[7];
         tempMissileTraceDegree  = float.Parse(  strs[1], CultureInfo.InvariantCulture);
         x2Attack                = float.Parse(  strs[2], CultureInfo.InvariantCulture);
         missileDamage           = float.Parse(  strs[3], CultureInfo.InvariantCulture);
@@ -119,12 +119,12 @@ public class FighterRemote : FighterBaseClass {
         
         if(LeftOfRight == 0)
         {
-            MissileFire_Base(leftMissile, missileName,viewID,tempMissileName);
+            MissileFire_Base(leftMissile, missileName,viewID,missileType);
             LeftOfRight++;
         }
         else if(LeftOfRight == 1)
         {
-            MissileFire_Base(rightMissile, missileName,viewID, tempMissileName);
+            MissileFire_Base(rightMissile, missileName,viewID, missileType);
             LeftOfRight = 0;
         }
     }
@@ -170,7 +170,7 @@ public class FighterRemote : FighterBaseClass {
             GameManager.inst.AddCritCount(camp);
         }
         HP -= damage;
-        blood.Value = ((float)HP / (float)HPTemp);
+        blood.Value = (HP / HPTemp);
 
         if(weaponFlag == 0){
             ExplosionManager.inst.MissileExplosion(fighterTransform.position);

@@ -306,10 +306,10 @@ public class FlyControlJoystick : FlyControl
 		}
 		i = 0;
 		bool isAutoAdjustZResult = false;
-		float distance = Vector3.Angle(thisTransform.forward,Vector3.up);
+		float angleFromUp = Vector3.Angle(thisTransform.forward,Vector3.up);
 		// Nose within 45 degrees of straight up or down skips leveling, as roll about world up is
 		// poorly defined there.
-		if(Mathf.Abs(Mathf.DeltaAngle(distance,0f))<45f ||Mathf.Abs(Mathf.DeltaAngle(distance,180f))<45f )
+		if(Mathf.Abs(Mathf.DeltaAngle(angleFromUp,0f))<45f ||Mathf.Abs(Mathf.DeltaAngle(angleFromUp,180f))<45f )
 		{
 			return false;
 		}

@@ -42,7 +42,7 @@ public class PlayerAutoPilot : MonoBehaviour
 	
 	private Quaternion destQua;
 	
-	private float sqrtMagnitudeLimit;
+	private float sqrMagnitudeLimit;
 
 	private Vector3 fighterLocalVelocity = Vector3.zero;
 
@@ -52,7 +52,7 @@ public class PlayerAutoPilot : MonoBehaviour
 	{
 		myTransform = this.transform;
 		// Limit of 10480 units horizontal radius, kept squared so the check needs no square root.
-		sqrtMagnitudeLimit = Mathf.Pow(10480f,2);
+		sqrMagnitudeLimit = Mathf.Pow(10480f,2);
 		centerPoint = new Vector3(0,2000f*1.25f,0);
 	}
 	
@@ -112,9 +112,9 @@ public class PlayerAutoPilot : MonoBehaviour
 	{
 		// Only horizontal distance from the world origin counts; height is tested separately
 		// against 4000.
-		float sqrt = new Vector2(myTransform.position.x,myTransform.position.z).sqrMagnitude;
+		float sqrDistance = new Vector2(myTransform.position.x,myTransform.position.z).sqrMagnitude;
 
-		if(sqrt >= sqrtMagnitudeLimit)
+		if(sqrDistance >= sqrMagnitudeLimit)
 		{
 			Messenger<string>.Broadcast("SetAutoPilotInfo", "Too Far!");
 			return true;

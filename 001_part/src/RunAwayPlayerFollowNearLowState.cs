@@ -65,11 +65,7 @@ public class RunAwayPlayerFollowNearLowState : State
 
 		EnemyAIUtil.debugInfo("execute RunAwayPlayerFollowNearLowState");
 
-		bool isExcuteStateOver = true;
-
-		isExcuteStateOver = cannonExecute (ref entity);
-
-		return isExcuteStateOver;
+		return cannonExecute (ref entity);
 
 	}
 
@@ -127,7 +123,7 @@ public class RunAwayPlayerFollowNearLowState : State
 
 	public void doStepOne(ref AIEntity entity){
 		
-		Transform destTF = entity.AIObj.transform;
+		Transform selfTF = entity.AIObj.transform;
 		Transform playerTF = entity.targetTransform;
 		if(playerTF == null){
 			return;
@@ -137,7 +133,7 @@ public class RunAwayPlayerFollowNearLowState : State
 		// The aim point is 1500 units ahead of the player along its heading, flattened to the
 		// ground plane, so pitch does not move it.
 		Vector3 destPosition = playerTF.position + new Vector3(playerDirection.x,0,playerDirection.z) * 1500f;
-		Quaternion rotation = Quaternion.LookRotation(destPosition - destTF.position,Vector3.up);
+		Quaternion rotation = Quaternion.LookRotation(destPosition - selfTF.position,Vector3.up);
 
 		// Range with int arguments excludes the maximum, so the veer is a whole number of degrees
 		// from 30 to 69.

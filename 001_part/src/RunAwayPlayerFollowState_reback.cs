@@ -144,11 +144,11 @@ public class RunAwayPlayerFollowState_reback : State
 	
 	public Vector3 getTopDirection(Transform destTF){
 
-		float r1 = Random.value;
+		float roll = Random.value;
 
 		int symbol = 1;
 
-		if (r1 > 0.5f) {
+		if (roll > 0.5f) {
 			symbol = -1;
 		}
 

@@ -58,9 +58,8 @@ public class SmoothFollow : MonoBehaviour {
 		
 		// Calculate the current rotation angles
 		float wantedHeight = target.position.y + height;
-		// Despite its name, this holds the camera's current yaw, damped toward the target's yaw
-		// plus 90 degrees.
-		float currentHeight = myTransform.eulerAngles.y;
+		// The camera's current yaw, damped toward the target's yaw plus 90 degrees.
+		float currentYaw = myTransform.eulerAngles.y;
 		
 		if(enemyTarget)
 		{
@@ -70,10 +69,10 @@ public class SmoothFollow : MonoBehaviour {
 		{
 			// Damp the rotation around the y-axis
 			float wantedRotationAngle = target.eulerAngles.y + 90;
-			currentHeight = ClampAngle(currentHeight, -360, 360);
+			currentYaw = ClampAngle(currentYaw, -360, 360);
 			wantedRotationAngle = ClampAngle(wantedRotationAngle, -360, 360);
-			currentHeight = Mathf.LerpAngle(currentHeight, wantedRotationAngle, rotationDamping * Time.deltaTime);
-			currentRotation = Quaternion.Euler(0, currentHeight,0);
+			currentYaw = Mathf.LerpAngle(currentYaw, wantedRotationAngle, rotationDamping * Time.deltaTime);
+			currentRotation = Quaternion.Euler(0, currentYaw,0);
 		}
 
 		
