@@ -25,7 +25,7 @@ public class CloudController : MonoBehaviour {
 	int standDis = 4000000;
 	int unShowDis = 250000;
 
-	float a;
+	float alpha;
 	
 	bool isVisable;
 	
@@ -66,7 +66,7 @@ public class CloudController : MonoBehaviour {
 			    }
 			    if(distance > showDis)
 			    {
-				    a = 0;
+				    alpha = 0;
 			    }
 			    else if(distance > standDis)
 			    {
@@ -74,9 +74,9 @@ public class CloudController : MonoBehaviour {
 				    {
 					    renderer.enabled = true;
 				    }
-				    // Fades in from 6000 to 2000 away; 4000 away is 20000000 squared, giving a =
+				    // Fades in from 6000 to 2000 away; 4000 away is 20000000 squared, giving alpha =
 				    // 0.6.
-				    a = (showDis - distance)/(showDis-standDis);
+				    alpha = (showDis - distance)/(showDis-standDis);
 			    }
 			    else if(distance > unShowDis)
 			    {
@@ -84,7 +84,7 @@ public class CloudController : MonoBehaviour {
 				    {
 					    renderer.enabled = true;
 				    }
-				    a = 1;
+				    alpha = 1;
 			    }
 			    else if(distance <= unShowDis)
 			    { 	
@@ -93,12 +93,12 @@ public class CloudController : MonoBehaviour {
 					    renderer.enabled = true;
 				    }
 				    // Fades out inside 500, reaching zero at the camera.
-				    a = distance / unShowDis;
+				    alpha = distance / unShowDis;
 			    }
 		    
 			    if(renderer.enabled)
 			    {
-				    color.a = Mathf.Clamp01(a);
+				    color.a = Mathf.Clamp01(alpha);
 				    cloud.SetColor(color);
 			    }
 			

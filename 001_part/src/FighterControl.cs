@@ -10,7 +10,7 @@ public class FighterControl : MonoBehaviour {
 	public bool isAcceleration = true;
 	Transform fighterTransform;
 	float x,y,z;
-	Vector3 g;
+	Vector3 gravity;
 
 	void Awake () {
 		myTransform = transform;
@@ -45,13 +45,13 @@ public class FighterControl : MonoBehaviour {
 			Debug.Log(pAccelerate);
 			// Gravity changes only when the new reading differs by more than 1 degree, which
 			// filters out small jitter.
-			if(Vector3.Angle(pAccelerate,g) > 1f)
+			if(Vector3.Angle(pAccelerate,gravity) > 1f)
 			{
-				g = pAccelerate;
+				gravity = pAccelerate;
 			}			
 			// theta is pi minus the angle between gravity and forward; phi is fixed at 240
 			// degrees.
-			theta = 180 * Mathf.Deg2Rad - Vector3.Angle(g,Vector3.forward) *Mathf.Deg2Rad ;			
+			theta = 180 * Mathf.Deg2Rad - Vector3.Angle(gravity,Vector3.forward) *Mathf.Deg2Rad ;			
 			phi = 240 * Mathf.Deg2Rad;			
 			
 			x = Mathf.Sin(theta)*Mathf.Cos(phi);
@@ -60,12 +60,12 @@ public class FighterControl : MonoBehaviour {
 			
 			Quaternion fighterRot  = Quaternion.LookRotation(new Vector3(x,y,z),Vector3.up);			
 			
-			float radio = Mathf.Sqrt(g.x*g.x + g.y*g.y);
+			float radio = Mathf.Sqrt(gravity.x*gravity.x + gravity.y*gravity.y);
 			// If gravity has no x or y part, the roll is undefined and is set to 0 so Acos never
 			// divides by zero.
 			if (radio != 0)
 			{
-				turnAngle = Mathf.Acos(Mathf.Abs(g.y)/radio);
+				turnAngle = Mathf.Acos(Mathf.Abs(gravity.y)/radio);
 			}
 			else
 			{
@@ -75,7 +75,7 @@ public class FighterControl : MonoBehaviour {
 			turnAngle *= 180/Mathf.PI;
 			// The roll angle is 0..90 degrees from Acos; the sign of gravity x gives its
 			// direction.
-			turnAngle *=(g.x >0 )? 1: -1;
+			turnAngle *=(gravity.x >0 )? 1: -1;
 			
 			Quaternion turnRot	= Quaternion.AngleAxis(-turnAngle,Vector3.forward);				
 			myTransform.rotation = Quaternion.Slerp(myTransform.rotation, fighterRot*turnRot , rotateSpeed * Time.deltaTime);	

@@ -329,10 +329,10 @@ public class FlyControlMain : FlyControl
 		}
 		i = 0;
 		bool isAutoAdjustZResult = false;
-		float distance = Vector3.Angle(thisTransform.forward,Vector3.up);
+		float angleFromUp = Vector3.Angle(thisTransform.forward,Vector3.up);
 		// Skipped when the nose is within 45 degrees of vertical, where world-up leveling would
 		// spin the heading.
-		if(Mathf.Abs(Mathf.DeltaAngle(distance,0f))<45f ||Mathf.Abs(Mathf.DeltaAngle(distance,180f))<45f )
+		if(Mathf.Abs(Mathf.DeltaAngle(angleFromUp,0f))<45f ||Mathf.Abs(Mathf.DeltaAngle(angleFromUp,180f))<45f )
 		{
 			return false;
 		}

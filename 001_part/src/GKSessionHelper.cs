@@ -246,22 +246,22 @@ public class GKSessionHelper : MonoBehaviour
     {
         // The battle group constant is OR-ed with the level bits, so levelGroups should only set
         // bits the constant leaves clear, or two groups can merge.
-        ShowMatchWithFilters(286326784 | levelGroups, 0);
+        ShowMatchWithFilters((uint)GameModeGroups.Battle | levelGroups, 0);
     }
 
     public void FindMatchWithFilters_Battle(uint levelGroups)
     {
-        FindMatchWithFilters(286326784 | levelGroups, 0);
+        FindMatchWithFilters((uint)GameModeGroups.Battle | levelGroups, 0);
     }
 
     public void FindMatchWithFilters_Coop()
     {
-        FindMatchWithFilters(572653568, 0);
+        FindMatchWithFilters((uint)GameModeGroups.Cooperation, 0);
     }
 
     public void ShowMatchWithFilters_Coop()
     {
-        ShowMatchWithFilters(572653568, 0);
+        ShowMatchWithFilters((uint)GameModeGroups.Cooperation, 0);
     }
     public void FindAllActivity()
     {

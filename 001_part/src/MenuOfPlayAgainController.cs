@@ -13,8 +13,8 @@ public class MenuOfPlayAgainController : MonoBehaviour {
             {
                 // Assumes a MenuOfPhotonRoomPage exists in the scene; the result is not
                 // null-checked.
-                MenuOfPhotonRoomPage mophrp = FindObjectOfType(typeof(MenuOfPhotonRoomPage)) as MenuOfPhotonRoomPage;
-                mophrp.InitRoom();
+                MenuOfPhotonRoomPage roomPage = FindObjectOfType(typeof(MenuOfPhotonRoomPage)) as MenuOfPhotonRoomPage;
+                roomPage.InitRoom();
                 MenuOfFirshPanelControl._instance.BringInPhotonRoomPanel();
             }
             else if (PhotonNetwork.insideLobby)

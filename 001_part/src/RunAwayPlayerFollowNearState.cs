@@ -180,10 +180,10 @@ public class RunAwayPlayerFollowNearState : State
 	
 	public void doStepOne(ref AIEntity entity){
 		
-		Transform destTF = entity.AIObj.transform;
+		Transform selfTF = entity.AIObj.transform;
 		Transform playerTF = entity.targetTransform;
 
-		Vector3 currentPosition = destTF.position;
+		Vector3 currentPosition = selfTF.position;
 		Vector3 destPosition = getDestPosition (ref entity);
 
 		float distance = (destPosition - currentPosition).sqrMagnitude;

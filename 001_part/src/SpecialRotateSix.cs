@@ -650,8 +650,8 @@ public class SpecialRotateSix : SpecialRotate
         flyControl.accelerationNeedTime.z = 1.5f;
         Vector3 currentAcceleration = playerControl.currentAcceleration;
         flyControl.setFighterLocal(modelTF, currentAcceleration);
-        float destSpecialRotateZ = 70;
-        if (specialRotated.x <= destSpecialRotateZ)
+        float destSpecialRotateX = 70;
+        if (specialRotated.x <= destSpecialRotateX)
         {
             // Only a third of the vertical acceleration is applied while the nose drops, and again
             // during the 0.5 s static window.
@@ -660,7 +660,7 @@ public class SpecialRotateSix : SpecialRotate
             // crosses it.
             specialRotated.x = Mathf.SmoothDamp(specialRotated.x, 120, ref specialRotateVelocity.x, .5f);
             modelTF.localEulerAngles = new Vector3(-specialRotated.x, 0, modelTF.localEulerAngles.z);
-            if (specialRotated.x > destSpecialRotateZ)
+            if (specialRotated.x > destSpecialRotateX)
             {
 
                 verticalSpeedStartTime = Time.time;

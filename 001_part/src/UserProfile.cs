@@ -961,8 +961,8 @@ public class UserProfile : MonoSingleton<UserProfile>
                 }
             }
 
-            int age = Level;
-            for (int i = 0; i < newLevel + 1 - age; i++)
+            int oldLevel = Level;
+            for (int i = 0; i < newLevel + 1 - oldLevel; i++)
             {
                 if (Level < DataManager.maxLevel)
                 {
