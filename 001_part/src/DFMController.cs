@@ -60,7 +60,7 @@ public class DFMController : MonoSingleton<DFMController>
 		}
 		if (fighterScript == null)
 		{
-			fighterScript = (Object)Object.FindObjectOfType(typeof(Fighter)) as Fighter;
+			fighterScript = Object.FindObjectOfType(typeof(Fighter)) as Fighter;
 		}
 		// Entering the mode costs 15 power. With less than that, the player is warned and nothing
 		// changes.

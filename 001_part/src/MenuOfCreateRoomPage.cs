@@ -135,13 +135,13 @@ public class MenuOfCreateRoomPage : MonoBehaviour {
 		if(ptr.evt == POINTER_INFO.INPUT_EVENT.TAP){
 
 			Transform t = ptr.targetObj.transform;
-			UIButton button = ((UIButton)t.GetComponent<UIButton>());
+			UIButton button = t.GetComponent<UIButton>();
 
 			float left = t.position.x+button.TopLeft.x;
 			float right = t.position.x+button.BottomRight.x;
 			// Maps the tap's world x to a 0..1 fraction across the button width; the value handler
 			// then snaps it to a segment.
-			float centre = ((float)UIManager.instance.rayCamera.ScreenToWorldPoint(ptr.devicePos).x-left)/button.width;
+			float centre = (UIManager.instance.rayCamera.ScreenToWorldPoint(ptr.devicePos).x-left)/button.width;
 
 			timeSlider.Value = centre;
 		}

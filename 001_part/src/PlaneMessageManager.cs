@@ -75,7 +75,7 @@ public class PlaneMessageManager : MonoBehaviour
 		PSKillValueText.Text = MonoSingleton<UserProfile>.inst.FighterKillsPlayerInBattle[planeName].ToString();
 		// Durability is shown in units of ten, so 730/1000 reads "73/100". The color prefix tints
 		// it red when the fighter is damaged.
-		stateValueText.Text = (MonoSingleton<UserProfile>.inst.Durability(planeName) < po.durability ? Color.red.ToString() : string.Empty) + Mathf.RoundToInt((float)MonoSingleton<UserProfile>.inst.Durability(planeName)/10) + "/" + Mathf.RoundToInt(po.durability/10f);
+		stateValueText.Text = (MonoSingleton<UserProfile>.inst.Durability(planeName) < po.durability ? Color.red.ToString() : string.Empty) + Mathf.RoundToInt(MonoSingleton<UserProfile>.inst.Durability(planeName)/10) + "/" + Mathf.RoundToInt(po.durability/10f);
 		TechUpgradeState.inst.InitTechUpgradeState(planeName);
 		switch(buttonState)
 		{
