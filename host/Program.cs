@@ -152,11 +152,12 @@ public static class Program
                     Console.WriteLine("alert: " + EtceteraPlatformBinding.OpenAlert);
                 if (EtceteraPlatformBinding.ActivityViewShown)
                     Console.WriteLine("activity view shown");
-                // The sky isn't drawn here: the plane the pilot flies, its heading and its pitch (nose up positive).
+                // The sky isn't drawn here: the plane the pilot flies, its heading, its pitch (nose up positive) and where it is over the ground (x, z).
                 ExecuteOrder pilot = (ExecuteOrder)UnityEngine.Object.FindObjectOfType(typeof(ExecuteOrder));
                 if (pilot != null)
                     Console.WriteLine("player: heading " + Mathf.RoundToInt(pilot.transform.eulerAngles.y) % 360 + " pitch "
-                        + Mathf.RoundToInt(-Mathf.DeltaAngle(0f, pilot.transform.eulerAngles.x)));
+                        + Mathf.RoundToInt(-Mathf.DeltaAngle(0f, pilot.transform.eulerAngles.x)) + " at "
+                        + Mathf.RoundToInt(pilot.transform.position.x) + " " + Mathf.RoundToInt(pilot.transform.position.z));
                 break;
             case "quit":
                 EngineHost.Quit();

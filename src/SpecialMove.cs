@@ -424,7 +424,7 @@ public class SpecialMove : MonoBehaviour
         }
     }
     /// <summary>
-    /// Swipe counterpart of the drag roll, with the same checks and 25 energy cost; a right swipe
+    /// Swipe counterpart of the drag roll, with the same checks and 25 energy cost; a left swipe
     /// passes true here.
     /// </summary>
     private void EF3SetLeftMove(bool isLeftMove)
@@ -496,11 +496,11 @@ public class SpecialMove : MonoBehaviour
         }
         else if (direction == FingerGestures.SwipeDirection.Right)
         {
-            EF3SetLeftMove(true);
+            EF3SetLeftMove(false);
         }
         else if (direction == FingerGestures.SwipeDirection.Left)
         {
-            EF3SetLeftMove(false);
+            EF3SetLeftMove(true);
         }
     }
 }

@@ -83,6 +83,21 @@ public sealed class HostRun : IDisposable
         return (turn + 540) % 360 - 180;
     }
 
+    // How far the player's plane moved to its right between two screens, across the heading it had at the first.
+    public static double Sideways(string output, int from, int to)
+    {
+        string[] screens = output.Split("> screen");
+        double[] start = Position(screens[from]), end = Position(screens[to]);
+        double heading = Heading(screens[from]) * Math.PI / 180;
+        return (end[0] - start[0]) * Math.Cos(heading) - (end[1] - start[1]) * Math.Sin(heading);
+    }
+
+    static double[] Position(string screen)
+    {
+        string[] at = screen.Split("player: ")[1].Split(" at ")[1].Split('\n')[0].Split(' ');
+        return new[] { double.Parse(at[0]), double.Parse(at[1]) };
+    }
+
     static int Heading(string screen)
     {
         return int.Parse(screen.Split("player: heading ")[1].Split(' ')[0]);

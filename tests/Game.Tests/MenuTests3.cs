@@ -152,10 +152,11 @@ public class MenuTests3
             for (int i = 0; i < 25; i++)
                 commands.AddRange(new[] { "screen", "tap informationText/button" });
             // A survival battle flown with the pad: a finger on the stick turns right, then back; one on the cannon button doesn't steer;
-            // a swipe while paused does nothing.
+            // a swipe while paused does nothing; a swipe to the right rolls the plane to its right.
             commands.AddRange(new[] { "tap UI/MainPage/SingleButton", "tap UI/singlePanel/SingleButton", "wait 10", "screen",
                 "drag BackStick 80 0 2", "screen", "drag BackStick -80 0 2", "screen", "drag CannonButton 80 0 2", "screen",
-                "tap PauseButton", "swipe up", "tap ContinueButton", "wait 2", "screen", "swipe up", "wait 2", "screen" });
+                "tap PauseButton", "swipe up", "tap ContinueButton", "wait 2", "screen", "swipe up", "wait 2", "screen",
+                "wait 4", "screen", "swipe right", "wait 2", "screen" });
             string second = run.Play(commands.ToArray());
             Assert.Equal("Ace", HostRun.Shown(second, Top + "nameText", 1));
             Assert.Contains("text UI/settingPanel/JoystickControl: CONTROL PAD", second);
@@ -176,7 +177,8 @@ public class MenuTests3
             Assert.Equal(0, HostRun.Turned(second, 28, 29));
             // A swipe while paused starts no manoeuvre: after Continue the plane flies on as it was.
             string[] screens = second.Split("> screen");
-            Assert.Equal(screens[29].Split("player: ")[1].Split('\n')[0], screens[30].Split("player: ")[1].Split('\n')[0]);
+            Assert.Equal(screens[29].Split("player: ")[1].Split(" at ")[0], screens[30].Split("player: ")[1].Split(" at ")[0]);
+            Assert.InRange(HostRun.Sideways(second, 32, 33), 50, 400);
             Assert.DoesNotContain("Exception", second);
             Assert.Equal("JOYSTICK", (string)run.Uploaded()["control"]);
             Assert.Equal("Ace", (string)run.Uploaded()["userAlias"]);
