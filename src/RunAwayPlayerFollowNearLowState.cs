@@ -141,10 +141,10 @@ public class RunAwayPlayerFollowNearLowState : State
 
 		if(entity.nearDirectionLeft){
 			// Positive yaw turns right in Unity's left-handed frame, so nearDirectionLeft adds
-			// positive yaw here.
-			rotation *= Quaternion.Euler(0,randRotate,0);
-		}else{
+			// negative yaw here.
 			rotation *= Quaternion.Euler(0,-randRotate,0);
+		}else{
+			rotation *= Quaternion.Euler(0,randRotate,0);
 		}
 
 		
