@@ -566,6 +566,7 @@ public class TargetNullStateNetworkAI_reback : TargetNullState
 
     public override void AIEnter(AIEntity entity)
     {
+        playerName = MonoSingleton<UserProfile>.inst.UserId;
     }
 
     /// <summary>

@@ -69,13 +69,13 @@ public class JoyStickControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		screenModule = new Vector2(1f/Screen.width,1f/Screen.height);
+		HUDCamera = GameObject.Find("HUDCamera").camera;
 		// The stick's scene-placed position, in HUD screen pixels, becomes the fixed centre for
 		// every touch and for reset.
 		initPos = GetPosWorldToScreen(frontStickTF.position);
 		frontStickTF.renderer.enabled = true;
 		backStickTF.renderer.enabled = true;
 		backStickTFWidth = backStickTF.GetComponent<UIButton>().width;
-		HUDCamera = GameObject.Find("HUDCamera").camera;
 
 		Vector3 screenPos = HUDCamera.WorldToScreenPoint(frontStickTF.position);
 

@@ -4,7 +4,7 @@ public class LoadMaterialTexture : LoadTexture
 {
 	void Awake()
 	{
-		
+		GetMaterial();
 	}
 	
 	void OnBecameVisible()
